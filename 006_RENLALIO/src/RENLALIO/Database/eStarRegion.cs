@@ -1,0 +1,7 @@
+namespace RENLALIO.Database
+{
+	/// <summary>
+	/// Description of Database.
+	/// </summary>
+	public enum eStarRegion {East, West, Meridian, Pole, None};
+}

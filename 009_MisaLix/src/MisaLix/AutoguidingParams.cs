@@ -1,0 +1,14 @@
+using System.Windows.Forms;
+using RENLALIO.Zenrilio;
+using EQADataBase;
+
+namespace MisaLix
+{
+    /// <summary>
+    /// Only guider changes carry data, the new guider as a string.
+    /// </summary>
+    public delegate void ChangeGuiderEvent(string newguider);
+    public delegate void PPST4Config();
+    public delegate void DebugEvent(string txt);
+
+}
