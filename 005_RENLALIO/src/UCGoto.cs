@@ -20,10 +20,6 @@ namespace RENLALIO
         public partial class UCGoto : UserControl
         {
             /// <summary>
-            /// Delegado para informar de los objetos seleccionados
-            /// </summary>
-            public delegate void UserTarget(object sender, object target);
-            /// <summary>
             /// Raised only from searchProc with setTarget true and the object above the horizon.
             /// The target is a StarObject.
             /// </summary>
@@ -253,7 +249,7 @@ namespace RENLALIO
                         ref sizeX, ref sizeY, ref magnitude, ref visits, ref comments,
                         ref val, ref cons, ref otype, ref spectra, ref counter, searchLike.Checked);
 
-                    if (status == RENLALIO.Database.Interfaces.eStatusDB.OK)
+                    if (status == RENLALIO.Database.Interfaces.eStatusDB.Success)
                     {
                         // With several matches and updateList true, the combo gets the match list
                         // and no details are shown. With updateList false, the details branch runs
@@ -290,10 +286,10 @@ namespace RENLALIO
                                 double fJDay = sobTime.JulianDay();
 
                                 //  Aplicamos la precesión a la posición del objeto.
-                                sobTime.Precession(fJDay, jd2000, RA, DE, out latRA, out latDE);
+                                sobTime.Precession(fJDay, jd2000, RA, DE, ref latRA, ref latDE);
 
                                 // Recalculamos las posiciones ahora
-                                sobTime.Equatorial2Horizontal(sobTime.JulianDay(), latRA, latDE, out xac, out xh);
+                                sobTime.Equatorial2Horizontal(sobTime.JulianDay(), latRA, latDE, ref xac, ref xh);
                                 // Only a positive xh from Equatorial2Horizontal sends the target.
                                 // Otherwise the details still fill in, but no pointing event is
                                 // raised.
@@ -345,7 +341,7 @@ namespace RENLALIO
                             }
                             else
                             {
-                                if(database.getObjectRouteInfo(this.actualRouteName, this.actualObject, out comments) == RENLALIO.Database.Interfaces.eStatusDB.OK)
+                                if(database.getObjectRouteInfo(this.actualRouteName, this.actualObject, ref comments) == RENLALIO.Database.Interfaces.eStatusDB.Success)
                                 {
                                     this.planningObjectComment = comments.ToString();
                                     this.queryAditionalInfo.Text = this.planningObjectComment;
@@ -360,7 +356,7 @@ namespace RENLALIO
                             if (otype == "double star")
                             {
                                 double separation = 0;
-                                if (database.getDoubleStarSeparation(Objname, out separation) == RENLALIO.Database.Interfaces.eStatusDB.OK)
+                                if (database.getDoubleStarSeparation(Objname, ref separation) == RENLALIO.Database.Interfaces.eStatusDB.Success)
                                 {
                                     querySeparation.Text = separation.ToString();
                                 }
@@ -382,7 +378,7 @@ namespace RENLALIO
                     }
                     // Only OK and E are handled. Any other status ends the search without a
                     // message.
-                    if (status == RENLALIO.Database.Interfaces.eStatusDB.E)
+                    if (status == RENLALIO.Database.Interfaces.eStatusDB.ValueNotFound)
                     {
                         //                        Si la conexión no tiene exito, lanzamos un informe de error
                         MessageBox.Show(messages.getString("_goto_generalMessage_onf"), "MisaLix",
@@ -521,7 +517,7 @@ namespace RENLALIO
 
                             string newId = null;
                             beginSelction = filter.Length;
-                            database.getObjectNameLikeByName(filter, out newId);
+                            database.getObjectNameLikeByName(filter, ref newId);
                             if (newId != null)
                             {
                                 if (filter.Length < newId.Length)
@@ -709,7 +705,7 @@ namespace RENLALIO
             {
                 // The comment is stored under actualRouteName, which is set only by a successful
                 // route load.
-                if(database.setRouteInfo(this.actualRouteName, this.routeComments.Text) == RENLALIO.Database.Interfaces.eStatusDB.OK)
+                if(database.setRouteInfo(this.actualRouteName, this.routeComments.Text) == RENLALIO.Database.Interfaces.eStatusDB.Success)
                 {
                     MessageBox.Show(messages.getString("_goto_update_plan_registry_ok"), "MisaLix", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 }
@@ -735,7 +731,7 @@ namespace RENLALIO
                 {
                     // Whatever the box shows is stored as the plan comment for this route and
                     // object, even if the combo last switched it to the general comment.
-                    if(database.setObjectRouteInfo(this.actualRouteName, this.actualObject, this.queryAditionalInfo.Text) == RENLALIO.Database.Interfaces.eStatusDB.OK)
+                    if(database.setObjectRouteInfo(this.actualRouteName, this.actualObject, this.queryAditionalInfo.Text) == RENLALIO.Database.Interfaces.eStatusDB.Success)
                     {
                         MessageBox.Show(messages.getString("_goto_update_plan_registry_ok"), "MisaLix", MessageBoxButtons.OK, MessageBoxIcon.Information);
                     }
@@ -786,7 +782,7 @@ namespace RENLALIO
                         objectListForRoute.Clear();
 
                     // Cargamos los objetos de la ruta.
-                    if (database.getObjectListFromRoute(loadRoutes.getSelectedRoute(), ref objectListForRoute) == RENLALIO.Database.Interfaces.eStatusDB.OK)
+                    if (database.getObjectListFromRoute(loadRoutes.getSelectedRoute(), ref objectListForRoute) == RENLALIO.Database.Interfaces.eStatusDB.Success)
                     {
                         // The route is copied into a string array because navigation reads
                         // objectList by index. Every element must be a string, or the copy into
@@ -804,7 +800,7 @@ namespace RENLALIO
                         tableLayoutPanel1.Enabled = true;
 
                         // Recuperamos los comentarios del recorrido
-                        database.getRouteInfo(this.actualRouteName, out comments);
+                        database.getRouteInfo(this.actualRouteName, ref comments);
                         // A null route comment leaves the box's current text in place.
                         if(comments != null)
                         {
@@ -871,10 +867,10 @@ namespace RENLALIO
                 int       D_m = DateTime.Now.Month;
                 int       D_d = DateTime.Now.Day;
                 rize.HourFromST(D_d, D_m, (int) D_y, C_lat);
-                double    Rise;
-                double    Culmination;
-                double    Set;
-                rize.RiseCulminationSet(1, rize.JulianDay(), C_lat, C_long, out Rise, out Culmination, out Set);
+                double    Rise = 0;
+                double    Culmination = 0;
+                double    Set = 0;
+                rize.RiseCulminationSet(1, rize.JulianDay(), C_lat, C_long, ref Rise, ref Culmination, ref Set);
                 // The chart's Julian day uses today's date at the Culmination hour from
                 // RiseCulminationSet, so it shows the sky at culmination, not at the present
                 // moment.

@@ -291,7 +291,7 @@ namespace RENLALIO.Controls
 
 		private void CalcPixelXYFactor()
 		{
-			Calc.CalcPixelXYFactor((double)scopeFocalLenght,cameraPixelSizeX,cameraPixelSizeY,out PixelXPerArcMin,out PixelYPerArcMin,out ArcSecPerPixelX,out ArcSecPerPixelY);
+			Calc.CalcPixelXYFactor((double)scopeFocalLenght,cameraPixelSizeX,cameraPixelSizeY,ref PixelXPerArcMin,ref PixelYPerArcMin,ref ArcSecPerPixelX,ref ArcSecPerPixelY);
 		}
 
 		private void DecimalSep(ref string str)

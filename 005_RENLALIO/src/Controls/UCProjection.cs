@@ -236,16 +236,16 @@ namespace RENLALIO.Controls
 			{
 		        switch (starlocation)
                 {
-    				case eStarRegion.a:
+    				case eStarRegion.East:
 	    				SkyChart.ProjectionType=ProjectionType.HA18;
                         break;
-    				case eStarRegion.b:
+    				case eStarRegion.West:
 	    				SkyChart.ProjectionType=ProjectionType.HA6;
                         break;
-    				case eStarRegion.c:
+    				case eStarRegion.Meridian:
 	    				SkyChart.ProjectionType=ProjectionType.Meridian;
 	    				break;
-    				case eStarRegion.d:
+    				case eStarRegion.Pole:
 	    				SkyChart.ProjectionType=ProjectionType.Polar;
 	    				break;
 					default:

@@ -1,6 +1,5 @@
 using System.Windows.Forms;
 using RENLALIO.Zenrilio;
-using EQADataBase;
 
 namespace MisaLix
 {

@@ -8,7 +8,6 @@ using System.Threading;
 
 using MisaLix.Properties;
 
-using ASCOM.DriverAccess;
 
 using Ephemerids;
 using RENLALIO;
@@ -142,7 +141,7 @@ namespace MisaLix
             eStatusDB result = database.getSite(actualSite.Text, ref lat, ref lon, ref alt, ref temp, ref press, ref mplace);
             // Options change only when the site is found in the database. A failed lookup leaves
             // the previous site active.
-            if (result == eStatusDB.Ok)
+            if (result == eStatusDB.Success)
             {
                 options.observatoryLocation.ObsAltitude = alt;
                 options.observatoryLocation.ObsLatitude = lat;
@@ -181,7 +180,7 @@ namespace MisaLix
             int len = 0;
             string nam="";
             eStatusDB result = database.getScope(actualScope.Text, ref dia, ref len, ref nam);
-            if (result == eStatusDB.Ok)
+            if (result == eStatusDB.Success)
             {
                 options.ScopeDiameter = dia;
                 options.ScopeFocalLenght = len;
@@ -266,7 +265,7 @@ namespace MisaLix
             // only its own.
             DisProccessBtn();
             homeButton.BackColor = Color.CornflowerBlue;
-            ucProjection.RequestZone(eStarRegion.All);
+            ucProjection.RequestZone(eStarRegion.None);
             mainTab.SelectedTab = tabProjection;
             pnProccessContent.Visible = false;
             ucGuiderImgContainer.ShowGuidingMarks = false;
@@ -623,7 +622,7 @@ namespace MisaLix
             {
                 try
                 {
-                    if (direction != Interfaces.ePulseDir.Stop && direction != Interfaces.ePulseDir.NoMove)
+                    if (direction != Interfaces.ePulseDir.Stop && direction != Interfaces.ePulseDir.Stop)
                         driver.Move(direction);
                     else
                         driver.ReleaseMove();
@@ -635,7 +634,7 @@ namespace MisaLix
             {
                 driver = (Interfaces.GuiderInterface)guidercam;
 
-                if (direction != Interfaces.ePulseDir.Stop && direction != Interfaces.ePulseDir.NoMove)
+                if (direction != Interfaces.ePulseDir.Stop && direction != Interfaces.ePulseDir.Stop)
                     driver.Move(direction);
                 else
                     driver.ReleaseMove();
@@ -701,10 +700,10 @@ namespace MisaLix
             {
                 guidercam.StackMode = ucImageControl.StackMode;
                 guidercam.StackFrames = ucImageControl.StackFrames;
-                guidercam.ExposureMode = eCameraReadOutMode.Stack;
+                guidercam.ExposureMode = eCameraReadOutMode.ContinueStackMode;
             }
             else
-                guidercam.ExposureMode = eCameraReadOutMode.Normal;
+                guidercam.ExposureMode = eCameraReadOutMode.ContinueShortMode;
             ucGuiderImgContainer.ShowReticle = ucImageControl.ShowReticle;
             ucGuiderImgContainer.Zoom = ucImageControl.Zoom;
             // Cursor info is cleared when zoomed, since it would refer to unzoomed pixels.
@@ -816,7 +815,7 @@ namespace MisaLix
             // GetGuider may rewrite both the id and the parallel port through ref, and the stored
             // values come from those results.
             DevStatus ds = devices.GetGuider(ref newguiderid, ref options.GuideST4ParallelPort, ref newguider);
-            if (ds == DevStatus.OK)
+            if (ds == DevStatus.Ok)
             {
                 options.GuideMode = newguiderid;
                 guiderid = newguiderid;

@@ -20,9 +20,9 @@ namespace MisaLix
         {
             // Tells the guidercam the type of image to take
             if (status == StatusEnum.Calibrate)
-                this.guidercam.ExposureMode = RENLALIO.Camera.eCameraReadOutMode.CONTINUE;
+                this.guidercam.ExposureMode = RENLALIO.Camera.eCameraReadOutMode.SingleShoot;
             else
-                this.guidercam.ExposureMode = RENLALIO.Camera.eCameraReadOutMode.FRAME_TRANSFER;
+                this.guidercam.ExposureMode = RENLALIO.Camera.eCameraReadOutMode.ContinueShortMode;
 
             // Tells guidercam details of sensor
             this.options.CameraPixelSizeX = this.guidercam.PixelSizeX;
@@ -204,7 +204,7 @@ namespace MisaLix
 
             // Only Calibrate status uses CONTINUE mode. The next exposure waits, polling every 50
             // ms on the UI thread, until the guider reports that no pulse is in progress.
-            if (guidercam.ExposureMode == RENLALIO.Camera.eCameraReadOutMode.CONTINUE)
+            if (guidercam.ExposureMode == RENLALIO.Camera.eCameraReadOutMode.SingleShoot)
             {
                 while (guider.IsGuiding)
                     Thread.Sleep(50);
@@ -413,12 +413,12 @@ namespace MisaLix
             {
                 // The mount keeps moving east until EndCalibrate releases it. The star's trail
                 // gives the camera angle in CalcOrientation.
-                scope.Move(RENLALIO.Telescope.Interfaces.ePulseDir.MoveEast);
+                scope.Move(RENLALIO.Telescope.Interfaces.ePulseDir.East);
             }
 
             // Moves guidercam (for simulator)
             if (guidercam.Description == "Sim")
-                guidercam.Move(RENLALIO.Telescope.Interfaces.ePulseDir.MoveEast);
+                guidercam.Move(RENLALIO.Telescope.Interfaces.ePulseDir.East);
 
             status = StatusEnum.MeasuringAngle;
             InitMeasures();
@@ -455,22 +455,22 @@ namespace MisaLix
 
             // The star region picks the measurement: E gives azimuth, N/S give altitude and O
             // gives King's method. Any other region returns false, and cmdAction_Click then stops.
-            if (starlocation == RENLALIO.Database.eStarRegion.RegionE)
+            if (starlocation == RENLALIO.Database.eStarRegion.Meridian)
                 status = StatusEnum.MeasuringAzmtMissAlign;
             else
-                if (starlocation == RENLALIO.Database.eStarRegion.RegionN ||
-                    starlocation == RENLALIO.Database.eStarRegion.RegionS)
+                if (starlocation == RENLALIO.Database.eStarRegion.East ||
+                    starlocation == RENLALIO.Database.eStarRegion.West)
                     status = StatusEnum.MeasuringAltMissAlign;
                 else
-                    if (starlocation == RENLALIO.Database.eStarRegion.RegionO)
+                    if (starlocation == RENLALIO.Database.eStarRegion.Pole)
                         status = StatusEnum.MeasuringKing;
                     else
                         return false;
 
             InitMeasures();
 
-            status = starlocation == RENLALIO.Database.eStarRegion.RegionE ? StatusEnum.MeasuringAzmtMissAlign : StatusEnum.MeasuringAltMissAlign;
-            ucData.SetSem = RENLALIO.Controls.UCDriftPanel.eStatSem.SEM_UPD;
+            status = starlocation == RENLALIO.Database.eStarRegion.Meridian ? StatusEnum.MeasuringAzmtMissAlign : StatusEnum.MeasuringAltMissAlign;
+            ucData.SetSem = RENLALIO.Controls.UCDriftPanel.eStatSem.Yellow;
             toolTip1.SetToolTip(cmdAction, Messages.getString("_StopMeassures"));
 
             ucGuiderImgContainer.ShowCorrection = false;
@@ -482,7 +482,7 @@ namespace MisaLix
 
         private void EndAlign()
         {
-            ucData.SetSem = RENLALIO.Controls.UCDriftPanel.eStatSem.SEM_OK;
+            ucData.SetSem = RENLALIO.Controls.UCDriftPanel.eStatSem.Green;
             if (status == StatusEnum.MeasuringAltMissAlign)
             {
                 status = StatusEnum.AltMissAlignMeasured;
@@ -514,13 +514,13 @@ namespace MisaLix
 
             switch (starlocation)
             {
-                case RENLALIO.Database.eStarRegion.RegionN:
-                case RENLALIO.Database.eStarRegion.RegionS:
-                case RENLALIO.Database.eStarRegion.RegionO:
+                case RENLALIO.Database.eStarRegion.East:
+                case RENLALIO.Database.eStarRegion.West:
+                case RENLALIO.Database.eStarRegion.Pole:
                     wMissA = Messages.getString("_Altitude");
                     break;
 
-                case RENLALIO.Database.eStarRegion.RegionE:
+                case RENLALIO.Database.eStarRegion.Meridian:
                     wMissA = Messages.getString("_Azimut");
                     break;
             }
@@ -561,7 +561,7 @@ namespace MisaLix
         {
             InitMeasures();
             status = StatusEnum.MeasuringPE;
-            ucData.SetSem = RENLALIO.Controls.UCDriftPanel.eStatSem.SEM_UPD;
+            ucData.SetSem = RENLALIO.Controls.UCDriftPanel.eStatSem.Yellow;
 
             ucGuiderImgContainer.ShowGuidingMarks = true;
 
@@ -570,7 +570,7 @@ namespace MisaLix
 
         private void EndPE()
         {
-            ucData.SetSem = RENLALIO.Controls.UCDriftPanel.eStatSem.SEM_OK;
+            ucData.SetSem = RENLALIO.Controls.UCDriftPanel.eStatSem.Green;
 
             ucGuiderImgContainer.ShowGuidingMarks = false;
             toolTip1.SetToolTip(cmdAction, Messages.getString("_InitPE"));
@@ -622,7 +622,7 @@ namespace MisaLix
             if (guider != null)
             {
                 this.guider.StartGuider();
-                this.guider.SetGuideRates(RENLALIO.Telescope.Interfaces.eMoveRate.MOVE_SLOWEST);
+                this.guider.SetGuideRates(RENLALIO.Telescope.Interfaces.eMoveRate.Guide);
             }
 
             // Only calibrate adds trend to the graphics
@@ -633,7 +633,7 @@ namespace MisaLix
             ucGMeassures.DrawDCTrend = false;
 
             // Border indicator in green (in UCDriftPanel/sub SetSem)
-            ucData.SetSem = RENLALIO.Controls.UCDriftPanel.eStatSem.SEM_UPD;
+            ucData.SetSem = RENLALIO.Controls.UCDriftPanel.eStatSem.Yellow;
 
             if (status == StatusEnum.Calibrate)
                 toolTip1.SetToolTip(cmdCalibAutoguide, Messages.getString("_StopMeassures"));
@@ -645,7 +645,7 @@ namespace MisaLix
 
         private void EndGuide()
         {
-            ucData.SetSem = RENLALIO.Controls.UCDriftPanel.eStatSem.SEM_OK;
+            ucData.SetSem = RENLALIO.Controls.UCDriftPanel.eStatSem.Green;
 
             // END guiding
             if (this.guider != null)
@@ -789,7 +789,7 @@ namespace MisaLix
 
                     if (exactAngle)
                     {
-                        if (this.starlocation == RENLALIO.Database.eStarRegion.RegionN)
+                        if (this.starlocation == RENLALIO.Database.eStarRegion.East)
                             dAltAzmt *= -1;
                     }
                     else

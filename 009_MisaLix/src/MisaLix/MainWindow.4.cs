@@ -150,17 +150,17 @@ namespace MisaLix
             if (AngHour > 23 || AngHour < 1)
             {
                 this.optMeridianStar.Checked = true;
-                starlocation = RENLALIO.Database.eStarRegion.MERIDIAN;
+                starlocation = RENLALIO.Database.eStarRegion.Meridian;
             }
             else if (AngHour > 12)
             {
                 this.optEastStar.Checked = true;
-                starlocation = RENLALIO.Database.eStarRegion.EAST;
+                starlocation = RENLALIO.Database.eStarRegion.East;
             }
             else if (AngHour < 8)
             {
                 this.optWestStar.Checked = true;
-                starlocation = RENLALIO.Database.eStarRegion.WEST;
+                starlocation = RENLALIO.Database.eStarRegion.West;
             }
         }
         /// <summary>
@@ -345,15 +345,15 @@ namespace MisaLix
                 // Dec limits differ for positive and negative drift.
                 if (dDC > options.GuideDCLPlus * 3 || dDC < -options.GuideDCLMinus * 3 || Math.Abs(dAR) > options.GuideARL * 3)
                 {
-                    this.ucData.SetSem = RENLALIO.Controls.UCDriftPanel.eStatSem.ROJO;
+                    this.ucData.SetSem = RENLALIO.Controls.UCDriftPanel.eStatSem.Red;
                 }
                 else if (dDC > options.GuideDCLPlus || dDC < -options.GuideDCLMinus || Math.Abs(dAR) > options.GuideARL)
                 {
-                    this.ucData.SetSem = RENLALIO.Controls.UCDriftPanel.eStatSem.AMARILLO;
+                    this.ucData.SetSem = RENLALIO.Controls.UCDriftPanel.eStatSem.Yellow;
                 }
                 else
                 {
-                    this.ucData.SetSem = RENLALIO.Controls.UCDriftPanel.eStatSem.VERDE;
+                    this.ucData.SetSem = RENLALIO.Controls.UCDriftPanel.eStatSem.Green;
                 }
             }
             else if (status == StatusEnum.MeasuringKing || status == StatusEnum.MeasuringAzmtMissAlign || status == StatusEnum.MeasuringAltMissAlign)
@@ -362,11 +362,11 @@ namespace MisaLix
                 // listed leaves the light unchanged.
                 if (dT > 10)
                 {
-                    this.ucData.SetSem = RENLALIO.Controls.UCDriftPanel.eStatSem.VERDE;
+                    this.ucData.SetSem = RENLALIO.Controls.UCDriftPanel.eStatSem.Green;
                 }
                 else
                 {
-                    this.ucData.SetSem = RENLALIO.Controls.UCDriftPanel.eStatSem.ROJO;
+                    this.ucData.SetSem = RENLALIO.Controls.UCDriftPanel.eStatSem.Red;
                 }
             }
         }
@@ -377,27 +377,27 @@ namespace MisaLix
         private RENLALIO.Database.eStarRegion SetStarRegion()
         {
             // ZONA_OPTIMA is returned only for hour angles from 8 to 12 outside the polar cap.
-            RENLALIO.Database.eStarRegion tzstar = RENLALIO.Database.eStarRegion.ZONA_OPTIMA;
+            RENLALIO.Database.eStarRegion tzstar = RENLALIO.Database.eStarRegion.None;
             // position of the star
 
             if (scope.Target.Declination > 80 || scope.Target.Declination < -80)
             {   // Near the pole
-                tzstar = RENLALIO.Database.eStarRegion.POLAR;
+                tzstar = RENLALIO.Database.eStarRegion.Pole;
             }
             else
             {
                 double AngHour = scope.Target.GetHourAngle();
                 if (AngHour > 23 || AngHour < 1)
                 {   // Meridian
-                    tzstar = RENLALIO.Database.eStarRegion.MERIDIAN;
+                    tzstar = RENLALIO.Database.eStarRegion.Meridian;
                 }
                 else if (AngHour > 12)
                 {   // East
-                    tzstar = RENLALIO.Database.eStarRegion.EAST;
+                    tzstar = RENLALIO.Database.eStarRegion.East;
                 }
                 else if (AngHour < 8)
                 {   // West
-                    tzstar = RENLALIO.Database.eStarRegion.WEST;
+                    tzstar = RENLALIO.Database.eStarRegion.West;
                 }
             }
             return tzstar;
@@ -406,13 +406,13 @@ namespace MisaLix
         {
             switch (starlocation)
             {
-                case RENLALIO.Database.eStarRegion.EAST:
+                case RENLALIO.Database.eStarRegion.East:
                     this.optEastStar.Checked = true;
                     break;
-                case RENLALIO.Database.eStarRegion.WEST:
+                case RENLALIO.Database.eStarRegion.West:
                     this.optWestStar.Checked = true;
                     break;
-                case RENLALIO.Database.eStarRegion.MERIDIAN:
+                case RENLALIO.Database.eStarRegion.Meridian:
                     this.optMeridianStar.Checked = true;
                     break;
             }
@@ -421,7 +421,7 @@ namespace MisaLix
         {
             this.StarSet();
             // StarSet never yields ZONA_OPTIMA, so after it this branch always runs.
-            if (starlocation != RENLALIO.Database.eStarRegion.ZONA_OPTIMA)
+            if (starlocation != RENLALIO.Database.eStarRegion.None)
             {
                 string Msg = Messages.getString("_MsgProjectionSelStar");
                 Msg = Msg.Replace("#NL#", "\r\n\r\n");
@@ -430,17 +430,17 @@ namespace MisaLix
                 string coordenada = "";
                 switch (starlocation)
                 {
-                    case RENLALIO.Database.eStarRegion.EAST:
+                    case RENLALIO.Database.eStarRegion.East:
                         posicionSTR = Messages.getString("_East");
                         crdSTR = Messages.getString("_Altitude");
                         coordenada = "18h";
                         break;
-                    case RENLALIO.Database.eStarRegion.WEST:
+                    case RENLALIO.Database.eStarRegion.West:
                         posicionSTR = Messages.getString("_West");
                         crdSTR = Messages.getString("_Altitude");
                         coordenada = "6h";
                         break;
-                    case RENLALIO.Database.eStarRegion.MERIDIAN:
+                    case RENLALIO.Database.eStarRegion.Meridian:
                         posicionSTR = Messages.getString("_Meridian");
                         crdSTR = Messages.getString("_Azimut");
                         coordenada = "0h";
@@ -491,16 +491,16 @@ namespace MisaLix
             // Obtiene la ubicaciónde la estrella
             if (this.optEastStar.Checked)
             {
-                starlocation = RENLALIO.Database.eStarRegion.EAST;
+                starlocation = RENLALIO.Database.eStarRegion.East;
             }
             else if (this.optWestStar.Checked)
             {
-                starlocation = RENLALIO.Database.eStarRegion.WEST;
+                starlocation = RENLALIO.Database.eStarRegion.West;
             }
             else
             {
                 // Anything other than east or west, including no choice, is treated as meridian.
-                starlocation = RENLALIO.Database.eStarRegion.MERIDIAN;
+                starlocation = RENLALIO.Database.eStarRegion.Meridian;
             }
             // The not-exact option only applies to east and west stars.
             this.chkNotExact.Visible = optEastStar.Checked || optWestStar.Checked;

@@ -7,8 +7,6 @@ using System.Windows.Forms;
 using System.Globalization;
 using System.Diagnostics;
 
-using EQA.MessageXchg;
-using EQA.Configuration;
 using MisaLix.dialogs;
 
 namespace MisaLix
@@ -816,7 +814,7 @@ namespace MisaLix
                     
 					//Meter en guidercam el tipo de readoutmode
                     this.guidercam.ExposureMode = 
-                        RENLALIO.Camera.eCameraReadOutMode.eROMGuiding;
+                        RENLALIO.Camera.eCameraReadOutMode.ContinueShortMode;
 
                     //Meter en el simulador:
                     if (this.guidercam.Description == "Sim")
@@ -834,7 +832,7 @@ namespace MisaLix
                     this.ucGuiderImgContainer.CanSubFrame = this.guidercam.CanSubFrame;
                     this.ucImageControl.camera = this.guidercam;
 					// DSLR Cam
-					if (this.guidercam.CameraAccessType == RENLALIO.Camera.eCameraAccessType.eCamDSLR)
+					if (this.guidercam.CameraAccessType == RENLALIO.Camera.eCameraAccessType.EOS)
 						this.ucImageControl.ExposureTime = 1000;
                     this.guidercam.ImgReadyEvent += 
                         new RENLALIO.Camera.Camera.ImageReadyEvent(this.ImageReady);
@@ -891,13 +889,13 @@ namespace MisaLix
 
         private void UpdateVersion()
         {
-            string url;
-            string urlPopUp;
-            string version;
-            int length;
+            string url = "";
+            string urlPopUp = "";
+            string version = "";
+            int length = 0;
             string path;
 
-            if (this.options.CheckVersion(out url, out urlPopUp, out version, out length))
+            if (this.options.CheckVersion(ref url, ref urlPopUp, ref version, ref length))
             {
                 if (url != "")
                 {
@@ -989,8 +987,8 @@ namespace MisaLix
          
             RENLALIO.ValsaRio.Calc.CalcPixelXYFactor((double)this.options.ScopeFocalLenght,
                 PsizeX, PsizeY,
-                out prjx, out prjy,
-                out deltax, out deltay);
+                ref prjx, ref prjy,
+                ref deltax, ref deltay);
 
 			this.prj.CameraAngle = this.guidercam.Angle;
 			this.prj.ArcSecPerPixelX = deltax;

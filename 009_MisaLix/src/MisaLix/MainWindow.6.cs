@@ -2,22 +2,10 @@ using System;
 using System.Drawing.Imaging;
 using System.Windows.Forms;
 
-using EQADB= EQA.Base;
 using EQAControls= RENLALIO.Controls;
 using EQADevices= RENLALIO.Devices;
-using EQA.Base.Helper_Tools;
-using EQA.Base.Image_AAG;
-using EQA.Base.Image_ASCOM;
-using EQA.Base.Settings;
-using EQAi18n = RENLALIO.i18n.i18n;
 using RENLALIO.ValsaRio;
-using EQA.ImgRgn;
-using EQA.ImgRgn.Image_Region;
-using EQA.ImgRgn.SearchEngine;
 using RENLALIO.Telescope.Interfaces;
-using EQA.Objects;
-using EQA.Object_Mount;
-using static RENLALIO.Base.Settings.Global_Variables;
 
 namespace MisaLix
 {

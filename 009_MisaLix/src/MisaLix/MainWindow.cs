@@ -11,12 +11,9 @@ using RENLALIO.Controls;
 using RENLALIO.Controls.CameraControls;
 using RENLALIO.Devices;
 using RENLALIO.i18n;
-using EQA.Scope;
 using RENLALIO.Telescope;
 using RENLALIO.Telescope.Interfaces;
-using RENLALIO.ValsaRio.Telescope;
 using MisaLix.Utils;
-using ASCOM.DriverAccess;
 
 using System;
 using System.Collections;
@@ -324,7 +321,7 @@ namespace MisaLix
 
 				// BASE DE DATOS
 
-                eStatusDB DBStatus = eStatusDB.Connected;
+                eStatusDB DBStatus = eStatusDB.Success;
                 // Cargar base de datos
                 string cs_DBConnectionString = "ServerType=1";
                 cs_DBConnectionString += ";Database=" + Path.GetDirectoryName(Application.ExecutablePath) + "\\misalix.db";
@@ -340,7 +337,7 @@ namespace MisaLix
                 // the try block runs.
                 database = new eqDatabase(DBPath, ref DBStatus);
                 string moreinfo;
-                if (DBStatus == eStatusDB.Disconnected)
+                if (DBStatus == eStatusDB.ConectionError)
                 {
                     moreinfo = Messages.getString("_RunInitError");
                     // Message strings mark line breaks with #NL#. Each one becomes a blank line in
@@ -433,13 +430,13 @@ namespace MisaLix
 				double jd=coord.JulianDay();
 				
 				// obtenemos A.R y D.C del cenit
-				coord.Horizontal2Equatorial(jd,0,90,out ar, out dc);
+				coord.Horizontal2Equatorial(jd,0,90,ref ar, ref dc);
 				// The scope target starts at the zenith. The same Target is handed to the target,
 				// guider image and goto controls.
 				scope.Target.RightAscension=ar;
 				scope.Target.Declination=dc;
 				// Transformamos coordenadas ecuatoriales a epoca J2000
-				coord.Precession(jd,jd2000,ar,dc,out arp,out dcp);
+				coord.Precession(jd,jd2000,ar,dc,ref arp,ref dcp);
 
 				// Construimos el objetivo para la proyeccion
 				Ephemerids.StarObject t=new Ephemerids.StarObject();
@@ -479,7 +476,7 @@ namespace MisaLix
                 pixdrift = new Measures();
                 imgcomparer = new ImgComparer();
                 ucGMeassures.Measure=mediciones;
-                ucGMeassures.Curvetype=UCGraph.graphType.Stellar;
+                ucGMeassures.Curvetype=UCGraph.graphType.realtime;
                 ucGMeassures.ForceGraph=true;	// Mostrar siempre las graficas elija el guiador
                 ucPicMeasures1.Mediciones = mediciones;
                 ucPicMeasures1.Pulsos = guidepulses;
@@ -494,7 +491,7 @@ namespace MisaLix
 				ucGuiderImgContainer.KeyPressed+=new ControlPadKeyPressed(ControlPadKeyPressed);
 
                 ucGuiderImgContainer.ShowReticle = true;
-                ucGuiderImgContainer.ChangeShowMode(UCImgCOntainer.ShowMode.Guiding_Stellar);
+                ucGuiderImgContainer.ChangeShowMode(UCImgCOntainer.ShowMode.AutoStretchMode);
                 ucGuiderImgContainer.CanSubFrame = true;
                 ucGuiderImgContainer.CameraPixelSizeX = options.CameraPixelSizeX;
                 ucGuiderImgContainer.CameraPixelSizeY = options.CameraPixelSizeY;

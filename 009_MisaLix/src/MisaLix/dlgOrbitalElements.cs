@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Collections;
-using ASCOM.DriverAccess;
 
 namespace MisaLix {
     /// <summary>
@@ -952,9 +951,9 @@ namespace MisaLix {
         /// </summary>
         private void FindObject() {
             orbit = new Ephemerids.OrbitalElements();
-            RENLALIO.Database.Interfaces.eStatusDB status = RENLALIO.Database.Interfaces.eStatusDB.PARAMETROSDETERMINADOS;
+            RENLALIO.Database.Interfaces.eStatusDB status = RENLALIO.Database.Interfaces.eStatusDB.Success;
             status = database.GetSolarSysObject(TId.Text.Trim(), ref eph, ref orbit, true);
-            if(status == RENLALIO.Database.Interfaces.eStatusDB.PARAMETROSDETERMINADOS) {
+            if(status == RENLALIO.Database.Interfaces.eStatusDB.Success) {
                 // && binds tighter than ||. The entry counts as an asteroid when its type is "A",
                 // or when q is zero while M and a are not. Anything else is treated as a comet.
                 if(orbit.ObjetType == "A" || (orbit.q == 0 && orbit.M != 0) && orbit.a != 0) {

@@ -937,7 +937,7 @@ namespace MisaLix
 					(double)float.Parse(queryDistance.Text), 
 					queryAditionalInfo.Text, (double)float.Parse(queryMagnitudeA.Text), 
 					(double)float.Parse(queryMagnitudeB.Text), comboBoxObjectType.Text, 
-					comboBoxContellations.Text) == eStatusDB.statusDone)
+					comboBoxContellations.Text) == eStatusDB.Success)
 				{
 					MessageBox.Show("Objeto insertado correctamente", "MisaLix", MessageBoxButtons.OK, 
 					MessageBoxIcon.Information);
@@ -1010,7 +1010,7 @@ namespace MisaLix
 		{
 			// The object is identified only by the name in the object combo. The selected catalog
 			// is not passed.
-			if(databaseUTO.deleteUserObject(comboBoxObjectList.Text) == eStatusDB.statusDone)
+			if(databaseUTO.deleteUserObject(comboBoxObjectList.Text) == eStatusDB.Success)
 			{
 				MessageBox.Show("Objeto borrado correctamente", "MisaLix", MessageBoxButtons.OK, 
 					MessageBoxIcon.Information);
@@ -1109,7 +1109,7 @@ namespace MisaLix
 		private void comboBoxCatalogs_SelectedIndexChanged(object sender, System.EventArgs e)
 		{
 			catalogObjectList.Clear();
-			if(databaseUTO.getObjectListFromCatalog(comboBoxCatalogs.Text, ref catalogObjectList) == eStatusDB.statusDone)
+			if(databaseUTO.getObjectListFromCatalog(comboBoxCatalogs.Text, ref catalogObjectList) == eStatusDB.Success)
 			{
 				// ArrayList raises no change notifications. Clearing the source and assigning the
 				// list again forces the combo to show the refilled contents.
@@ -1124,7 +1124,7 @@ namespace MisaLix
 		private void buttonAddCatalog_Click(object sender, System.EventArgs e)
 		{
 			// The new catalog's name is the text typed into the catalog combo.
-			if(databaseUTO.addUserCatalog(comboBoxCatalogs.Text) == eStatusDB.statusDone)
+			if(databaseUTO.addUserCatalog(comboBoxCatalogs.Text) == eStatusDB.Success)
 			{
 				MessageBox.Show("Catálogo insertado correctamente", "MisaLix", MessageBoxButtons.OK, 
 					MessageBoxIcon.Information);
@@ -1152,7 +1152,7 @@ namespace MisaLix
 		private void buttonDeleteCatalog_Click(object sender, System.EventArgs e)
 		{
 			//Borramos un catálogo a través de databaseUTO.deleteUserCatalog(...)
-			if(databaseUTO.deleteUserCatalog(comboBoxCatalogs.Text) == eStatusDB.statusDone)
+			if(databaseUTO.deleteUserCatalog(comboBoxCatalogs.Text) == eStatusDB.Success)
 			{
 				MessageBox.Show("Catálogo borrado correctamente", "MisaLix", MessageBoxButtons.OK, 
 					MessageBoxIcon.Information);

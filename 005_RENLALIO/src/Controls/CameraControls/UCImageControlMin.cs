@@ -583,9 +583,9 @@ namespace RENLALIO.Controls.CameraControls
 				// Any index other than 0, including -1 with nothing selected, reads as Sum.
 				if (this.cStackMethod.SelectedIndex != 0)
 				{
-					return eCameraStackMode.Sum;
+					return eCameraStackMode.StackSum;
 				}
-				return eCameraStackMode.Average;
+				return eCameraStackMode.StackMean;
 			}
 		}
 		public bool Stack
@@ -982,7 +982,7 @@ namespace RENLALIO.Controls.CameraControls
 			if (this.cam != null && this.cam.IsConnected)
 			{
 				eCameraStatus cameraState = this.cam.CameraState;
-				if (cameraState == eCameraStatus.Exposing)
+				if (cameraState == eCameraStatus.CameraExposing)
 				{
 					TimeSpan elapsed = DateTime.Now.Subtract(this.cam.LastStartTime);
 					// Remaining time as a share of the last exposure, turned into elapsed percent.

@@ -1060,7 +1060,7 @@ namespace RENLALIO.Controls.CameraControls
         {
             try
             {
-                KeyPressed(this, ePulseDir.Nord);
+                KeyPressed(this, ePulseDir.North);
             }
             catch { }
         }
@@ -1069,7 +1069,7 @@ namespace RENLALIO.Controls.CameraControls
         {
             try
             {
-                KeyPressed(this, ePulseDir.Sud);
+                KeyPressed(this, ePulseDir.South);
             }
             catch { }
         }
@@ -1077,7 +1077,7 @@ namespace RENLALIO.Controls.CameraControls
         private void cmdW_MouseDown(object sender, MouseEventArgs e)
         {
             ePulseDir dir = 0;
-            dir = ePulseDir.Est;
+            dir = ePulseDir.East;
             try
             {
                 KeyPressed(this, dir);
@@ -1100,7 +1100,7 @@ namespace RENLALIO.Controls.CameraControls
         {
             try
             {
-                KeyPressed(this, ePulseDir.NonePulse);
+                KeyPressed(this, ePulseDir.None);
             }
             catch { }
         }

@@ -261,19 +261,19 @@ namespace RENLALIO.Controls.ScopeControls
         private void gotoButton_Click(object sender, EventArgs e)
         {
             if (scopeCommand != null)
-                scopeCommand(this, eScopePadCommand.Goto, -1);
+                scopeCommand(this, eScopePadCommand.Slew, -1);
         }
 
         private void getTargetButton_Click(object sender, EventArgs e)
         {
             if (scopeCommand != null)
-                scopeCommand(this, eScopePadCommand.GetScopeCoord, -1);
+                scopeCommand(this, eScopePadCommand.GetPos, -1);
         }
 
         private void abortSlewButton_Click(object sender, EventArgs e)
         {
             if (scopeCommand != null)
-                scopeCommand(this, eScopePadCommand.Halt, -1);
+                scopeCommand(this, eScopePadCommand.Stop, -1);
         }
         /// <summary>
         /// Handlers are kept in private fields so CalcDC, CalcAR and the button handlers can invoke

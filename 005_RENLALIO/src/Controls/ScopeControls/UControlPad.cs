@@ -158,7 +158,7 @@ namespace RENLALIO.Controls.ScopeControls
             if (Command != null)
             {
                 // Sends the combo's index: 0 to 3 in list order, or -1 when nothing is selected.
-                Command(this, eScopePadCommand.SetGuideRate, cbGuideMode.SelectedIndex);
+                Command(this, eScopePadCommand.Guidespeed, cbGuideMode.SelectedIndex);
             }
         }
 

@@ -189,7 +189,7 @@ namespace RENLALIO.Controls.dialogs
 
 			// The list is bound only on success. Otherwise it stays empty and unbound until an
 			// import adds a route.
-			if(db.getRoutes(ref routes)==eStatusDB.OK)
+			if(db.getRoutes(ref routes)==eStatusDB.Success)
 			{
 				routesList.DataSource=routes;
 			}
@@ -249,7 +249,7 @@ namespace RENLALIO.Controls.dialogs
 					"\"?","Confirmación de borrado",MessageBoxButtons.YesNo);
 				if(dr==DialogResult.Yes)
 				{
-					if(db.delRoute(routesList.SelectedItem.ToString())==eStatusDB.OK)
+					if(db.delRoute(routesList.SelectedItem.ToString())==eStatusDB.Success)
 					{
 						MessageBox.Show("Planificación borrada con éxito","MisaLix",MessageBoxButtons.OK,MessageBoxIcon.Asterisk);
 						// Remove by the list's index before rebinding; indices match because
@@ -494,7 +494,7 @@ namespace RENLALIO.Controls.dialogs
 						// still empty, so the caller does not reload the list.
 						if(!rutas.Contains(title))
 						{
-							if(db.addRoute(title,author,comment)==eStatusDB.OK)
+							if(db.addRoute(title,author,comment)==eStatusDB.Success)
 							{
 								// Set only when addRoute succeeds. The caller uses it to decide
 								// whether to refresh the list.
@@ -514,7 +514,7 @@ namespace RENLALIO.Controls.dialogs
 				{
 					if(routeAdded)
 					{
-						if(db.addObjectToRoute(title,objectName,objectComment)==eStatusDB.OK)
+						if(db.addObjectToRoute(title,objectName,objectComment)==eStatusDB.Success)
 						{
 							nameRead=false;
 							timeRead=false;

@@ -100,7 +100,7 @@ namespace RENLALIO.ValsaRio
 
             lastARPulse = new pulseInfo();
             lastDCPulse = new pulseInfo();
-            lastDCPulseDir = ePulseDir.PULSE_CENTER;
+            lastDCPulseDir = ePulseDir.None;
         }
 
         ~AutoguidingBase()
@@ -178,15 +178,15 @@ namespace RENLALIO.ValsaRio
             
             // A 100 ms north pulse counts as the last Dec pulse, so the next guide interval is at
             // least 100 ms plus GuideReadLapse.
-            lastDCPulse.direction = ePulseDir.PULSE_NORTH;
+            lastDCPulse.direction = ePulseDir.North;
             lastDCPulse.duration = 100; 
-            lastDCPulseDir = ePulseDir.PULSE_NORTH;
+            lastDCPulseDir = ePulseDir.North;
 
             lastARPulse.duration = 0;
             
             options.GuideModel = 1; //guia normal
 
-            lastARPulse.direction = ePulseDir.PULSE_CENTER;
+            lastARPulse.direction = ePulseDir.None;
         }
 
 
@@ -201,7 +201,7 @@ namespace RENLALIO.ValsaRio
 
         public ePulseDir Autoguide(double dT, double dAR, double dDC, double dX, double dY)
         {
-            ePulseDir dir = ePulseDir.PULSE_CENTER;
+            ePulseDir dir = ePulseDir.None;
 
             //filtro 1D
             wavRA.AddSample(dT, new double[]{ dAR });
@@ -256,7 +256,7 @@ namespace RENLALIO.ValsaRio
 
                         // Directions are flags, so north and the RA direction go out in one
                         // command.
-                        dir = ePulseDir.PULSE_NORTH | pulseRA.direction;
+                        dir = ePulseDir.North | pulseRA.direction;
                         //contador de inicio de la guía para medir el tiempo, 
                         //el máximo de ellos se utilizará como la frecuencia mínima de correción
                         lastguide = new TimeSpan(DateTime.Now.Ticks);

@@ -136,7 +136,7 @@ namespace RENLALIO.ValsaRio
             this.ComputePulse(dT, GuideARAxis, deltaX, GuideDCAxis, deltaY, ref this.lastARPulse, ref this.lastDCPulse);
             // The record is signed, with West and South stored negative. dT is scaled by 60, as in
             // the debug text.
-            base.guidepulses.Add((double) ((this.lastARPulse.direction == ePulseDir.Pls_W) ? -this.lastARPulse.duration : this.lastARPulse.duration), (double) ((this.lastDCPulse.direction == ePulseDir.Pls_S) ? -this.lastDCPulse.duration : this.lastDCPulse.duration), dT * 60.0);
+            base.guidepulses.Add((double) ((this.lastARPulse.direction == ePulseDir.West) ? -this.lastARPulse.duration : this.lastARPulse.duration), (double) ((this.lastDCPulse.direction == ePulseDir.South) ? -this.lastDCPulse.duration : this.lastDCPulse.duration), dT * 60.0);
             if ((dir = this.lastARPulse.direction | this.lastDCPulse.direction) != ePulseDir.None)
             {
                 if (this.lastDCPulse.direction != ePulseDir.None)
@@ -182,7 +182,7 @@ namespace RENLALIO.ValsaRio
                     // After a pulse the other way (south for DecP, north for DecM), a fixed
                     // backlash-length pulse replaces the fitted one, provided it exceeds
                     // GuideMinPulseDec. Aggressivity still scales it.
-                    if ((this.lastDCPulseDir == ePulseDir.Pls_S) && (base.options.GuideBacklashDCValue > base.options.GuideMinPulseDec))
+                    if ((this.lastDCPulseDir == ePulseDir.South) && (base.options.GuideBacklashDCValue > base.options.GuideMinPulseDec))
                     {
                         pulseDec.Gain = 0.0;
                         pulseDec.Offset = base.options.GuideBacklashDCValue;
@@ -202,7 +202,7 @@ namespace RENLALIO.ValsaRio
                 else if (Math.Sign(deltaY) == Math.Sign(this.infoGuideDecM.dX.Sum))
                 {
                     num2 = Math.Sign((double) ((deltaY * this.infoGuideDecM.dT.Sum) / this.infoGuideDecM.dX.Sum));
-                    if ((this.lastDCPulseDir == ePulseDir.Pls_N) && (base.options.GuideBacklashDCValue > base.options.GuideMinPulseDec))
+                    if ((this.lastDCPulseDir == ePulseDir.North) && (base.options.GuideBacklashDCValue > base.options.GuideMinPulseDec))
                     {
                         pulseDec.Gain = 0.0;
                         pulseDec.Offset = base.options.GuideBacklashDCValue;
@@ -231,11 +231,11 @@ namespace RENLALIO.ValsaRio
                 }
                 if (num != 0.0)
                 {
-                    pulseDec.direction = (num > 0.0) ? ePulseDir.Pls_N : ePulseDir.Pls_S;
+                    pulseDec.direction = (num > 0.0) ? ePulseDir.North : ePulseDir.South;
                     num = Math.Abs(num);
                     double num3 = base.options.GuideMaxPulseDec;
                     pulseDec.duration = (int) Math.Round(Math.Min((double) num3, Math.Abs(num)));
-                    this.strDebug = this.strDebug + " : " + pulseDec.duration.ToString("F0") + ((pulseDec.direction == ePulseDir.Pls_N) ? "N" : "S");
+                    this.strDebug = this.strDebug + " : " + pulseDec.duration.ToString("F0") + ((pulseDec.direction == ePulseDir.North) ? "N" : "S");
                 }
             }
             if ((GuideARAxis && base.options.GuideARAxis) && (Math.Abs(deltaX) > guideARL))
@@ -278,10 +278,10 @@ namespace RENLALIO.ValsaRio
 
                 if (num != 0.0)
                 {
-                    pulseRA.direction = (num > 0.0) ? ePulseDir.Pls_E : ePulseDir.Pls_W;
+                    pulseRA.direction = (num > 0.0) ? ePulseDir.East : ePulseDir.West;
                     num = Math.Abs(num);
                     pulseRA.duration = (int) Math.Round(Math.Min((double) base.options.GuideMaxPulseRA, num));
-                    this.strDebug = this.strDebug + " : " + pulseRA.duration.ToString("F0") + ((pulseRA.direction == ePulseDir.Pls_E) ? "E" : "W");
+                    this.strDebug = this.strDebug + " : " + pulseRA.duration.ToString("F0") + ((pulseRA.direction == ePulseDir.East) ? "E" : "W");
                 }
             }
         }
@@ -325,7 +325,7 @@ namespace RENLALIO.ValsaRio
             // mbk is the north step used while measuring backlash; charging uses twice that.
             this.mbk = 500;
             // calibInit replaces this according to GuideCalibBacklash.
-            this.lastDCPulseDir = ePulseDir.Pls_S;
+            this.lastDCPulseDir = ePulseDir.South;
             this.calibState = eCalibState.calibInit;
         }
 
@@ -357,7 +357,7 @@ namespace RENLALIO.ValsaRio
                     this.send = !this.send;
                     this.start[1] = dY;
                     this.calibState = (options.GuideDecCalibCicles > 0) ? eCalibState.chargeBacklash : eCalibState.initCicle;
-                    this.lastDCPulseDir = (this.options.GuideCalibBacklash) ? ePulseDir.Pls_S : ePulseDir.Pls_N;
+                    this.lastDCPulseDir = (this.options.GuideCalibBacklash) ? ePulseDir.South : ePulseDir.North;
                     break;
 
                 // Sends pulses of 2*mbk in lastDCPulseDir (south when backlash is measured, north
@@ -386,7 +386,7 @@ namespace RENLALIO.ValsaRio
 
                         if (this.options.GuideCalibBacklash)
                         {
-                            this.lastDCPulseDir = ePulseDir.Pls_N;
+                            this.lastDCPulseDir = ePulseDir.North;
                             this.calibState = eCalibState.calibBacklash;
                         }
                         else
@@ -461,7 +461,7 @@ namespace RENLALIO.ValsaRio
                     }
                     start[1] = dY;
                     this.lastguide = new TimeSpan(DateTime.Now.Ticks);
-                    this.guider.PulseGuide(ePulseDir.Pls_N, mbk);
+                    this.guider.PulseGuide(ePulseDir.North, mbk);
                     this.pls[1] += mbk;
                     ldec = mbk;
                     this.debugString[1] = "Calibrating backlash: " + this.pls[1].ToString();
@@ -476,7 +476,7 @@ namespace RENLALIO.ValsaRio
                         int axis;
                         if (!this.axisEnd[0])
                         {
-                        if (this.lastARPulseDir == ePulseDir.Pls_E)
+                        if (this.lastARPulseDir == ePulseDir.East)
                         {
                             this.infoGuideARP.Add(this.start[0] - dAR, this.pls[0]);
                             this.debugString[0] = "  East pls: " + this.pls[0].ToString() + " dAR: " + (this.start[0] - dAR).ToString();
@@ -503,7 +503,7 @@ namespace RENLALIO.ValsaRio
                             // GuideDualAxis is set. This must match the sending half.
                             if (this.axisEnd[0] || this.options.GuideDualAxis)
                             {
-                                if (this.lastDCPulseDir == ePulseDir.Pls_N)
+                                if (this.lastDCPulseDir == ePulseDir.North)
                                 {
                                     this.infoGuideDecP.Add(this.start[1] - dDC, this.pls[1]);
                                     this.debugString[1] = "  North pls: " + this.pls[1].ToString() + " dDC: " + (this.start[1] - dDC).ToString();
@@ -547,13 +547,13 @@ namespace RENLALIO.ValsaRio
                                             this.pls[1] = this.options.GuideBacklashDCValue + 0x3e8;
                                             if (this.pulseAxisDir[1][this.currentDir[1]] == 0.0)
                                             {
-                                                dir = ePulseDir.Pls_S;
+                                                dir = ePulseDir.South;
                                                 this.debugString[1] = "  BACKLASH Pulse South: " + this.options.GuideBacklashDCValue.ToString();
                                                 ldec = this.options.GuideBacklashDCValue;
                                             }
                                             else
                                             {
-                                                dir = ePulseDir.Pls_N;
+                                                dir = ePulseDir.North;
                                                 this.debugString[1] = "  BACKLASH Pulse North: " + this.options.GuideBacklashDCValue.ToString();
                                                 ldec = -this.options.GuideBacklashDCValue;
                                             }
@@ -604,7 +604,7 @@ namespace RENLALIO.ValsaRio
                         this.pls[0] = this.pulseTAxis[0] * this.factTAxis[0][this.currentTMult[0]];
                         if (this.pulseAxisDir[0][this.currentDir[0]] == 2.0)
                         {
-                            this.lastARPulseDir = ePulseDir.Pls_E;
+                            this.lastARPulseDir = ePulseDir.East;
                             this.debugString[0] = "pulse axis East : " + this.pls[0];
                             if (this.debugMessage != null)
                             {
@@ -613,7 +613,7 @@ namespace RENLALIO.ValsaRio
                         }
                         else
                         {
-                            this.lastARPulseDir = ePulseDir.Pls_W;
+                            this.lastARPulseDir = ePulseDir.West;
                             this.debugString[0] = "pulse axis West : " + this.pls[0];
                             if (this.debugMessage != null)
                             {
@@ -626,7 +626,7 @@ namespace RENLALIO.ValsaRio
                         this.pls[1] = this.pulseTAxis[1] * this.factTAxis[0][this.currentTMult[1]];
                         if (this.pulseAxisDir[1][this.currentDir[1]] == 0.0)
                         {
-                            this.lastDCPulseDir = ePulseDir.Pls_N;
+                            this.lastDCPulseDir = ePulseDir.North;
                             this.debugString[1] = "pulse axis North : " + this.pls[1];
                             if (this.debugMessage != null)
                             {
@@ -635,7 +635,7 @@ namespace RENLALIO.ValsaRio
                         }
                         else
                         {
-                            this.lastDCPulseDir = ePulseDir.Pls_S;
+                            this.lastDCPulseDir = ePulseDir.South;
                             this.debugString[1] = "pulse axis South : -" + this.pls[1];
                             if (this.debugMessage != null)
                             {

@@ -83,16 +83,16 @@ namespace RENLALIO.ValsaRio
             ComputePulse(dT, GuideARAxis, deltaX, GuideDCAxis, deltaY, ref lastARPulse, ref lastDCPulse);
 
             // Durations are stored signed, with WEST and SOUTH negative.
-            guidepulses.Add(lastARPulse.direction == ePulseDir.WEST ? -lastARPulse.duration : lastARPulse.duration,
-                            lastDCPulse.direction == ePulseDir.SOUTH ? -lastDCPulse.duration : lastDCPulse.duration,
+            guidepulses.Add(lastARPulse.direction == ePulseDir.West ? -lastARPulse.duration : lastARPulse.duration,
+                            lastDCPulse.direction == ePulseDir.South ? -lastDCPulse.duration : lastDCPulse.duration,
                             dT * 60);
 
             // Flag directions are combined so that both axes are sent in one PulseGuide call.
             ePulseDir pulseDir = lastARPulse.direction | lastDCPulse.direction;
 
-            if (pulseDir != ePulseDir.NONE)
+            if (pulseDir != ePulseDir.None)
             {
-                if (lastDCPulse.direction != ePulseDir.NONE)
+                if (lastDCPulse.direction != ePulseDir.None)
                     lastDCPulseDir = lastDCPulse.direction;
                 updateStatistics = true;
                 lastGuideT = guidepulses.Count - 1;
@@ -111,14 +111,14 @@ namespace RENLALIO.ValsaRio
                     bool GuideDCAxis, double deltaY, ref pulseInfo pulseRA, ref pulseInfo pulseDec)
         {
             int backlash = 0;
-            pulseDec.direction = ePulseDir.NONE;
+            pulseDec.direction = ePulseDir.None;
             pulseDec.duration = 0;
-            pulseRA.direction = ePulseDir.NONE;
+            pulseRA.direction = ePulseDir.None;
             pulseRA.duration = 0;
             double T = dT * 60;
 
-            ePulseDir RApulse = ePulseDir.NONE;
-            ePulseDir DCpulse = ePulseDir.NONE;
+            ePulseDir RApulse = ePulseDir.None;
+            ePulseDir DCpulse = ePulseDir.None;
             int RAduration = 0;
             int DCduration = 0;
             double PID;
@@ -141,7 +141,7 @@ namespace RENLALIO.ValsaRio
                 if (options.GuideInvertDCAxis) // se invierte la correccion
                     PID *= -1;
                 // Decide a que direccion de semieje corresponde
-                DCpulse = PID < 0 ? ePulseDir.SOUTH : ePulseDir.NORTH;
+                DCpulse = PID < 0 ? ePulseDir.South : ePulseDir.North;
                 // multiplica el PID por la agresividad
                 PID = Math.Abs(PID) * options.GuideDCAggressivity;
                 // Example: PID -3.2 with aggressivity 50 gives 160, which is capped to
@@ -150,7 +150,7 @@ namespace RENLALIO.ValsaRio
 
                 // Backlash is flagged only with positive aggressivity, the option enabled, and a
                 // direction different from the stored last declination direction.
-                if (options.GuideDCAggressivity > 0 && options.GuideBacklashDC && lastDCPulse.direction != ePulseDir.NONE)
+                if (options.GuideDCAggressivity > 0 && options.GuideBacklashDC && lastDCPulse.direction != ePulseDir.None)
                     if (lastDCPulse.direction != DCpulse)
                     {
                         backlashDC = true;
@@ -161,7 +161,7 @@ namespace RENLALIO.ValsaRio
                 pulseDec.duration = DCduration;
             }
             else
-                lastDCPulse.direction = ePulseDir.NONE;
+                lastDCPulse.direction = ePulseDir.None;
 
             double ARKp = options.GuideARK;
             double ARKi = options.GuideARQ;
@@ -177,12 +177,12 @@ namespace RENLALIO.ValsaRio
                 if (options.GuideInvertARAxis) // se invierte la correccion
                     PID *= -1;
                 // Decide a que direccion de semieje corresponde
-                RApulse = PID < 0 ? ePulseDir.WEST : ePulseDir.EAST;
+                RApulse = PID < 0 ? ePulseDir.West : ePulseDir.East;
                 PID = Math.Abs(PID) * options.GuideARAggressivity;
                 RAduration = Convert.ToInt32(Math.Round(Math.Min(options.GuideMaxPulseRA, PID)));
 
                 // Backlash is flagged on every EAST pulse, not only on a reversal.
-                if (options.GuideARAggressivity > 0 && options.GuideBacklashAR && RApulse == ePulseDir.EAST)
+                if (options.GuideARAggressivity > 0 && options.GuideBacklashAR && RApulse == ePulseDir.East)
                 {
                     backlashRA = true;
                     backlash = Math.Max(backlash, options.GuideBacklashARValue);
@@ -193,7 +193,7 @@ namespace RENLALIO.ValsaRio
                 pulseRA.duration = RAduration;
             }
             else
-                lastARPulse.direction = ePulseDir.NONE;
+                lastARPulse.direction = ePulseDir.None;
 
             // These are stored after both axes, so the next call sees this sample's errors and
             // interval.
@@ -216,7 +216,7 @@ namespace RENLALIO.ValsaRio
 
         public override ePulseDir Calibrate(double dT, double dAR, double dDC, double dX, double dY, ref bool endCalib, ref bool resetRefPoint)
         {
-            ePulseDir pulsedir = ePulseDir.NONE;
+            ePulseDir pulsedir = ePulseDir.None;
             guidecalib.Add(dAR, dDC, dT * 60);
             // Thresholds are recomputed every calibsamples measurements, i.e. after 20, 40 and so
             // on.
@@ -269,7 +269,7 @@ namespace RENLALIO.ValsaRio
         public void Reset()
         {
             duration = 0;
-            direction = ePulseDir.NONE;
+            direction = ePulseDir.None;
             Gain = 0;
             Offset = 0;
             regresionList = 0;

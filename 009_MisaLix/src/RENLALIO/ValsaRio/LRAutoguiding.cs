@@ -194,13 +194,13 @@ namespace RENLALIO.ValsaRio
             // West and South are stored as negative durations, so UpdateStatistics gets the signed
             // pulse that caused the next measured shift. The time is scaled by 60, as in the debug
             // text.
-            guidepulses.Add((lastARPulse.direction == ePulseDir.guideWest) ? -lastARPulse.duration : (double)lastARPulse.duration,
-                            (lastDCPulse.direction == ePulseDir.guideSouth) ? -lastDCPulse.duration : (double)lastDCPulse.duration,
+            guidepulses.Add((lastARPulse.direction == ePulseDir.West) ? -lastARPulse.duration : (double)lastARPulse.duration,
+                            (lastDCPulse.direction == ePulseDir.South) ? -lastDCPulse.duration : (double)lastDCPulse.duration,
                             dT * 60);
             dir = this.lastARPulse.direction | this.lastDCPulse.direction;
-            if (dir != ePulseDir.guideNone)
+            if (dir != ePulseDir.None)
             {
-                if (this.lastDCPulse.direction != ePulseDir.guideNone)
+                if (this.lastDCPulse.direction != ePulseDir.None)
                 {
                     // Only an issued Dec pulse moves decSide and lastDCPulseDir. Skipped
                     // corrections leave the backlash side as it was.
@@ -215,7 +215,7 @@ namespace RENLALIO.ValsaRio
                 guider.PulseGuide(dir, lastARPulse.duration, lastDCPulse.duration);
             }
             //Debug message
-            if (dir != ePulseDir.guideNone && this.debugMessage != null) debugMessage(strDebug);
+            if (dir != ePulseDir.None && this.debugMessage != null) debugMessage(strDebug);
 
             return dir;
         }
@@ -240,9 +240,9 @@ namespace RENLALIO.ValsaRio
             fpls = 0;
             // Both commands start as no movement, so a disabled axis or an error inside the dead
             // band returns guideNone with zero duration.
-            pulseDec.direction = ePulseDir.guideNone;
+            pulseDec.direction = ePulseDir.None;
             pulseDec.duration = 0;
-            pulseRA.direction = ePulseDir.guideNone;
+            pulseRA.direction = ePulseDir.None;
             pulseRA.duration = 0;
 
             if (GuideDCAxis)//Corrección del Dec
@@ -262,7 +262,7 @@ namespace RENLALIO.ValsaRio
                         // backlash. A fixed pulse of the backlash length is sent, taking only its
                         // sign from the regression. It is sent only when backlash exceeds the
                         // minimum pulse.
-                        if (this.lastDCPulseDir == ePulseDir.guideSouth && options.GuideBacklashDCValue > options.GuideMinPulseDec)
+                        if (this.lastDCPulseDir == ePulseDir.South && options.GuideBacklashDCValue > options.GuideMinPulseDec)
                         {
                             // Gain 0 with the backlash as Offset marks a backlash pulse.
                             // regresionList 2 and 4 keep it out of the statistics, whose response
@@ -290,7 +290,7 @@ namespace RENLALIO.ValsaRio
                     }
                     else if (Math.Sign(deltaY) == Math.Sign(this.infoGuideDecM.dX.Sum))
                     {
-                        if (this.lastDCPulseDir == ePulseDir.guideNorth && options.GuideBacklashDCValue > options.GuideMinPulseDec)
+                        if (this.lastDCPulseDir == ePulseDir.North && options.GuideBacklashDCValue > options.GuideMinPulseDec)
                         {
                             pulseDec.Gain = 0; pulseDec.Offset = options.GuideBacklashDCValue;
                             fpls = options.GuideBacklashDCValue;
@@ -315,7 +315,7 @@ namespace RENLALIO.ValsaRio
                     if (Math.Abs(fpls) < options.GuideMinPulseDec) fpls = 0;
                     if (fpls != 0)
                     {
-                        pulseDec.direction = fpls > 0 ? ePulseDir.guideNorth : ePulseDir.guideSouth;
+                        pulseDec.direction = fpls > 0 ? ePulseDir.North : ePulseDir.South;
                         fpls = Math.Abs(fpls); tdT = options.GuideMaxPulseDec;
                         // A backlash pulse may exceed the normal maximum by the backlash length,
                         // so the slack plus some real motion fit in one pulse.
@@ -323,7 +323,7 @@ namespace RENLALIO.ValsaRio
                         // The clamp is applied before rounding. Example: fpls 2345.6 with max 2000
                         // gives 2000.
                         pulseDec.duration = ((int)Math.Round(Math.Min(tdT, Math.Abs(fpls))));
-                        this.strDebug += " : " + pulseDec.duration.ToString("F0") + ((pulseDec.direction == ePulseDir.guideNorth) ? "N" : "S");
+                        this.strDebug += " : " + pulseDec.duration.ToString("F0") + ((pulseDec.direction == ePulseDir.North) ? "N" : "S");
                     }
                 }
             }// Axis 1
@@ -360,10 +360,10 @@ namespace RENLALIO.ValsaRio
                 if (Math.Abs(fpls) < options.GuideMinPulseRA) fpls = 0;
                 if (fpls != 0)
                 {
-                    pulseRA.direction = fpls > 0 ? ePulseDir.guideEast : ePulseDir.guideWest;
+                    pulseRA.direction = fpls > 0 ? ePulseDir.East : ePulseDir.West;
                     fpls = Math.Abs(fpls);
                     pulseRA.duration = ((int)Math.Round(Math.Min(options.GuideMaxPulseRA,fpls)));
-                    this.strDebug += " : " + pulseRA.duration.ToString("F0") + ((pulseRA.direction == ePulseDir.guideEast) ? "E" : "W");
+                    this.strDebug += " : " + pulseRA.duration.ToString("F0") + ((pulseRA.direction == ePulseDir.East) ? "E" : "W");
                 }
             }//Axis 2
         }
@@ -381,7 +381,7 @@ namespace RENLALIO.ValsaRio
             // The shift between the frame of the last pulse and the newest frame is taken as the
             // response to that pulse.
             t = this.mediciones.Count - 1;
-            if (this.lastARPulse.direction != ePulseDir.guideNone)
+            if (this.lastARPulse.direction != ePulseDir.None)
             {
                 dX = this.mediciones.dX[lastGuideT] - this.mediciones.dX[t];
                 dT = this.guidepulses.dX[lastGuideT];
@@ -422,7 +422,7 @@ namespace RENLALIO.ValsaRio
                 }
             }
 
-            if (this.lastDCPulse.direction != ePulseDir.guideNone)
+            if (this.lastDCPulse.direction != ePulseDir.None)
             {
                 dX = this.mediciones.dY[lastGuideT] - this.mediciones.dY[t];
                 dT = this.guidepulses.dY[lastGuideT];
@@ -469,7 +469,7 @@ namespace RENLALIO.ValsaRio
             this.calibcomplete = false;
             // Calibration runs at the medium guide rate. The measured response belongs to that
             // rate.
-            this.guider.SetGuideRates(eMoveRate.moveMed);
+            this.guider.SetGuideRates(eMoveRate.Center);
             this.guidepulses.Reset();
             this.pls = new double[2];
             this.pls[0] = 100; this.pls[1] = 100;
@@ -507,7 +507,7 @@ namespace RENLALIO.ValsaRio
             // Step length for the backlash search. The charge step is twice this.
             this.mbk=500;
             // chargeBacklash drives Dec south, so that is the side the gears are loaded on.
-            this.lastDCPulseDir = ePulseDir.guideSouth;
+            this.lastDCPulseDir = ePulseDir.South;
             calibState = eCalibState.calibInit;
         }
         /// <summary>
@@ -521,7 +521,7 @@ namespace RENLALIO.ValsaRio
         /// <returns>Calibration pulse leght and direction, 0 if calibration completed</returns>
         public override ePulseDir Calibrate(double dT, double dAR, double dDC, double dX, double dY, ref bool endCalib, ref bool resetRefPoint)
         {
-            ePulseDir actdir = ePulseDir.guideNone;
+            ePulseDir actdir = ePulseDir.None;
             double pl1 = 0;
             double pl2 = 0;
             double inr;
@@ -537,7 +537,7 @@ namespace RENLALIO.ValsaRio
             // entry per frame.
             if (this.guider.IsGuiding || tm.Subtract(lastguide).TotalMilliseconds < Math.Max(this.pls[0], this.pls[1]) + options.GuideReadLapse)
             {
-                this.guidepulses.Add(0, 0, dT); return ePulseDir.guideNone;
+                this.guidepulses.Add(0, 0, dT); return ePulseDir.None;
             }
             // send alternates: one call sends a pulse, the next measures its effect.
             send = !send;
@@ -572,17 +572,17 @@ namespace RENLALIO.ValsaRio
                         }
                         if (!this.axisEnd[AXIS_1] && !this.axisEnd[AXIS_2])
                         {
-                            actdir = ePulseDir.guideNorth | ePulseDir.guideWest;
+                            actdir = ePulseDir.North | ePulseDir.West;
                             pl1 = -this.pls[AXIS_1]; pl2 = -this.pls[AXIS_2];
                         }
                         else if (!this.axisEnd[AXIS_1])
                         {
-                            actdir = ePulseDir.guideWest;
+                            actdir = ePulseDir.West;
                             pl1 = -this.pls[AXIS_1]; pl2 = 0; this.pls[AXIS_2] = 0;
                         }
                         else if (!this.axisEnd[AXIS_2])
                         {
-                            actdir = ePulseDir.guideNorth;
+                            actdir = ePulseDir.North;
                             pl1 = 0; pl2 = -this.pls[AXIS_2]; this.pls[AXIS_1] = 0;
                         }
                         else
@@ -633,8 +633,8 @@ namespace RENLALIO.ValsaRio
                         start[AXIS_2] = dDC;
                         pls[AXIS_1] = 0;
                         pls[AXIS_2] = 0;
-                        this.lastARPulseDir = ePulseDir.guideNone;
-                        this.lastDCPulseDir = ePulseDir.guideNone;
+                        this.lastARPulseDir = ePulseDir.None;
+                        this.lastDCPulseDir = ePulseDir.None;
                         if (!this.axisEnd[AXIS_1])
                         {
                             // Example: pulseTAxis 3000 with the fourth factor, 0.5, gives a 1500
@@ -642,13 +642,13 @@ namespace RENLALIO.ValsaRio
                             pls[AXIS_1] = pulseTAxis[AXIS_1] * factTAxis[AXIS_1][currentTMult[AXIS_1]];
                             if (pulseAxisDir[AXIS_1][currentDir[AXIS_1]] == 2)
                             {
-                                lastARPulseDir = ePulseDir.guideEast;
+                                lastARPulseDir = ePulseDir.East;
                                 debugString[AXIS_1] = "pulse axis East : " + pls[AXIS_1];
                                 if (this.debugMessage != null) this.debugMessage(debugString[AXIS_1]);
                             }
                             else
                             {
-                                lastARPulseDir = ePulseDir.guideWest;
+                                lastARPulseDir = ePulseDir.West;
                                 debugString[AXIS_1] = "pulse axis West : " + pls[AXIS_1];
                                 if (this.debugMessage != null) this.debugMessage(debugString[AXIS_1]);
                             }
@@ -660,13 +660,13 @@ namespace RENLALIO.ValsaRio
                                 pls[AXIS_2] = pulseTAxis[AXIS_2] * factTAxis[AXIS_1][currentTMult[AXIS_2]];
                                 if (pulseAxisDir[AXIS_2][currentDir[AXIS_2]] == 0)
                                 {
-                                    lastDCPulseDir = ePulseDir.guideNorth;
+                                    lastDCPulseDir = ePulseDir.North;
                                     debugString[AXIS_2] = "pulse axis North : " + pls[AXIS_2];
                                     if (this.debugMessage != null) this.debugMessage(debugString[AXIS_2]);
                                 }
                                 else
                                 {
-                                    lastDCPulseDir = ePulseDir.guideSouth;
+                                    lastDCPulseDir = ePulseDir.South;
                                     debugString[AXIS_2] = "pulse axis South : -" + pls[AXIS_2];
                                     if (this.debugMessage != null) this.debugMessage(debugString[AXIS_2]);
                                 }
@@ -675,7 +675,7 @@ namespace RENLALIO.ValsaRio
                         actdir = lastARPulseDir | lastDCPulseDir;
                         pl1 = pls[AXIS_1];
                         pl2 = pls[AXIS_2];
-                        if (actdir != ePulseDir.guideNone)
+                        if (actdir != ePulseDir.None)
                         {
                             lastguide = new TimeSpan(System.DateTime.Now.Ticks);
                             this.guider.PulseGuide(actdir, (int)Math.Abs(pls[AXIS_1]), (int)Math.Abs(pls[AXIS_2]));
@@ -685,7 +685,7 @@ namespace RENLALIO.ValsaRio
                     {
                         if (!this.axisEnd[AXIS_1])
                         {
-                            if (this.lastARPulseDir == ePulseDir.guideEast)
+                            if (this.lastARPulseDir == ePulseDir.East)
                             {
                                 // Shifts are start minus current and pulses are signed, so each
                                 // set holds one direction.
@@ -704,7 +704,7 @@ namespace RENLALIO.ValsaRio
                         {
                             if (axisEnd[AXIS_1] || options.GuideDualAxis)
                             {
-                                if (this.lastDCPulseDir == ePulseDir.guideNorth)
+                                if (this.lastDCPulseDir == ePulseDir.North)
                                 {
                                     this.infoGuideDecP.Add(start[AXIS_2] - dDC, pls[AXIS_2]);
                                     this.debugString[AXIS_2] = "  North pls: " + pls[AXIS_2].ToString() + " dDC: " + (start[AXIS_2] - dDC).ToString();
@@ -742,20 +742,20 @@ namespace RENLALIO.ValsaRio
                                             pls[AXIS_1] = 0; pls[AXIS_2] = options.GuideBacklashDCValue + 1000;
                                             if (pulseAxisDir[AXIS_2][currentDir[AXIS_2]] == 0)
                                             {
-                                                actdir = ePulseDir.guideSouth;
+                                                actdir = ePulseDir.South;
                                                 debugString[AXIS_2] = "  BACKLASH Pulse South: " + options.GuideBacklashDCValue.ToString();
                                                 pl2 = options.GuideBacklashDCValue;
                                             }
                                             else
                                             {
-                                                actdir = ePulseDir.guideNorth;
+                                                actdir = ePulseDir.North;
                                                 debugString[AXIS_2] = "  BACKLASH Pulse North: " + options.GuideBacklashDCValue.ToString();
                                                 pl2 = -options.GuideBacklashDCValue;
                                             }
                                             if (this.debugMessage != null) this.debugMessage(debugString[AXIS_2]);
                                             this.lastDCPulseDir = actdir;
                                             pl1 = 0;
-                                            lastARPulseDir = ePulseDir.guideNone;
+                                            lastARPulseDir = ePulseDir.None;
                                             lastguide = new TimeSpan(System.DateTime.Now.Ticks);
 
                                         }
@@ -793,7 +793,7 @@ namespace RENLALIO.ValsaRio
                         lastguide = new TimeSpan(System.DateTime.Now.Ticks);
                         // Drives south in steps of 2 * mbk until the star has moved, so the Dec
                         // gears are loaded on the south side.
-                        this.guider.PulseGuide(ePulseDir.guideSouth, mbk * 2);
+                        this.guider.PulseGuide(ePulseDir.South, mbk * 2);
                         pls[AXIS_2] += mbk * 2;
                         pl2 = mbk * 2;
                         this.debugString[AXIS_2] = "Charging Dec axis to south: pulse " + mbk.ToString();
@@ -811,7 +811,7 @@ namespace RENLALIO.ValsaRio
                             samplesBk = new DiscreteSamples();
                             samplesBk.Reset();
                             // From here the axis is stepped north, against the loaded side.
-                            this.lastDCPulseDir = ePulseDir.guideNorth;
+                            this.lastDCPulseDir = ePulseDir.North;
                             this.calibState = eCalibState.calibBacklash;
                         }
                     }
@@ -824,7 +824,7 @@ namespace RENLALIO.ValsaRio
                         if (this.samplesBk.Count == 0) this.start[AXIS_1] = dY; //punto sobre el que calibrar
                         this.start[AXIS_2] = dY;
                         lastguide = new TimeSpan(System.DateTime.Now.Ticks);
-                        this.guider.PulseGuide(ePulseDir.guideNorth, mbk);
+                        this.guider.PulseGuide(ePulseDir.North, mbk);
                         pls[AXIS_2] += mbk;
                         pl2 = mbk;
                         this.debugString[AXIS_2] = "Calibrating backlash: " + pls[AXIS_2].ToString();

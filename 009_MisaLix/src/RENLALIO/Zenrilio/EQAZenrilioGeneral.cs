@@ -1,9 +1,6 @@
 using System;
 using System.Windows.Forms;
-using EQA.Device.Interfaces;
 using RENLALIO.Database.Interfaces;
-using EQA.Astro.Interfaces;
-using EQA.Control.Interfaces;
 
 
 namespace RENLALIO.Zenrilio
@@ -119,7 +116,7 @@ namespace RENLALIO.Zenrilio
 
         private void buttonDeleteObservatory_Click(object sender, EventArgs e)
         {
-            if (db.deleteSite(comboBoxNombre.Text) == eStatusDB.DB_OK)
+            if (db.deleteSite(comboBoxNombre.Text) == eStatusDB.Success)
             {
                 setDatasourceSites();
                 MessageBox.Show("El observatorio ha sido eliminado correctamente", "MisaLix", MessageBoxButtons.OK, MessageBoxIcon.Information);
@@ -147,7 +144,7 @@ namespace RENLALIO.Zenrilio
             {
                 // The site is identified only by the text in comboBoxNombre, whether it was typed
                 // or picked.
-                if (db.addSite(comboBoxNombre.Text, lat, lng, alt,temp, press, coments.Text) == eStatusDB.DB_OK)
+                if (db.addSite(comboBoxNombre.Text, lat, lng, alt,temp, press, coments.Text) == eStatusDB.Success)
                 {
                     setDatasourceSites();
                     MessageBox.Show("El observatorio ha sido añadido correctamente", "MisaLix", MessageBoxButtons.OK, MessageBoxIcon.Information);
@@ -158,7 +155,7 @@ namespace RENLALIO.Zenrilio
             }
             else
             {
-                if (db.updateSite(comboBoxNombre.Text, lat, lng, alt, temp, press, coments.Text) == eStatusDB.DB_OK)
+                if (db.updateSite(comboBoxNombre.Text, lat, lng, alt, temp, press, coments.Text) == eStatusDB.Success)
                 {
                     setDatasourceSites();
                     MessageBox.Show("El observatorio ha sido actualizado correctamente", "MisaLix", MessageBoxButtons.OK, MessageBoxIcon.Information);

@@ -182,7 +182,7 @@ namespace RENLALIO.Zenrilio
 		#region EQAZenrilioTelescopeRelated User Defined event handlers
 		void buttonDeleteScope_Click(object sender, System.EventArgs e)
 		{
-			if (db.deleteScope(TScopeName.Text)==RENLALIO.Database.Interfaces.eStatusDB.DB_OK)
+			if (db.deleteScope(TScopeName.Text)==RENLALIO.Database.Interfaces.eStatusDB.Success)
 			{
 				setDatasourceScopes();
 				MessageBox.Show("El telescopio ha sido eliminado correctamente","MisaLix",MessageBoxButtons.OK,MessageBoxIcon.Asterisk);
@@ -197,7 +197,7 @@ namespace RENLALIO.Zenrilio
 		{
 			// Both boxes must hold integers. int.Parse throws FormatException on empty or
 			// non-numeric text.
-			if(db.addScope(TScopeName.Text,int.Parse(TScopeDiameter.Text), int.Parse(TScopeFocalLenght.Text),"")==RENLALIO.Database.Interfaces.eStatusDB.DB_OK)
+			if(db.addScope(TScopeName.Text,int.Parse(TScopeDiameter.Text), int.Parse(TScopeFocalLenght.Text),"")==RENLALIO.Database.Interfaces.eStatusDB.Success)
 			{
 				setDatasourceScopes();
 				MessageBox.Show("El telescopio ha sido añadido correctamente","MisaLix",MessageBoxButtons.OK, MessageBoxIcon.Asterisk);	

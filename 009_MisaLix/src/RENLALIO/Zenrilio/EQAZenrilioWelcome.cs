@@ -1,12 +1,11 @@
 using System;
 using System.Windows.Forms;
-using EQAControls;
-using EQAi18n;
-using EQAUtils;
+using RENLALIO.Controls;
+using RENLALIO.i18n;
 
 namespace RENLALIO.Zenrilio
 {
-    public partial class EQAZenrilioWelcome : EQAUtils.EQAZenrilioControl
+    public partial class EQAZenrilioWelcome : EQAZenrilioControl
     {
         #region constructor
         public EQAZenrilioWelcome()

@@ -3,7 +3,6 @@ using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 using System.IO;
 using System.Globalization;
-using RENLALIO.Logging;
 
 namespace MelriTo.Camera.Drivers
 {

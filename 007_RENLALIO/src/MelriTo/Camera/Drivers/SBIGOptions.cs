@@ -3,7 +3,6 @@ using System.IO;
 using System.Drawing.Drawing2D;
 using System.Globalization;
 using System.Windows.Forms;
-using RENLALIO.Logging;
 using RENLALIO.Camera.Drivers;
 
 namespace MelriTo.Camera.Drivers

@@ -4,7 +4,6 @@ using System.Runtime.InteropServices;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Threading;
-using EQA.Matrix;
 using System.ComponentModel;
 
 using RENLALIO.Imaging;

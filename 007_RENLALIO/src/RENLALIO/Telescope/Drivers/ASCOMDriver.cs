@@ -1,7 +1,3 @@
-using ASCOM.DriverAccess;
-using ASCOM.Interface;
-using ASCOM.DeviceInterface;
-using ASCOM;
 
 namespace RENLALIO.Telescope.Drivers
 {

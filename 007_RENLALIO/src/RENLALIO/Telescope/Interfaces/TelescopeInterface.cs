@@ -1,13 +1,13 @@
-using System.Windows.Forms;
-using ASCOM.Interface;
-using EQA.Calculus.Geometry;
+using System;
 
 namespace RENLALIO.Telescope.Interfaces
 {
-    public enum eMoveRate {eMoveSlew, eMoveFind, eMoveCenter, eMoveGuide}
+    public enum eMoveRate {Slew, Move, Center, Guide, GuideX2, GuideX1, GuideX05, GuideX025}
     public enum eTrackRate { eTrackSidereal, eTrackLunar, eTrackSolar }
     /// <summary>
-    /// None means no pulse. Camera.CurrentPulse returns it when disconnected.
+    /// None means no pulse. Camera.CurrentPulse returns it when disconnected. Stop ends a move.
     /// </summary>
-    public enum ePulseDir {PlusNorth, MinusNorth, PlusEast, MinusEast, None}    
+    [Flags]
+    public enum ePulseDir {None = 0, North = 1, South = 2, East = 4, West = 8,
+        NorthEast = North | East, NorthWest = North | West, SouthEast = South | East, SouthWest = South | West, Stop = 16}    
 }
