@@ -296,7 +296,7 @@ namespace RENLALIO.Telescope
 		//*********************************************************************************
 		public void InitGPINTPT(int ST4ARMinusBit, int ST4ARPlusBit, int ST4DCMinusBit, int ST4DCPlusBit, int resetcmd, string port)
 		{
-			SetDirBit(ST4ARMinusBit, ST4ARPlusBit, ST4DCMinusBit, ST4DCPlusBit, resetcmd);
+			SetDirBit(ST4ARPlusBit, ST4ARMinusBit, ST4DCPlusBit, ST4DCMinusBit, resetcmd);
 			SetPort(port);			// also calls helloworld
 		}
 

@@ -308,7 +308,14 @@ namespace RENLALIO.Zenrilio
 				a.ST4DCPlusBit=configoptions.PPST4DecP;
 				a.ST4DCMinusBit=configoptions.PPST4DecM;
 				a.Port=configoptions.GuideST4ParallelPort;
-				a.ShowDialog();
+				if (a.ShowDialog() == DialogResult.OK)
+				{
+					configoptions.PPST4RAP=a.ST4ARPlusBit;
+					configoptions.PPST4RAM=a.ST4ARMinusBit;
+					configoptions.PPST4DecP=a.ST4DCPlusBit;
+					configoptions.PPST4DecM=a.ST4DCMinusBit;
+					configoptions.GuideST4ParallelPort=a.Port;
+				}
 			}
 
 		}
