@@ -1148,7 +1148,6 @@ namespace MisaLix
 				this.cReadOutMode.Items.Add (SelectedLanguage.getString("_cfgGd_RdMean"));
 				this.cReadOutMode.Items.Add (SelectedLanguage.getString("_cfgGd_RdTrend"));
 
-				this.configoptions.GuideReadOutMode = 0;
 				if (configoptions.GuideReadOutMode < this.cReadOutMode.Items.Count)
 					this.cReadOutMode.SelectedIndex= configoptions.GuideReadOutMode;
 				else
