@@ -169,9 +169,9 @@ namespace RENLALIO.Imaging
 					return;
 				}
 				b.Remove(0, 8);
-				// The value and comment are read from column 11, and the last byte of the buffer
-				// is excluded.
-				for (int c = 80 - 69; c < info.Length - 1; c++)
+				// The value and comment are read from column 11 (index 10), and the last byte of the
+				// buffer is excluded.
+				for (int c = 80 - 70; c < info.Length - 1; c++)
 				{
 					b.Append((char)info[c]);
 				}
@@ -190,8 +190,9 @@ namespace RENLALIO.Imaging
 				}
 				if (sValue[0] == '\'')
 				{
-					string ss = sValue;
-					sValue = ss.Trim('\'');
+					// The value ends at the closing quote; the comment after it is dropped.
+					int q = sValue.IndexOf('\'', 1);
+					sValue = q > 0 ? sValue.Substring(1, q - 1) : sValue.Trim('\'');
 					type = Type.GetType("System.String");
 					value = sValue;
 					return;

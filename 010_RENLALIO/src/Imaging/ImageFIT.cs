@@ -383,7 +383,7 @@ namespace RENLALIO.Imaging
 							}
 						}
 					}
-					if (IndexOfHeader("END") > 0 && IndexOfHeader("NAXIS1") > 0 && IndexOfHeader("NAXIS1") > 0)
+					if (IndexOfHeader("END") > 0 && IndexOfHeader("NAXIS1") > 0 && IndexOfHeader("NAXIS2") > 0)
 					{
 						int width = (int)(double)header[IndexOfHeader("NAXIS1")].value;
 						int height = (int)(double)header[IndexOfHeader("NAXIS2")].value;
@@ -464,9 +464,10 @@ namespace RENLALIO.Imaging
 								}
 								else if (byteXpixels == 4)
 								{
-									// ReadInt32 is little-endian and is not swapped, unlike the
-									// 16-bit path.
-									aux = br.ReadInt32();
+									// Big-endian too, so the bytes are reversed as in the 16-bit path.
+									b2 = br.ReadBytes(byteXpixels);
+									Array.Reverse(b2);
+									aux = BitConverter.ToInt32(b2, 0);
 								}
 								image.Data[c2++] = (bzero + aux * bscale) * bFactor;
 							}
@@ -524,8 +525,6 @@ namespace RENLALIO.Imaging
 				// Seeking past the header cards leaves the gap up to the 2880-byte boundary to the
 				// stream.
 				fs.Seek(pos, SeekOrigin.Begin);
-				Int16 conv16 = -28384;
-				bw.Write(conv16);
 				int posi = 0;
 				for (int c = 0; c < image.Width; c++)
 				{
@@ -544,7 +543,7 @@ namespace RENLALIO.Imaging
 					}
 				}
 				// Padding to header
-				for (int l = 2880 - (image.Width * image.Height * 2) % 2880 - 1, i = 0; i < l; i++)
+				for (int l = 2880 - (image.Width * image.Height * 2) % 2880, i = 0; i < l; i++)
 				{
 					bw.Write(' ');
 				}

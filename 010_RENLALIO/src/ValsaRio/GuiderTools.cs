@@ -334,7 +334,8 @@ namespace RENLALIO.ValsaRio
 					if(useCorrelation)
 					{
 						Bitmap FI=new Bitmap(FDim,FDim, bmpOld.PixelFormat);
-						FI.SetResolution(bmpOld.HorizontalResolution, bmpOld.VerticalResolution);
+						// Under Mono an in-memory bitmap has 0 dpi, which SetResolution refuses.
+						if(bmpOld.HorizontalResolution>0) FI.SetResolution(bmpOld.HorizontalResolution, bmpOld.VerticalResolution);
 						Graphics g=Graphics.FromImage(FI);
 						g.CompositingQuality=System.Drawing.Drawing2D.CompositingQuality.HighQuality;
 						g.SmoothingMode=System.Drawing.Drawing2D.SmoothingMode.HighQuality;
@@ -360,7 +361,7 @@ namespace RENLALIO.ValsaRio
 			float y=0;
 
 			Bitmap bimgC=new Bitmap(FDim, FDim, bimg.PixelFormat);
-			bimgC.SetResolution(bimg.HorizontalResolution, bimg.VerticalResolution);
+			if(bimg.HorizontalResolution>0) bimgC.SetResolution(bimg.HorizontalResolution, bimg.VerticalResolution);
 			Graphics g=Graphics.FromImage(bimgC);
 			g.CompositingQuality=System.Drawing.Drawing2D.CompositingQuality.HighQuality;
 			g.SmoothingMode=System.Drawing.Drawing2D.SmoothingMode.HighQuality;

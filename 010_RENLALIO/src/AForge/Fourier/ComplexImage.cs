@@ -407,8 +407,8 @@ namespace AForge.Fourier
 							  }
 							  // Offsets to the surface extremum; both share the same denominator,
 							  // which is zero for a flat neighbourhood.
-							  vhat = 0.5f - (2 * aValues[0] * aValues[4] - aValues[3] * aValues[1]) / (aValues[1] * aValues[1] - 4 * aValues[0] * aValues[2]);
-							  ehat = 0.5f - (2 * aValues[2] * aValues[3] - aValues[4] * aValues[1]) / (aValues[1] * aValues[1] - 4 * aValues[0] * aValues[2]);
+							  vhat = (2 * aValues[2] * aValues[3] - aValues[4] * aValues[1]) / (aValues[1] * aValues[1] - 4 * aValues[0] * aValues[2]);
+							  ehat = (2 * aValues[0] * aValues[4] - aValues[3] * aValues[1]) / (aValues[1] * aValues[1] - 4 * aValues[0] * aValues[2]);
 							  // Peao mejorado pero solo si el punto est en el entorno de un pixel
 							  yPeak += ehat;
 							  xPeak += vhat;

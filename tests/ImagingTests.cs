@@ -1,0 +1,106 @@
+using System;
+using System.Drawing;
+using System.IO;
+using System.Text;
+using NUnit.Framework;
+using RENLALIO.Imaging;
+using RENLALIO.ValsaRio;
+
+namespace MisaLix.Tests
+{
+    public class ImagingTests
+    {
+        // A guider frame as the cameras give it: 16-bit samples scaled by 1/65535, a star on a sky ramp.
+        static FloatImage Frame(int w, int h)
+        {
+            FloatImage img = new FloatImage(w, h, 1);
+            for (int y = 0; y < h; y++)
+                for (int x = 0; x < w; x++)
+                {
+                    double v = 800 + 7 * x + 3 * y + 60000 * Math.Exp(-((x - 20) * (x - 20) + (y - 15) * (y - 15)) / 8.0);
+                    img.Data[y * w + x] = (ushort)Math.Min(v, 65535) / 65535f;
+                }
+            return img;
+        }
+
+        static void AssertSame(FloatImage a, FloatImage b, float tol)
+        {
+            Assert.AreEqual(a.Width, b.Width);
+            Assert.AreEqual(a.Height, b.Height);
+            Assert.AreEqual(a.ColorPlanes, b.ColorPlanes);
+            for (int i = 0; i < a.Data.Length; i++)
+                Assert.AreEqual(a.Data[i], b.Data[i], tol, "pixel " + i);
+        }
+
+        [Test]
+        public void FitRoundTrip()
+        {
+            string path = Path.Combine(Path.GetTempPath(), "misalix_frame.fit");
+            FloatImage img = Frame(40, 30);
+            ImageIO.Save(path, img);
+            Assert.AreEqual(0, new FileInfo(path).Length % 2880);
+            // FITS keeps 16 bits scaled by 1/65536, so a sample may move by less than one step.
+            AssertSame(img, ImageIO.Open(path), 1f / 65535);
+        }
+
+        [Test]
+        public void Tiff16RoundTrip()
+        {
+            string path = Path.Combine(Path.GetTempPath(), "MDark.TIF");
+            FloatImage img = Frame(40, 30);
+            ImageIO.Save(path, img);
+            AssertSame(img, ImageIO.Open(path), 1e-7f);
+        }
+
+        [Test]
+        public void QuotedHeaderValueDropsComment()
+        {
+            byte[] card = Encoding.ASCII.GetBytes("TELESCOP= 'C8 f/10'           / Guide scope".PadRight(81));
+            Assert.AreEqual("C8 f/10", new FITheaderItem(card).value);
+        }
+
+        [Test]
+        public void FftFindsPeriodOfPeriodicError()
+        {
+            // 1024 s of guiding error sampled each second, a 256 s worm period.
+            Measures m = new Measures();
+            for (int i = 1; i <= 1024; i++)
+                m.Add(2.5 * Math.Sin(2 * Math.PI * i / 256.0), 0, i);
+            m.DrawFFT(300, 200, 1).Dispose();
+            Assert.AreEqual(256, m.PEPeriodeA, 1);
+        }
+
+        [Test]
+        public void CorrelationFollowsStar()
+        {
+            ImgComparer cmp = new ImgComparer();
+            cmp.UseCorrelation = true;
+            cmp.InitTarget(100, 100);
+            Bitmap f1 = Star(100, 100), f2 = Star(140, 90);
+            cmp.SetNewFrame(ref f1);
+            cmp.SetNewFrame(ref f2);
+            Assert.AreEqual(140, cmp.Targets[0].Current.X, 1);
+            Assert.AreEqual(90, cmp.Targets[0].Current.Y, 1);
+        }
+
+        [Test]
+        public void CorrelationPeakIsSubpixel()
+        {
+            // The star moves by (6.3, -4.2); the peak sits at minus that, wrapped into the window.
+            AForge.Fourier.ComplexImage ci = new AForge.Fourier.ComplexImage().FromBitmap(Star(64, 64, 128, 128));
+            float px = 0, py = 0;
+            ci.Correlation(Star(70.3, 59.8, 128, 128), ref px, ref py);
+            Assert.AreEqual(128 - 6.3, px, 0.1);
+            Assert.AreEqual(4.2, py, 0.1);
+        }
+
+        static Bitmap Star(double sx, double sy, int w = 256, int h = 200)
+        {
+            FloatImage img = new FloatImage(w, h, 1);
+            for (int y = 0; y < h; y++)
+                for (int x = 0; x < w; x++)
+                    img.Data[y * w + x] = 0.05f + 0.9f * (float)Math.Exp(-((x - sx) * (x - sx) + (y - sy) * (y - sy)) / 6.0);
+            return img.ToBitmap();
+        }
+    }
+}
