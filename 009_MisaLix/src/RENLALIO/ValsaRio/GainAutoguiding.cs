@@ -356,7 +356,7 @@ namespace RENLALIO.ValsaRio
                     // call.
                     this.send = !this.send;
                     this.start[1] = dY;
-                    this.calibState = (options.GuideDecCalibCicles > 0) ? eCalibState.chargeBacklash : eCalibState.initCicle;
+                    this.calibState = (options.GuideDecCalibCicles > 0) ? eCalibState.chargeBacklash : eCalibState.calibRegression;
                     this.lastDCPulseDir = (this.options.GuideCalibBacklash) ? ePulseDir.South : ePulseDir.North;
                     break;
 

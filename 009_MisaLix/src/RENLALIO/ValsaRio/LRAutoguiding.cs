@@ -56,6 +56,9 @@ namespace RENLALIO.ValsaRio
         /// <summary>
         /// Factor multiplicador del pulso de calibración de cada eje
         /// </summary>
+        // Axis indexes of the per-axis arrays: RA and Dec.
+        private const int AXIS_1 = 0;
+        private const int AXIS_2 = 1;
         private double[][] factTAxis;
         /// <summary>
         /// Número de "loops" completos en el cálculo de cada eje 
