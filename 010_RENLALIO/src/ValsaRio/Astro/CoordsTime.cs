@@ -792,8 +792,8 @@ namespace RENLALIO.ValsaRio.Astro
         {
             double A;
             double B, C, E, F;
-            int day, month, year, h,m,s;
-            double hour,ms;
+            int day, month, year;
+            double hour;
 
             A = JD + 0.5;
 
@@ -822,19 +822,9 @@ namespace RENLALIO.ValsaRio.Astro
             year = (int)Math.Round(E + Math.Floor((F - 2.0) / 12.0) - 4800.0);
             hour = (JD - Math.Floor(JD + 0.5) + 0.5) * 24.0;
 
-
-
-            h = (int)Math.Floor(hour);
-            ms = (hour - h) * 60.0;
-            m = (int)(ms);
-            // Seconds are truncated, not rounded. A JD whose seconds fraction is just under 60
-            // therefore yields 59.
-            ms = (ms - Math.Floor(ms)) * 60.0;
-
-            s = (int)(ms);
-
+            // Rounded to the nearest second, so a JD from JulianDay gives its time back.
             // Throws if the year is outside 1..9999, which DateTime cannot hold.
-            return (new DateTime(year, month, day, h, m, s));
+            return (new DateTime(year, month, day).AddSeconds(Math.Round(hour * 3600.0)));
 
         }
 
