@@ -45,9 +45,19 @@ namespace MisaLix.dialogs
         }
         private void DownloadThread()
         {
+            BinaryReader r;
             try
             {
-                BinaryReader r = new BinaryReader(WebRequest.Create(uri).GetResponse().GetResponseStream());
+                r = new BinaryReader(WebRequest.Create(uri).GetResponse().GetResponseStream());
+            }
+            catch (Exception)
+            {
+                result = UpdateResult.UriNotAvailable;
+                Finish(System.Windows.Forms.DialogResult.Cancel);
+                return;
+            }
+            try
+            {
                 tmpPath = Path.GetTempPath() + uri.Substring(uri.LastIndexOf("/") + 1);
                 if (File.Exists(tmpPath)) File.Delete(tmpPath);
                 FileStream fs = new FileStream(tmpPath, FileMode.CreateNew);
@@ -68,19 +78,24 @@ namespace MisaLix.dialogs
                 w.Close();
                 fs.Close();
                 result = UpdateResult.OK;
-                this.DialogResult = System.Windows.Forms.DialogResult.OK;
+                Finish(System.Windows.Forms.DialogResult.OK);
             }
             catch (Exception)
             {
                 result = UpdateResult.TrasferFail;
-                this.DialogResult = System.Windows.Forms.DialogResult.Cancel;
+                Finish(System.Windows.Forms.DialogResult.Cancel);
             }
+        }
+        // The worker thread hands the result to the window's thread.
+        private void Finish(DialogResult dr)
+        {
+            this.BeginInvoke((MethodInvoker)delegate { this.DialogResult = dr; });
         }
         private void ProgressCount(object sender, EventArgs e)
         {
             this.progressBar1.Value = Math.Min(length, writed);
             this.progressBar1.Refresh();
-            int prc = (writed * 100) / length;
+            int prc = length > 0 ? (writed * 100) / length : 0;
             this.lSetupUpdate.Text = lDownload + " " + writed.ToString() + " bytes " + prc.ToString() + "%";
         }
     }
