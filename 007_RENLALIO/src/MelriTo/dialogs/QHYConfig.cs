@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
-using RENLALIO.Camera.Drivers.QHYCam;
+using static RENLALIO.Camera.Drivers.QHYCam;
 
 
 namespace MelriTo.dialogs
@@ -76,12 +76,12 @@ namespace MelriTo.dialogs
                     tb.TabIndex = 1;
                     // Fractional settings are held ×100 because TrackBar only takes integers, e.g.
                     // MaxValue 5 gives Maximum 500.
-                    tb.Maximum = (int)(_prop.MaxValue) * (_prop.Fractionary ? 100 : 1);
-                    tb.Minimum = (int)(_prop.MinValue) * (_prop.Fractionary ? 100 : 1);
+                    tb.Maximum = (int)(_prop.MaxValue * (_prop.Fractionary ? 100 : 1));
+                    tb.Minimum = (int)(_prop.MinValue * (_prop.Fractionary ? 100 : 1));
                     tb.TickFrequency = _prop.Binary ? 1 : (tb.Maximum - tb.Minimum) / 10;
                     // Value must be assigned after Maximum and Minimum, since TrackBar rejects a
                     // value outside its range.
-                    tb.Value = (int)_prop.Value * (_prop.Fractionary ? 100 : 1);
+                    tb.Value = (int)(_prop.Value * (_prop.Fractionary ? 100 : 1));
                     tb.MouseUp += new System.Windows.Forms.MouseEventHandler(this.track_MouseUp);
                     Controls.Add(tb);
 
@@ -180,7 +180,7 @@ namespace MelriTo.dialogs
 					var _cc = ((propInfo)(((TrackBar)ctrl).Tag)).controlProperty;
 					var _trkb = ((propInfo)(((TrackBar)ctrl).Tag)).controlTrack;
 					var _nud = ((propInfo)(((TrackBar)ctrl).Tag)).controlNum;
-					_trkb.Value = (int)_cc.Value*(_cc.Fractionary? 100: 1);
+					_trkb.Value = (int)(_cc.Value*(_cc.Fractionary? 100: 1));
 					_nud.Value = (decimal)_cc.Value;
 					if (configEvent != null)
 						configEvent(_cc, _cc.Value);
@@ -192,7 +192,7 @@ namespace MelriTo.dialogs
 					var _cc = (CamControl)_chk.Tag;
 					// Checked only when the stored value equals MaxValue.
 					_chk.Checked = (_cc.Value == _cc.MaxValue);
-					if (!busy && configEvent != null)
+					if (configEvent != null)
 					{
 						configEvent(_cc, _cc.Value);
 					}

@@ -210,7 +210,7 @@ namespace RENLALIO.Camera.Drivers {
         [DllImport(dllName, EntryPoint = "ArtemisHighPriority")]
         static extern unsafe int ArtemisHighPriority(void* hCam, bool bHigh);
 
-        [DllImport(dllName, EntryPoint = "ArteArtemisCameraStatemisAPIVersion")]
+        [DllImport(dllName, EntryPoint = "ArtemisCameraState")]
         static extern unsafe int ArtemisCameraState(void* hCam);
 
         [DllImport(dllName, EntryPoint = "ArtemisDownloadPercent")]

@@ -815,8 +815,8 @@ namespace RENLALIO.Camera.Drivers
         //This method will halt all movement from the camera.
         public void ReleaseMove()
         {
-            // Used as the release command after every pulse.
-            Guide(0, 100);
+            // Used as the release command after every pulse; Guide(0, 0) stops both axes.
+            Guide(0, 0);
             currentPulse = RENLALIO.Telescope.Interfaces.ePulseDir.None;
         }
 
