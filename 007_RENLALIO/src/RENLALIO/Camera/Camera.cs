@@ -742,6 +742,38 @@ namespace RENLALIO.Camera
 			catch{}
 			oss = null;
 
+			// QHY5
+			try
+			{
+				var l1 = new QHY5Cam().DeviceList();
+				if (l1.Count > 0) ret.AddRange(l1);
+			}
+			catch{}
+
+			// QHY5N
+			try
+			{
+				var l1 = new QHY5().DeviceList();
+				if (l1.Count > 0) ret.AddRange(l1);
+			}
+			catch{}
+
+			// QHY6
+			try
+			{
+				var l1 = new QHY6Cam().DeviceList();
+				if (l1.Count > 0) ret.AddRange(l1);
+			}
+			catch{}
+
+			// WDM
+			try
+			{
+				var l1 = new WDMCam().DeviceList();
+				if (l1.Count > 0) ret.AddRange(l1);
+			}
+			catch{}
+
 			// Atik
 			Atik art = new Atik();
 			try
