@@ -56,16 +56,16 @@ namespace DShSampler
 			int w = ResolutionRep.Width, h = ResolutionRep.Height;
 			int padding = w * 3;
 			GCHandle handle = GCHandle.Alloc(BytesRep, GCHandleType.Pinned);
-			// The address is cast to int, so it is only valid in a 32-bit process.
-			int scan0 = (int)handle.AddrOfPinnedObject();
+			IntPtr scan0 = handle.AddrOfPinnedObject();
 			// DirectShow RGB24 frames are stored bottom-up, so the bitmap starts at the last row
 			// and uses a negative stride to walk upward. Example: 640x480 gives a stride of 1920
 			// and a start offset of 479*1920 = 919680 bytes. The stride is assumed to equal
 			// width*3 with no row padding.
 			scan0 += (h - 1) * padding;
-			Bitmap b = new Bitmap(w, h, -padding, System.Drawing.Imaging.PixelFormat.Format24bppRgb, (IntPtr)scan0);
-			// The handle is freed right after the Bitmap is built, and the Bitmap does not copy
-			// the pixels; the array is no longer pinned while the Bitmap still points into it.
+			Bitmap b;
+			// The pixels are copied out before the array is unpinned.
+			using (Bitmap view = new Bitmap(w, h, -padding, System.Drawing.Imaging.PixelFormat.Format24bppRgb, scan0))
+				b = view.Clone(new Rectangle(0, 0, w, h), System.Drawing.Imaging.PixelFormat.Format24bppRgb);
 			handle.Free();
 			// After this call Bytes returns null, so GetBitmap can be used only once per frame.
 			BytesRep = null;

@@ -470,7 +470,6 @@ namespace RENLALIO.Camera.Drivers
             if (camid >= cameraList.Count)
                 return;
 
-            // Disconnect disposes dsidrv, and InitImager is then called on that disposed instance.
             if (isConnected)
                 Disconnect();
 
@@ -590,6 +589,7 @@ namespace RENLALIO.Camera.Drivers
                 { }
 
                 dsidrv.Dispose();
+                dsidrv = new DSI();
                 idDevice = -1;
             }
 

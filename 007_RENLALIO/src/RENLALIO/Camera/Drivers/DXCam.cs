@@ -44,6 +44,7 @@ namespace RENLALIO.Camera.Drivers
 	
 		public DXCam()
 		{
+			camlist = DShowNET.Device.DsDevice.GetVideoInputDevices();
 		}
 		/// <summary>
 		/// The finalizer disconnects the grabber and drops the device list; it runs on the
@@ -247,8 +248,8 @@ namespace RENLALIO.Camera.Drivers
 			// Any earlier connection is torn down first, so a failed attempt leaves the driver
 			// disconnected rather than on the old device.
 			Disconnect();
-			// camlist is only read here, so it must be filled before Connect; an index past its
-			// end returns quietly with the state left NotConnected.
+			// camlist is filled by the constructor; an index past its end returns quietly with the
+			// state left NotConnected.
 			if (camid >= camlist.Count) return;
 			try
 			{
@@ -267,6 +268,7 @@ namespace RENLALIO.Camera.Drivers
 					camState=eCameraStatus.CameraIdle;
 					isConnected = true;
 					idDevice = camid;
+					strId = ((DShowNET.Device.DsDevice)camlist[camid]).Name;
 				}
 				
 			}
@@ -395,7 +397,7 @@ namespace RENLALIO.Camera.Drivers
 			
 			
 			lock(bmp){
-			int channels	=(bmp.PixelFormat==PixelFormat.Format24bppRgb ? 3 : 1);
+			channels	=(bmp.PixelFormat==PixelFormat.Format24bppRgb ? 3 : 1);
 			// check our image matches
 			if (img == null || (img.Width!=bmp.Width || img.Height!=bmp.Height))
 			{

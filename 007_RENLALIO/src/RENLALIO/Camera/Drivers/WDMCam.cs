@@ -10,6 +10,7 @@ using RENLALIO.Imaging;
 
 using RENLALIO.Telescope.Interfaces;
 using RENLALIO.Camera.Interfaces;
+using DShSampler;
 
 namespace RENLALIO.Camera.Drivers
 {

@@ -895,7 +895,7 @@ namespace RENLALIO.Camera.Drivers
             // through iNovaConfigChange. The camera must be connected, because the limits are read
             // from it.
             iNovaConfig dlg = new iNovaConfig();
-            dlg.configEvent += new ConfigEvent(iNovaConfigChange);
+            dlg.configEvent += new iNovaConfigEvent(iNovaConfigChange);
             dlg.Gain = gain;
             dlg.SetMaxGain(camera.MAX_GAIN);
             dlg.BlackLevel = blackLevel;

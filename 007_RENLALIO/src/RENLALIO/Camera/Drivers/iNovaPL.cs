@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.Threading;
 using System.Collections;
+using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Management;
 
@@ -150,6 +151,11 @@ namespace RENLALIO.Camera.Drivers
         public int Channels
         {
             get { return 1; }
+        }
+
+        public ePulseDir CurrentPulse
+        {
+            get { return isGuiding ? pulsedirection : ePulseDir.None; }
         }
 
         public bool CoolerOn
@@ -437,7 +443,7 @@ namespace RENLALIO.Camera.Drivers
 
         public void iNovaConfigChange(Object sender)
         {                       
-            this.gain = ((MelriTo.dialogs.iNovaConfig)sender).Gain;
+            this.gain = (ushort)((MelriTo.dialogs.iNovaConfig)sender).Gain;
         }
 
         public bool StartExposure(double Duration, bool light)
@@ -558,6 +564,41 @@ namespace RENLALIO.Camera.Drivers
             }
         }
 
+        /// <summary>
+        /// East and West take durationRA, North and South durationDC. A diagonal runs for the
+        /// shorter time, then the longer axis alone for the rest. The pulses run one after another
+        /// on a thread-pool thread.
+        /// </summary>
+        public void PulseGuide(ePulseDir direction, int durationRA, int durationDC)
+        {
+            if (!isConnected) return;
+            List<GuidePulse> pulses = new List<GuidePulse>();
+            switch (direction)
+            {
+                case ePulseDir.East:
+                case ePulseDir.West:
+                    if (durationRA > 0) pulses.Add(new GuidePulse(direction, durationRA));
+                    break;
+                case ePulseDir.North:
+                case ePulseDir.South:
+                    if (durationDC > 0) pulses.Add(new GuidePulse(direction, durationDC));
+                    break;
+                default:
+                    int smin = Math.Min(durationRA, durationDC);
+                    int smax = Math.Max(durationRA, durationDC) - smin;
+                    bool north = direction == ePulseDir.NorthEast || direction == ePulseDir.NorthWest;
+                    bool east = direction == ePulseDir.NorthEast || direction == ePulseDir.SouthEast;
+                    if (smin > 0) pulses.Add(new GuidePulse(direction, smin));
+                    if (smax > 0)
+                        pulses.Add(new GuidePulse(durationRA > durationDC ? (east ? ePulseDir.East : ePulseDir.West)
+                                                                          : (north ? ePulseDir.North : ePulseDir.South), smax));
+                    break;
+            }
+            // Each PulseGuide waits for the pulse before it to end.
+            if (pulses.Count > 0)
+                ThreadPool.QueueUserWorkItem(delegate { foreach (GuidePulse p in pulses) PulseGuide(p.direction, p.duration); });
+        }
+
         public void Move(RENLALIO.Telescope.Interfaces.ePulseDir direction)
         {
             if (isConnected)
@@ -637,6 +678,8 @@ namespace RENLALIO.Camera.Drivers
         int GetCpuCores()
         {
             int iCpuCores = 0;
+            try
+            {
             using (ManagementObjectSearcher mos = new ManagementObjectSearcher("select NumberOfLogicalProcessors from Win32_Processor"))
             {
                 foreach (ManagementObject mo in mos.Get())
@@ -649,6 +692,9 @@ namespace RENLALIO.Camera.Drivers
                     }
                 }
             }
+            }
+            // Mono has no WMI: the count stays 0, as when the query returns nothing.
+            catch (NotImplementedException) { }
             return iCpuCores;
         }
 
@@ -674,7 +720,7 @@ namespace RENLALIO.Camera.Drivers
                 if (this.img == null)
                     this.img = new FloatImage(b);
                 else
-                    this.img.DrawImage(b, 0, 0);
+                    this.img.Draw(b, new Point(0, 0));
 
                 this.width = img.Width;
                 this.height = img.Height;
