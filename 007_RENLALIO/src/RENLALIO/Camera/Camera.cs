@@ -516,7 +516,8 @@ namespace RENLALIO.Camera
                         cam.Connect();
 				    break;
                 case eCameraAccessType.iNova:
-                    cam = new iNovaGAC();
+                    // iNovaPL lists its camera as device 0; iNovaGAC numbers its devices from 1.
+                    cam = (idDevice == 0) ? (CameraInterface)new iNovaPL() : new iNovaGAC();
                     // The test is > 0, so device 0 uses the parameterless Connect.
                     if (idDevice > 0)
                         cam.Connect(idDevice);
@@ -842,6 +843,14 @@ namespace RENLALIO.Camera
             {
 
             }
+
+			// iNova PL
+			try
+			{
+				var l1 = new iNovaPL().DeviceList();
+				if (l1.Count > 0) ret.AddRange(l1);
+			}
+			catch{}
 
 			// SBIG
 			try
