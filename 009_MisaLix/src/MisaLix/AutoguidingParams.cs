@@ -9,5 +9,6 @@ namespace MisaLix
     public delegate void ChangeGuiderEvent(string newguider);
     public delegate void PPST4Config();
     public delegate void DebugEvent(string txt);
+    public delegate void SetDelegateCallback();
 
 }

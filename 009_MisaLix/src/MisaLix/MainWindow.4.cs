@@ -511,19 +511,19 @@ namespace MisaLix
         }
         private void cmdGuideConfig_Click(object sender, System.EventArgs e)
         {
-            PIDAGuideConfig pidaconfig = null;
+            AGuideConfig pidaconfig = null;
             // An already open config window is found by Name and reused, so only one instance
             // exists and its events are wired once.
             foreach (Form forms in this.OwnedForms)
             {
-                if (forms.Name == "PIDAGuideConfig")
+                if (forms.Name == "AGuideConfig")
                 {
-                    pidaconfig = (PIDAGuideConfig)forms;
+                    pidaconfig = (AGuideConfig)forms;
                 }
             }
             if (pidaconfig == null)
             {
-                pidaconfig = new PIDAGuideConfig();
+                pidaconfig = new AGuideConfig();
                 pidaconfig.UserChangeGuider += new ChangeGuiderEvent(SetGuider);
                 pidaconfig.ConfigPPST4 += new PPST4Config(ConfigPPST4);
                 pidaconfig.ConfigOptions = this.options;

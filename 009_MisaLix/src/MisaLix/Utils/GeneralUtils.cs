@@ -18,6 +18,16 @@ namespace MisaLix.Utils
         public const int PLATFORM_WIN98   = 10;
         public const int PLATFORM_WINME   = 90;
         public const int PLATFORM_UNIX    = 128;
+        public const int PLATFORM_MACOSX  = 129;
+
+        /// <summary>
+        /// getPlatform results that MainWindow tests; Undetected is the 6 left for an OS not matched.
+        /// </summary>
+        public static class PlatformDetected
+        {
+            public const short MACOSX = PLATFORM_MACOSX;
+            public const short Undetected = 6;
+        }
 
         public short getPlatform()
         {
@@ -89,6 +99,10 @@ namespace MisaLix.Utils
 
                 case System.PlatformID.Unix:
                     PlatformID = PLATFORM_UNIX;
+                    break;
+
+                case System.PlatformID.MacOSX:
+                    PlatformID = PLATFORM_MACOSX;
                     break;
             }
 

@@ -1,0 +1,65 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace MisaLix.Utils
+{
+    /// <summary>
+    /// Night vision: turns the open windows red on black, so the eye stays dark-adapted at the
+    /// telescope, and gives every control back the colours it had.
+    /// </summary>
+    public class NightVision
+    {
+        private static readonly Color NightRed = Color.FromArgb(190, 0, 0);
+        private readonly List<Action> restore = new List<Action>();
+
+        public bool NightMode { get; private set; }
+
+        public void Toggle()
+        {
+            if (NightMode)
+            {
+                Reset();
+                return;
+            }
+            foreach (Form f in Application.OpenForms)
+                Night(f);
+            NightMode = true;
+        }
+
+        public void Reset()
+        {
+            foreach (Action a in restore)
+                a();
+            restore.Clear();
+            NightMode = false;
+        }
+
+        // Children first: a child that inherits its parent's colours is saved before the parent
+        // changes them.
+        private void Night(Control c)
+        {
+            foreach (Control child in c.Controls)
+                Night(child);
+            if (c is ToolStrip ts)
+                foreach (ToolStripItem i in ts.Items)
+                    Night(i);
+            Color b = c.BackColor, f = c.ForeColor;
+            restore.Add(() => { c.BackColor = b; c.ForeColor = f; });
+            c.BackColor = Color.Black;
+            c.ForeColor = NightRed;
+        }
+
+        private void Night(ToolStripItem i)
+        {
+            if (i is ToolStripDropDownItem d)
+                foreach (ToolStripItem sub in d.DropDownItems)
+                    Night(sub);
+            Color b = i.BackColor, f = i.ForeColor;
+            restore.Add(() => { i.BackColor = b; i.ForeColor = f; });
+            i.BackColor = Color.Black;
+            i.ForeColor = NightRed;
+        }
+    }
+}
