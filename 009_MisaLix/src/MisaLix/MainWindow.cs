@@ -294,8 +294,8 @@ namespace MisaLix
 		
 		#region Load Program Functions
 		/// <summary>
-		/// Loads in a fixed order: devices, messages, database, options, guiding, splash, scope,
-		/// controls, sites and cameras. Later steps rely on objects built earlier. Any exception
+		/// Loads in a fixed order: devices, messages, database, options, guiding, scope, controls,
+		/// wizard, splash, sites and cameras. Later steps rely on objects built earlier. Any exception
 		/// shows a short notice and writes logerror.txt. The steps after the catch still run. Only
 		/// the database failure returns early and skips them.
 		/// </summary>
@@ -374,26 +374,6 @@ namespace MisaLix
                 pnBetaTestPulse.Visible = options.EQABetatester;
                 cBetaTestDir.Text = "N";
 
-                if (options.showZENRILIO)
-                {
-                    currentstr = "ZENRILIO";
-                    LoadStatus += "Loading " + currentstr + "...\r\n";
-                    // The first-time wizard runs before the splash screen starts.
-                    LoadWizard();
-                }
-
-                // CARGAR SPLASH
-                GeneralUtils gu = new GeneralUtils();
-                if (gu.getPlatform() != GeneralUtils.PlatformDetected.MACOSX &&
-                    gu.getPlatform() != GeneralUtils.PlatformDetected.Undetected)
-                {
-                    // No puede tocar interfaz grafica, darle su propio thread
-                    trStart = new Thread(new ThreadStart(GoSplash));
-                    trStart.Name = "Splash screen Thread";
-                    trStart.TrySetApartmentState(ApartmentState.STA);
-                    trStart.Start();
-                }
-				
 				// DE SISTEMA
 				proccess=false;
                 // SynchronizationContext.Current is taken here because Load runs on the UI thread.
@@ -531,6 +511,27 @@ namespace MisaLix
 				
 				// LIBRERIAS EXTERNAS
 				nv=new NightVision();
+
+                if (options.showZENRILIO)
+                {
+                    currentstr = "ZENRILIO";
+                    LoadStatus += "Loading " + currentstr + "...\r\n";
+                    // The first-time wizard runs before the splash screen starts, and once the
+                    // scope, coordinates and controls exist: a wizard that sets a driver connects it.
+                    LoadWizard();
+                }
+
+                // CARGAR SPLASH
+                GeneralUtils gu = new GeneralUtils();
+                if (gu.getPlatform() != GeneralUtils.PlatformDetected.MACOSX &&
+                    gu.getPlatform() != GeneralUtils.PlatformDetected.Undetected)
+                {
+                    // No puede tocar interfaz grafica, darle su propio thread
+                    trStart = new Thread(new ThreadStart(GoSplash));
+                    trStart.Name = "Splash screen Thread";
+                    trStart.TrySetApartmentState(ApartmentState.STA);
+                    trStart.Start();
+                }
 				
                 currentstr = "Sites";
                 LoadStatus += "Loading " + currentstr + "...\r\n";
@@ -649,7 +650,9 @@ namespace MisaLix
                 // ShowDialog blocks this thread until the splash is closed or the thread is
                 // aborted.
                 sp = new SplashScreen();
-                sp.ShowDialog();
+                // Under Mono the abort leaves the window of the dead thread on screen, so the
+                // thread disposes it on its way out.
+                try { sp.ShowDialog(); } finally { sp.Dispose(); }
 
         }
 
