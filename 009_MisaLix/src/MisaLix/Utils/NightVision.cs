@@ -45,10 +45,7 @@ namespace MisaLix.Utils
             if (c is ToolStrip ts)
                 foreach (ToolStripItem i in ts.Items)
                     Night(i);
-            Color b = c.BackColor, f = c.ForeColor;
-            restore.Add(() => { c.BackColor = b; c.ForeColor = f; });
-            c.BackColor = Color.Black;
-            c.ForeColor = NightRed;
+            Darken(c.BackColor, c.ForeColor, (b, f) => { c.BackColor = b; c.ForeColor = f; });
         }
 
         private void Night(ToolStripItem i)
@@ -56,10 +53,13 @@ namespace MisaLix.Utils
             if (i is ToolStripDropDownItem d)
                 foreach (ToolStripItem sub in d.DropDownItems)
                     Night(sub);
-            Color b = i.BackColor, f = i.ForeColor;
-            restore.Add(() => { i.BackColor = b; i.ForeColor = f; });
-            i.BackColor = Color.Black;
-            i.ForeColor = NightRed;
+            Darken(i.BackColor, i.ForeColor, (b, f) => { i.BackColor = b; i.ForeColor = f; });
+        }
+
+        private void Darken(Color back, Color fore, Action<Color, Color> set)
+        {
+            restore.Add(() => set(back, fore));
+            set(Color.Black, NightRed);
         }
     }
 }
