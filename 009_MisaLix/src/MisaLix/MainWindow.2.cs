@@ -508,21 +508,21 @@ namespace MisaLix
                     else if (guidercam != null && guidercam.Description == "Sim")
                         guider = (Interfaces.GuiderInterface)guidercam;
                     else return;
-                    // Rate 0 to 3 maps to guide speeds x2, x1, x0.5 and x0.25. Any other value is
-                    // ignored.
+                    // Rate 0 to 3 is the pad's list: Guide, Center, Move and Slew. Any other value
+                    // is ignored.
                     switch (rate)
                     {
                         case 0: 
-                            guider.SetGuideRates(Interfaces.eMoveRate.GuideX2); 
+                            guider.SetGuideRates(Interfaces.eMoveRate.Guide); 
                             break;
                         case 1:
-                            guider.SetGuideRates(Interfaces.eMoveRate.GuideX1); 
+                            guider.SetGuideRates(Interfaces.eMoveRate.Center); 
                             break;
                         case 2:
-                            guider.SetGuideRates(Interfaces.eMoveRate.GuideX05); 
+                            guider.SetGuideRates(Interfaces.eMoveRate.Move); 
                             break;
                         case 3:
-                            guider.SetGuideRates(Interfaces.eMoveRate.GuideX025);
+                            guider.SetGuideRates(Interfaces.eMoveRate.Slew);
                             break;
                     }
                     break;
@@ -622,7 +622,7 @@ namespace MisaLix
             {
                 try
                 {
-                    if (direction != Interfaces.ePulseDir.Stop && direction != Interfaces.ePulseDir.Stop)
+                    if (direction != Interfaces.ePulseDir.Stop && direction != Interfaces.ePulseDir.None)
                         driver.Move(direction);
                     else
                         driver.ReleaseMove();
@@ -634,7 +634,7 @@ namespace MisaLix
             {
                 driver = (Interfaces.GuiderInterface)guidercam;
 
-                if (direction != Interfaces.ePulseDir.Stop && direction != Interfaces.ePulseDir.Stop)
+                if (direction != Interfaces.ePulseDir.Stop && direction != Interfaces.ePulseDir.None)
                     driver.Move(direction);
                 else
                     driver.ReleaseMove();

@@ -264,7 +264,7 @@ namespace RENLALIO.Telescope
                 case eDriverType.Gemini:
                     // Gemini receives the site before it connects.
                     scope = new Gemini();
-                    ((Gemini)scope).Site = this.site;
+                    ((Gemini)scope).Site = this.site ?? target.Observatory;
                     if (port != "")
                     {
                         scope.Connect(port);
@@ -514,13 +514,15 @@ namespace RENLALIO.Telescope
                 ec.GetHorizontalCoord(ref ang, ref alt);
                 if (alt > 0)
                 {
-                    // Target keeps the requested position, not the corrected one, so Sync() and
-                    // GoTo() without arguments start from uncorrected coordinates.
-                    target.RightAscension = old_ra;
-                    target.Declination = old_dec;
                     // True means the altitude test passed and the slew was sent. The driver's GoTo
                     // result is not examined.
                     scope.GoTo(RA, DC);
+                    // Target keeps the requested position, not the corrected one, so Sync() and
+                    // GoTo() without arguments start from uncorrected coordinates. It is set after
+                    // the driver's GoTo, which writes the coordinates it was sent into the same
+                    // target.
+                    target.RightAscension = old_ra;
+                    target.Declination = old_dec;
                     ret = true;
                 }
                 else

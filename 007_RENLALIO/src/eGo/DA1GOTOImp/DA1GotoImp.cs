@@ -559,7 +559,7 @@ namespace eGo.DA1GOTOImp
 
 
                         //Correction for precoreccion
-                        if (errorCorrectionType == 1)
+                        if (errorCorrectionType == (int)valuesErrorCorrectionType.Precorrect)
                         {
                             int w3, w2, w1;
 
@@ -730,7 +730,8 @@ namespace eGo.DA1GOTOImp
                     writeCommand(69);
                     halt = false;
 
-                    if (errorCorrectionType == 2)
+                    // A correction move has no Dec direction and is not corrected again.
+                    if (errorCorrectionType == (int)valuesErrorCorrectionType.Postcorrect && directionDEC != 0)
                     {
                         #if DEBUG
                             System.Console.Write("Postcorregir... " + desplazamientoAR(slewTime) + " pasos");  
@@ -780,9 +781,8 @@ namespace eGo.DA1GOTOImp
                 MessageBox.Show("Comunication error. check DA1 connection and PC-GUIDE mode: " + ex.Message, "MisaLix DA1 Driver", MessageBoxButtons.OK, MessageBoxIcon.Hand);
             }
 
-            isSlewing = false;
-
         }//end if port != null
+            isSlewing = false;
     }
 
         //////////////////////

@@ -80,6 +80,7 @@ namespace RENLALIO.Telescope.Drivers
 			eGo.writeSpeed = writeSpeed;
 			eGo.readSpeed = readSpeed;
 			eGo.thooths = thooths;
+			eGo.desacelerationRamp = desacelerationRamp;
 
 			isGuiding = false;
 			currentPulse = ePulseDir.None;
@@ -506,6 +507,9 @@ namespace RENLALIO.Telescope.Drivers
 								if (string.IsNullOrEmpty(ws)) ws = "150";
 								writeSpeed = int.Parse(ws);
 								break;							
+							case "ScopePort":
+								serialPort = SplitStr[1];
+								break;
 						}
 					}
 			}
