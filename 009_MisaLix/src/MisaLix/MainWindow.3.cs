@@ -453,8 +453,8 @@ namespace MisaLix
         {
             starlocation = SetStarRegion();
 
-            // The star region picks the measurement: E gives azimuth, N/S give altitude and O
-            // gives King's method. Any other region returns false, and cmdAction_Click then stops.
+            // The star region picks the measurement: Meridian gives azimuth, East/West give altitude
+            // and Pole gives King's method. Any other region returns false, and cmdAction_Click then stops.
             if (starlocation == RENLALIO.Database.eStarRegion.Meridian)
                 status = StatusEnum.MeasuringAzmtMissAlign;
             else
@@ -469,7 +469,6 @@ namespace MisaLix
 
             InitMeasures();
 
-            status = starlocation == RENLALIO.Database.eStarRegion.Meridian ? StatusEnum.MeasuringAzmtMissAlign : StatusEnum.MeasuringAltMissAlign;
             ucData.SetSem = RENLALIO.Controls.UCDriftPanel.eStatSem.Yellow;
             toolTip1.SetToolTip(cmdAction, Messages.getString("_StopMeassures"));
 

@@ -748,7 +748,7 @@ namespace MisaLix
                                     sw.WriteLine("Guide Frequency;" + options.GuideFrequency.ToString("F0"));
                                     sw.WriteLine("Read lapse;" + options.GuideReadLapse.ToString("F0"));
                                     sw.WriteLine("Max. pulse RA;" + options.GuideMaxPulseRA.ToString("F0"));
-                                    sw.WriteLine("Min. pulse RA;" + options.GuideMinPulseDec.ToString("F0"));
+                                    sw.WriteLine("Min. pulse RA;" + options.GuideMinPulseRA.ToString("F0"));
                                     sw.WriteLine("Max. pulse Dec;" + options.GuideMaxPulseDec.ToString("F0"));
                                     sw.WriteLine("Min. pulse Dec;" + options.GuideMinPulseDec.ToString("F0"));
                                 }
@@ -763,7 +763,7 @@ namespace MisaLix
                                 strLine = strLine + ";" + this.options.ScopeDriver;
                             }
                             sw.WriteLine(strLine);
-                            strLine = "Camera;" + guidercam.Description + ";XSize(microns);" + guidercam.PixelSizeX.ToString("F") + ";XSize(microns);" + guidercam.PixelSizeY.ToString("F");
+                            strLine = "Camera;" + guidercam.Description + ";XSize(microns);" + guidercam.PixelSizeX.ToString("F") + ";YSize(microns);" + guidercam.PixelSizeY.ToString("F");
                             sw.WriteLine(strLine);
                             double camangle = guidercam.Angle * degs;
                             sw.WriteLine("Camera angle;" + camangle.ToString("F"));

@@ -158,6 +158,7 @@ namespace MisaLix
                         if (st[0] == "DecP")
                             break;
 
+                        dT = double.Parse(st[0], USnumprovider);
                         if (st.Length > 4)  //hay pulsos
                         {
                             try
@@ -168,7 +169,6 @@ namespace MisaLix
                             }
                             catch { }
                         }
-                        dT = double.Parse(st[0], USnumprovider);
                         this.dAR = double.Parse(st[1], USnumprovider);
                         this.dDC = double.Parse(st[2], USnumprovider);
                         // Primero leer y añadir el registro de Guide
@@ -215,10 +215,10 @@ namespace MisaLix
                         this.dT = Double.Parse(t,
                             System.Globalization.NumberStyles.AllowLeadingSign |
                             System.Globalization.NumberStyles.AllowDecimalPoint);
-                        this.dAR = Double.Parse(ar,
+                        this.dAR = ArcSecPerPixelX * Double.Parse(ar,
                             System.Globalization.NumberStyles.AllowLeadingSign |
                             System.Globalization.NumberStyles.AllowDecimalPoint);
-                        this.dDC = Double.Parse(dc,
+                        this.dDC = ArcSecPerPixelX * Double.Parse(dc,
                             System.Globalization.NumberStyles.AllowLeadingSign |
                             System.Globalization.NumberStyles.AllowDecimalPoint);
                         // Primero leer y añadir el registro de Guide
@@ -454,10 +454,10 @@ namespace MisaLix
                         string dc = str.Trim();
 
                         this.dT = dateoffset;
-                        this.dAR = Double.Parse(ar.Replace(".", ","),
+                        this.dAR = Double.Parse(ar.Replace(".", this.decimalSep),
                             System.Globalization.NumberStyles.AllowLeadingSign |
                             System.Globalization.NumberStyles.AllowDecimalPoint);
-                        this.dDC = Double.Parse(dc.Replace(".", ","),
+                        this.dDC = Double.Parse(dc.Replace(".", this.decimalSep),
                             System.Globalization.NumberStyles.AllowLeadingSign |
                             System.Globalization.NumberStyles.AllowDecimalPoint);
                         // Primero leer y añadir el registro de Guide
@@ -580,26 +580,21 @@ namespace MisaLix
                     try
                     {
                         string str;
+                        // Each sample is "<axis>\t<pulse ms>\t<shift arcsec>". The mean |pulse / shift| of
+                        // each axis is its gain, as the autoguiders' statistics set GuideARK and GuideDCK.
+                        double[] k = new double[4];
                         while ((str = sr.ReadLine()) != null)
-                            switch ((str.Split('\t'))[0])
+                        {
+                            string[] f = str.Split('\t');
+                            int a = (f[0] == "ARP" || f[0] == "ARM") ? 0 : (f[0] == "DecP" || f[0] == "DecM") ? 2 : -1;
+                            if (a >= 0 && double.Parse(f[2]) != 0)
                             {
-                                case "ARP":
-                                    double.Parse((str.Split('\t'))[1]);
-                                    double.Parse((str.Split('\t'))[2]);
-                                    break;
-                                case "ARM":
-                                    double.Parse((str.Split('\t'))[1]);
-                                    double.Parse((str.Split('\t'))[2]);
-                                    break;
-                                case "DecP":
-                                    double.Parse((str.Split('\t'))[1]);
-                                    double.Parse((str.Split('\t'))[2]);
-                                    break;
-                                case "DecM":
-                                    double.Parse((str.Split('\t'))[1]);
-                                    double.Parse((str.Split('\t'))[2]);
-                                    break;
+                                k[a] += Math.Abs(double.Parse(f[1]) / double.Parse(f[2]));
+                                k[a + 1]++;
                             }
+                        }
+                        if (k[1] > 0) this.options.GuideARK = k[0] / k[1];
+                        if (k[3] > 0) this.options.GuideDCK = k[2] / k[3];
                         this.autoguiding.dataloaded = true;
                     }
                     catch

@@ -75,13 +75,13 @@ namespace MisaLix
         {
             SoundPlayer player = null;
 
-            // "Buzzer" and "Sonar" select embedded sounds, and any other string is taken as a WAV
-            // file path.
+            // "Buzzer" and "Sonar" (the options' default is "sonar") select embedded sounds, and any
+            // other string is taken as a WAV file path.
             if (playsound == "Buzzer")
             {
                 player = new SoundPlayer(Assembly.GetExecutingAssembly().GetManifestResourceStream("MisaLix.wav.Buzzer.wav"));
             }
-            else if (playsound == "Sonar")
+            else if (playsound == "Sonar" || playsound == "sonar")
             {
                 player = new SoundPlayer(Assembly.GetExecutingAssembly().GetManifestResourceStream("MisaLix.wav.sonar.wav"));
             }

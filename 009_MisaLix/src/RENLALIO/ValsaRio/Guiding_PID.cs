@@ -150,8 +150,8 @@ namespace RENLALIO.ValsaRio
 
                 // Backlash is flagged only with positive aggressivity, the option enabled, and a
                 // direction different from the stored last declination direction.
-                if (options.GuideDCAggressivity > 0 && options.GuideBacklashDC && lastDCPulse.direction != ePulseDir.None)
-                    if (lastDCPulse.direction != DCpulse)
+                if (options.GuideDCAggressivity > 0 && options.GuideBacklashDC && lastDCPulseDir != ePulseDir.None)
+                    if (lastDCPulseDir != DCpulse)
                     {
                         backlashDC = true;
                         backlash = options.GuideBacklashDCValue;
