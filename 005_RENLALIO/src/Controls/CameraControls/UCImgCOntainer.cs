@@ -969,7 +969,8 @@ namespace RENLALIO.Controls.CameraControls
             if (zoom > 1 && showmode == ShowMode.ScrollMode && targetTaked && targets != null && targets.Count > 0)
             {
                 Bitmap zoomed = new Bitmap(PicImg.Width, PicImg.Height, ret.PixelFormat);
-                zoomed.SetResolution(ret.HorizontalResolution, ret.VerticalResolution);
+                // Under Mono an in-memory bitmap has 0 dpi, which SetResolution refuses.
+                if (ret.HorizontalResolution > 0) zoomed.SetResolution(ret.HorizontalResolution, ret.VerticalResolution);
                 g = Graphics.FromImage(zoomed);
                 Rectangle dst = new Rectangle(0, 0, PicImg.Width, PicImg.Height);
 
@@ -1077,7 +1078,7 @@ namespace RENLALIO.Controls.CameraControls
         private void cmdW_MouseDown(object sender, MouseEventArgs e)
         {
             ePulseDir dir = 0;
-            dir = ePulseDir.East;
+            dir = ePulseDir.West;
             try
             {
                 KeyPressed(this, dir);
@@ -1088,7 +1089,7 @@ namespace RENLALIO.Controls.CameraControls
         private void cmdE_MouseDown(object sender, MouseEventArgs e)
         {
             ePulseDir dir = 0;
-            dir = ePulseDir.West;
+            dir = ePulseDir.East;
             try
             {
                 KeyPressed(this, dir);

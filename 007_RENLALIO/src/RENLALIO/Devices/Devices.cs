@@ -37,19 +37,21 @@ namespace RENLALIO.Devices
         public Devices()
         {
             cameraList = new RENLALIO.Camera.Camera().GetDeviceList();
-            AddGuider("none", "None");
-            AddGuider("GPINT-PT", "Parallel port ST-4 (GPINT-PT)");
-            AddGuider("GPUSB", "Shoestring GPUSB");
-            AddGuider("PierroST4USB", "Pierro Astro USB ST-4");
-            AddGuider("ASCOM", "Telescope mount");
+            // The window selects a guider by setting its list's text to the id, so each entry
+            // shows its id.
+            AddGuider("none");
+            AddGuider("GPINT-PT");
+            AddGuider("GPUSB");
+            AddGuider("PierroST4USB");
+            AddGuider("ASCOM");
             foreach (object[] cam in cameraList)
                 if ((bool)cam[3])
-                    AddGuider((string)cam[1], (string)cam[1] + " ST-4");
+                    AddGuider((string)cam[1]);
         }
 
-        private void AddGuider(string id, string description)
+        private void AddGuider(string id)
         {
-            guiderList.Add(guiderList.Count, new guiderinfo(id, description));
+            guiderList.Add(guiderList.Count, new guiderinfo(id, id));
         }
 
         /// <summary>
