@@ -562,8 +562,8 @@ namespace RENLALIO.Controls.CameraControls
             else
             {
                 // xoff and yoff are stored here because CropMove reuses them for the whole drag.
-                xoff = Math.Min((width - PicImg.Width), hScrollBar1.Value);
-                yoff = Math.Min((height - PicImg.Height), vScrollBar1.Value);
+                xoff = Math.Min(Math.Abs(width - PicImg.Width), hScrollBar1.Value);
+                yoff = Math.Min(Math.Abs(height - PicImg.Height), vScrollBar1.Value);
                 _cropInitX = e.X + xoff;
                 _cropInitY = e.Y + yoff;
             }
@@ -605,8 +605,8 @@ namespace RENLALIO.Controls.CameraControls
                 // zoomFact so they read in image pixels.
                 if (zoom == 1)
                 {
-                    double x = e.X + (Math.Min((width - PicImg.Width), hScrollBar1.Value));
-                    double y = e.Y + (Math.Min((height - PicImg.Height), vScrollBar1.Value));
+                    double x = e.X + (Math.Min(Math.Abs(width - PicImg.Width), hScrollBar1.Value));
+                    double y = e.Y + (Math.Min(Math.Abs(height - PicImg.Height), vScrollBar1.Value));
                     prj.Img2Screen(x, y, ref screenX, ref screenY);
                     string pos = "Screen (x, y): (" + (screenX * zoomFact).ToString("F") + ", " + (screenY * zoomFact).ToString("F") + ") ";
                     prj.Screen2Cam(screenX, screenY, ref cam_x, ref cam_y);
