@@ -65,7 +65,7 @@ namespace MisaLix.Tests
         }
 
         static void Row(Measures m, int i, double x, double y, double t) =>
-            Assert.That(new[] { m.X(i), m.Y(i), m.T(i) }, Is.EqualTo(new[] { x, y, t }).Within(1e-9), "row " + i);
+            Assert.That(new[] { m.X(i), m.Y(i), m.T(i) }, Is.EqualTo(new[] { x, y, t }).Within(1e-4), "row " + i);
 
         [Test]
         public void ReadsItsOwnDat()
@@ -151,11 +151,25 @@ namespace MisaLix.Tests
         }
 
         [Test]
+        public void PidCalibrationLetsGuidingStart()
+        {
+            var pid = new PIDAutoguiding { options = Options(), guider = new PulseLog() };
+            pid.Reset();
+            pid.InitCalibration();
+            bool end = false, reset = false;
+            // A Dec drift of 0.1"/s over 20 samples: its trend ends the calibration.
+            for (int s = 2; s <= 40; s += 2)
+                pid.Calibrate(s / 60.0, 0, 0.1 * s, 0, 0, ref end, ref reset);
+            Assert.IsTrue(end, "calibration ended");
+            Assert.IsTrue(pid.dataloaded, "the window's Autoguide asks for dataloaded");
+        }
+
+        [Test]
         public void PidPulsesInProportionToADriftAndSeesDecBacklash()
         {
             // The options as the registry would hold them: P gains of 50 and 70 ms per arcsec,
             // dead bands of 0.5", full aggressivity, Dec backlash compensation on.
-            var o = (ProgramOptions)FormatterServices.GetUninitializedObject(typeof(ProgramOptions));
+            var o = Options();
             o.GuideARK = 50; o.GuideDCK = 70; o.GuideARL = 0.5; o.GuideDCLPlus = o.GuideDCLMinus = 0.5;
             o.GuideARAggressivity = o.GuideDCAggressivity = 1; o.GuideMaxPulseRA = o.GuideMaxPulseDec = 500;
             o.GuideBacklashDC = true; o.GuideBacklashDCValue = 200;

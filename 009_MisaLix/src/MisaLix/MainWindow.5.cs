@@ -382,6 +382,8 @@ namespace MisaLix
                                     return (mediciones.Count > 10);
                                 //En los ficheros de PHD Windows Beta (2.1.1)
                                 timebase = this.dT;
+                                // The header search returned the section's first row: read it next.
+                                continue;
                             }
                         str = sr.ReadLine();
                     } while (str != null);

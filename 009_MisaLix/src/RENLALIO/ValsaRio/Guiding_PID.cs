@@ -246,6 +246,8 @@ namespace RENLALIO.ValsaRio
                 pulsedir = Autoguide(dT, true, dAR, true, dDC);
 
             endCalib = calibcomplete;
+            // A finished calibration lets the window start autoguiding.
+            dataloaded |= calibcomplete;
 
             return pulsedir;
         }
