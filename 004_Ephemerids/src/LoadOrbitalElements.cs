@@ -66,12 +66,8 @@ namespace Ephemerids
                     o.i = double.Parse(line.Substring(71, 3)) + double.Parse(line.Substring(75, 4).Replace(" ", "0")) / 10000;
                     o.MH = double.Parse(line.Substring(91, 2)) + double.Parse(line.Substring(94, 2).Replace(" ", "0")) / 100;
                     o.MG = double.Parse(line.Substring(96, 2)) + double.Parse(line.Substring(99, 2).Replace(" ", "0")) / 100;
-                    o.Name = line.Substring(102).Trim();
-
-                    // Only the text before the first space is used as the name.
-                    if (o.Name.IndexOf(" ") > 0) {
-                        o.Name = o.Name.Substring(0, o.Name.IndexOf(" "));
-                    }
+                    // Designation and name, columns 103-158; the reference follows.
+                    o.Name = line.Substring(102, Math.Min(56, line.Length - 102)).Trim();
 
                     // Comets with no name are keyed by their provisional designation.
                     string key = o.Name == "" ? o.ProvisionatlDesignation : o.Name;
