@@ -1283,10 +1283,10 @@ namespace MisaLix {
             // Only objects above the horizon at dtDate are sent as a target.
             if(eph.altitude > 0) {
                 Ephemerids.StarObject st = new Ephemerids.StarObject();
-                st.AR = eph.alpha;
-                st.DC = eph.delta;
-                st.DateAR = eph.alphaJ2000;
-                st.DateDC = eph.deltaJ2000;
+                st.AR = eph.alphaJ2000;
+                st.DC = eph.deltaJ2000;
+                st.DateAR = eph.alpha;
+                st.DateDC = eph.delta;
                 try {
                     // With no subscriber the event is null and the call throws. The empty catch
                     // also hides any exception thrown by a handler.

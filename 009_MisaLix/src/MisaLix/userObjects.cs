@@ -1176,8 +1176,8 @@ namespace MisaLix
 		/// </summary>
 		private void comboBoxObjectList_SelectedValueChanged(object sender, System.EventArgs e)
 		{
-			string objCatalog = "";
 			string objName = "";
+			string objCommonName = "";
 			double objAR = 0.0f;
 			double objDC = 0.0f;
 			double hours = 0;
@@ -1186,17 +1186,17 @@ namespace MisaLix
 			double deg = 0;
 			double degMin = 0;
 			double degSec = 0;
-			int objMagA = 0;
-			int objMagB = 0;
-			double objDist = 0.0f;
 			int objSizeX = 0;
+			int objSizeY = 0;
+			double objDist = 0.0f;
+			int objVisits = 0;
 			string objComment = "";
-			double[] objCatInfo = null;
-			string[] objPhotoInfo = null;
+			double[] objMagnitude = new double[1];
+			string[] objCatalogs = null;
 			string objType = "";
-			string objRoute = "";
-			int objHTMLSource = 0;
-			databaseUTO.getObjectInfo(comboBoxObjectList.Text, ref objCatalog, ref objName, ref objAR, ref objDC, ref objMagA, ref objMagB, ref objDist, ref objSizeX, ref objComment, ref objCatInfo, ref objPhotoInfo, ref objType, ref objRoute, ref objHTMLSource, false);
+			string objConstellation = "";
+			int objTuples = 0;
+			databaseUTO.getObjectInfo(comboBoxObjectList.Text, ref objName, ref objCommonName, ref objAR, ref objDC, ref objSizeX, ref objSizeY, ref objDist, ref objVisits, ref objComment, ref objMagnitude, ref objCatalogs, ref objType, ref objConstellation, ref objTuples, false);
 			
 			MessageBox.Show("TODO: Obtener la época del objeto y fijarla: " + "AR obtenido de la DB: " + objAR);
 			MessageBox.Show("DC obtenido de la DB: " + objDC);
@@ -1205,13 +1205,14 @@ namespace MisaLix
 			// into the sexagesimal fields.
 			getCoord(objAR, ref hours, ref min, ref sec);
 			getCoord(objDC, ref deg, ref degMin, ref degSec);
-			queryCommonName.Text = objName;
-			comboBoxContellations.Text = objRoute;
+			queryCommonName.Text = objCommonName;
+			comboBoxContellations.Text = objConstellation;
 			queryDistance.Text = objDist.ToString();
 			MessageBox.Show(objType);
 			comboBoxObjectType.Text = objType;
-			querySizeX.Text = objMagA.ToString();
-			querySizeY.Text = objMagB.ToString();
+			querySizeX.Text = objSizeX.ToString();
+			querySizeY.Text = objSizeY.ToString();
+			queryMagnitudeA.Text = objMagnitude[0].ToString();
 			queryAditionalInfo.Text = objComment;
 			// NumericUpDown.Value throws if the value is outside the control's range. Hours must
 			// fall within 0..23, degrees within -90..90, and minutes and seconds within 0..59.
@@ -1271,48 +1272,27 @@ namespace MisaLix
 		/// <param name="fileName">Input catalog file.</param>
 		private void importCatalogFrom(string fileName)
 		{
-			XmlTextWriter cWriter = null;
-			string catalogName = null;
-			string author = "";
-			string comment = "";
-			IList objectsList = new ArrayList();
-			
-			cWriter = new XmlTextWriter(fileName, Encoding.Unicode);
-			cWriter.Formatting = Formatting.Indented;
-			cWriter.WriteStartDocument();
-			cWriter.WriteComment("MisaLix 2.0 XML Catalog (EXC File). By MisaLix Developing Group");
-			cWriter.WriteStartElement("objects");
-			
-			//Catalog's information
-			databaseUTO.getCatalogInfo(catalogName, ref author, ref comment);
-			
-			cWriter.WriteElementString("title", catalogName);
-			cWriter.WriteElementString("author", author);
-			if (comment.Trim().Length != 0)
-			{
-				cWriter.WriteElementString("comment", comment);
-			}
-			else
-			{
-				cWriter.WriteElementString("comment", "--");
-			}
-			
-			databaseUTO.getObjectListFromCatalog(catalogName, ref objectsList);
-			
-			for(int i = 0; i < objectsList.Count; i++)
-			{
-				cWriter.WriteStartElement("object");
-				cWriter.WriteElementString("name", (string)objectsList[i]);
-				//Comment
-				string comm = null;
-				databaseUTO.getObjectRouteInfo(catalogName, (string)objectsList[i], ref comm);
-				cWriter.WriteElementString("comment", comm);
-				cWriter.WriteEndElement();			
-			}
+			// The file exportCatalogTo writes: the catalog comes back under its title, with its
+			// author and comment ("--" stands for none), and each object named in it (objects
+			// must already be in the database) with its comment, kept as in exportCatalogTo.
+			XmlDocument cReader = new XmlDocument();
+			cReader.Load(fileName);
+			string catalogName = cReader.SelectSingleNode("/objects/title").InnerText;
+			string author = cReader.SelectSingleNode("/objects/author").InnerText;
+			string comment = cReader.SelectSingleNode("/objects/comment").InnerText;
+			if (comment == "--") comment = "";
 
-			cWriter.WriteEndElement();
-			cWriter.WriteEndDocument();
-			cWriter.Close();
+			// An existing catalog is left as it is.
+			if (databaseUTO.addUserCatalog(catalogName) != eStatusDB.Success) return;
+			databaseUTO.setCatalogInfo(catalogName, author, comment);
+			databaseUTO.addRoute(catalogName, author, comment);
+
+			foreach (XmlNode obj in cReader.SelectNodes("/objects/object"))
+			{
+				string name = obj.SelectSingleNode("name").InnerText;
+				databaseUTO.addObjectToCatalog(catalogName, name);
+				databaseUTO.addObjectToRoute(catalogName, name, obj.SelectSingleNode("comment").InnerText);
+			}
 		}
 
 		/// <summary>
