@@ -132,6 +132,9 @@ namespace RENLALIO
 			this.ScopeFocalLenght = opt.ScopeFocalLenght;
 			this.ScopeName = opt.ScopeName;
 			this.ScopeJDate = opt.ScopeJDate;
+			this.ScopeDriver = opt.ScopeDriver;
+			this.ScopePort = opt.ScopePort;
+			this.ScopeAutoConnect = opt.ScopeAutoConnect;
 			this.observatoryLocation = opt.observatoryLocation;
 			this.AdjustARTrend = opt.AdjustARTrend;
 			this.AdjustDCTrend = opt.AdjustDCTrend;
