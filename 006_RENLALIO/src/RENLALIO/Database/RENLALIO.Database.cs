@@ -72,10 +72,12 @@ namespace RENLALIO.Database
 					FbConnectionStringBuilder fbc = new FbConnectionStringBuilder();
 					fbc.DataSource = "localhost";
 					fbc.ServerType = FbServerType.Embedded;
-					fbc.Database = this.connectionstring;
+					fbc.Database = this.connectionstring.Replace('\\', System.IO.Path.DirectorySeparatorChar);
 					fbc.Charset = "NONE";
 					fbc.UserID = "SYSDBA";
 					fbc.Password = "masterkey";
+					// Unpooled: pooled attachments are released on pool threads, where Firebird 3.0.11 can spin (its bug #8416).
+					fbc.Pooling = false;
 	
 					fc = new FbConnection();
 					fc.ConnectionString = fbc.ConnectionString;
@@ -84,7 +86,7 @@ namespace RENLALIO.Database
 				catch(Exception ex)
 				{
 					string except= ex.Message;
-					MessageBox.Show(except);
+					Console.WriteLine("FirebirdDriver: " + except);
 				}
 			}
 			return isConnected;
@@ -107,7 +109,7 @@ namespace RENLALIO.Database
 		{
 			try
 			{
-				fc.Close();
+				fc?.Close();
 				fc = null;
 				return eStatusDB.Success;
 			}
@@ -1972,7 +1974,7 @@ namespace RENLALIO.Database
 			double AR, double DC, int epoch, int sizeX, int sizeY, double distance, string aditionalInfo,
 			double magnitudeStd, string objectType, string constellation)
 		{
-            return eStatusDB.Success;
+			return setObjectInfo(objectName, commonName, AR, DC, epoch, sizeX, sizeY, distance, aditionalInfo, magnitudeStd, magnitudeStd, "User Catalog", objectType, constellation);
 		}	
 
 		private eStatusDB setObjectInfo(string objectName, string commonName,
@@ -2010,6 +2012,15 @@ namespace RENLALIO.Database
 				cio.CommandText = "INSERT INTO ObjetoDeTipo (nombreObjeto, nombreTipo) VALUES('"+escape(objectName)+"','"+escape(objectType)+"')";
 				Console.WriteLine(cio.CommandText);
 				result = cio.ExecuteNonQuery();
+				foreach (double magnitude in magnitudeMin == magnitudeMax ? new[] { magnitudeMin } : new[] { magnitudeMin, magnitudeMax })
+				{
+					FbCommand cim = fc.CreateCommand();
+					cim.CommandText = "INSERT INTO Magnitudes (nombreObjeto, Magnitud) VALUES (@name, @magnitude)";
+					cim.Parameters.AddWithValue("@name", objectName);
+					cim.Parameters.AddWithValue("@magnitude", magnitude);
+					cim.ExecuteNonQuery();
+					cim.Dispose();
+				}
 				cio.Dispose();
 				DBClose();
 				if(result==0)
