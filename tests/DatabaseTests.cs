@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using System.Diagnostics;
 using System.IO;
 using Microsoft.Win32;
 using NUnit.Framework;
@@ -20,15 +19,7 @@ namespace MisaLix.Tests
         public void CreateDatabase()
         {
             dir = Path.Combine(Path.GetTempPath(), "misalix-dbtests-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dir);
-            // Own lock folder: no other Firebird user on the machine can hold up this run.
-            Environment.SetEnvironmentVariable("FIREBIRD_LOCK", Path.Combine(dir, "lock"));
-            string path = Path.Combine(dir, "misalix.db");
-            string script = Path.Combine(TestContext.CurrentContext.TestDirectory, "misalix.sql");
-            var isql = Process.Start(new ProcessStartInfo("isql-fb", "-q") { RedirectStandardInput = true, UseShellExecute = false });
-            isql.StandardInput.Write("CREATE DATABASE '" + path + "' USER 'SYSDBA' PASSWORD 'masterkey' PAGE_SIZE 8192 DEFAULT CHARACTER SET NONE;\nINPUT '" + script + "';\n");
-            isql.StandardInput.Close();
-            isql.WaitForExit();
+            TestDb.Create(dir);
             eStatusDB status = eStatusDB.ConectionError;
             db = new eqDatabase(dir + "\\misalix.db", ref status);   // the path as MainWindow builds it
             Assert.AreEqual(eStatusDB.Success, status);
