@@ -288,8 +288,8 @@ namespace RENLALIO
                                 //  Aplicamos la precesión a la posición del objeto.
                                 sobTime.Precession(fJDay, jd2000, RA, DE, ref latRA, ref latDE);
 
-                                // Recalculamos las posiciones ahora
-                                sobTime.Equatorial2Horizontal(sobTime.JulianDay(), latRA, latDE, ref xac, ref xh);
+                                // Recalculamos las posiciones ahora (coordenadas de la fecha)
+                                sobTime.Equatorial2Horizontal(sobTime.JulianDay(), RA, DE, ref xac, ref xh);
                                 // Only a positive xh from Equatorial2Horizontal sends the target.
                                 // Otherwise the details still fill in, but no pointing event is
                                 // raised.
@@ -297,8 +297,8 @@ namespace RENLALIO
                                 {
                                     // Le indicamos el apuntado al telescopio
                                     StarObject target = new StarObject();
-                                    // AR and DC carry the precessed position. DateAR and DateDC
-                                    // keep the catalogue values as read.
+                                    // getObjectInfo returns coordinates of date: DateAR and DateDC
+                                    // keep them, AR and DC carry them precessed back to J2000.
                                     target.AR = latRA;
                                     target.DC = latDE;
                                     target.DateAR = RA;
@@ -1124,7 +1124,6 @@ namespace RENLALIO
             	            | System.Windows.Forms.AnchorStyles.Left) 
             	            | System.Windows.Forms.AnchorStyles.Right)));
             	this.bAV.Cursor = System.Windows.Forms.Cursors.Hand;
-            	this.bAV.Enabled = false;
             	this.bAV.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
             	this.bAV.Font = new System.Drawing.Font("Arial", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             	this.bAV.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(64)))), ((int)(((byte)(64)))), ((int)(((byte)(64)))));
@@ -1183,6 +1182,8 @@ namespace RENLALIO
             	this.objeto.TabIndex = 84;
             	this.objeto.SelectedIndexChanged += new System.EventHandler(this.objetoSelectIndexChange);
             	this.objeto.KeyUp += new System.Windows.Forms.KeyEventHandler(this.objeto_KeyUp);
+            	this.objeto.KeyDown += new System.Windows.Forms.KeyEventHandler(this.objeto_KeyDown);
+            	this.objeto.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.objeto_KeyPress);
             	// 
             	// infoTuples
             	// 
@@ -1477,6 +1478,8 @@ namespace RENLALIO
             	this.queryAditionalInfo.Name = "queryAditionalInfo";
             	this.queryAditionalInfo.Size = new System.Drawing.Size(236, 84);
             	this.queryAditionalInfo.TabIndex = 21;
+            	this.queryAditionalInfo.TextChanged += new System.EventHandler(this.commentsChanged);
+            	this.queryAditionalInfo.Leave += new System.EventHandler(this.leaveComments);
             	// 
             	// labelType
             	// 

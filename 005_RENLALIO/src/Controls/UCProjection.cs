@@ -417,9 +417,7 @@ namespace RENLALIO.Controls
 				case "mnCenter":
 					try
 					{
-						star=new StarObject();
-						// Sends an empty StarObject to subscribers rather than the picked target.
-						TargetTacked.Invoke(this, star);
+						TargetTacked.Invoke(this, target);
 					}
 					catch{}
 					getImage();

@@ -1,0 +1,113 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Drawing;
+using System.IO;
+using Ephemerids;
+using NUnit.Framework;
+using RENLALIO.Database;
+using RENLALIO.Database.Interfaces;
+using RENLALIO.ValsaRio.Astro;
+using RENLALIO.ValsaRio.Projection;
+
+namespace MisaLix.Tests
+{
+    public class ProjectionTests
+    {
+        string dir;
+        eqDatabase db;
+
+        [OneTimeSetUp]
+        public void CreateDatabase()
+        {
+            dir = Path.Combine(Path.GetTempPath(), "misalix-tests-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            string path = Path.Combine(dir, "misalix.db");
+            string script = Path.Combine(TestContext.CurrentContext.TestDirectory, "misalix.sql");
+            var isql = Process.Start(new ProcessStartInfo("isql-fb", "-q") { RedirectStandardInput = true, UseShellExecute = false });
+            isql.StandardInput.Write("CREATE DATABASE '" + path + "' USER 'SYSDBA' PASSWORD 'masterkey' PAGE_SIZE 8192 DEFAULT CHARACTER SET NONE;\nINPUT '" + script + "';\n");
+            isql.StandardInput.Close();
+            isql.WaitForExit();
+            eStatusDB status = eStatusDB.ConectionError;
+            db = new eqDatabase(path, ref status);
+            Assert.AreEqual(eStatusDB.Success, status);
+        }
+
+        [OneTimeTearDown]
+        public void RemoveDatabase()
+        {
+            Directory.Delete(dir, true);
+        }
+
+        // Near the north pole every star of positive declination is up, at any hour.
+        [Test]
+        public void EveryStarDrawnIsLocatedAtItsPixel()
+        {
+            var site = new ObservatoryLocation { ObsLatitude = 89.9, ObsLongitude = 0 };
+            var chart = new Projection { Observatory = site, Database = db, ProjectionType = ProjectionType.Planisphaerium };
+            double jd = new CoordsTime().JulianDay();
+            Bitmap bmp = chart.getGraph(jd, 400, 400, 1);
+
+            var located = new List<string>();
+            var seen = new bool[400, 400];
+            for (int x = 0; x < 400; x++)
+                for (int y = 0; y < 400; y++)
+                    if (!seen[x, y] && bmp.GetPixel(x, y).ToArgb() == Color.White.ToArgb())
+                    {
+                        // centre of the white blob
+                        double sx = 0, sy = 0;
+                        int n = 0;
+                        var todo = new Stack<Point>();
+                        todo.Push(new Point(x, y));
+                        seen[x, y] = true;
+                        while (todo.Count > 0)
+                        {
+                            Point p = todo.Pop();
+                            sx += p.X; sy += p.Y; n++;
+                            foreach (var q in new[] { new Point(p.X + 1, p.Y), new Point(p.X - 1, p.Y), new Point(p.X, p.Y + 1), new Point(p.X, p.Y - 1) })
+                                if (q.X >= 0 && q.Y >= 0 && q.X < 400 && q.Y < 400 && !seen[q.X, q.Y] && bmp.GetPixel(q.X, q.Y).ToArgb() == Color.White.ToArgb())
+                                {
+                                    seen[q.X, q.Y] = true;
+                                    todo.Push(q);
+                                }
+                        }
+                        var star = new StarObject();
+                        string name = "";
+                        Assert.AreNotEqual("", chart.LocateObject(jd, (int)Math.Round(sx / n), (int)Math.Round(sy / n), ref star, ref name));
+                        Assert.AreEqual(name, star.Estrella);
+                        located.Add(name);
+                    }
+
+            IList stars = new ArrayList();
+            db.getStars(ref stars);
+            var up = new List<string>();
+            foreach (StarObject s in stars)
+                if (s.DateDC > 0.5)
+                    up.Add(s.Estrella);
+            CollectionAssert.AreEquivalent(up, located);
+        }
+
+        [Test]
+        public void RouteIsCreatedFilledAndDeleted()
+        {
+            IList routes = new ArrayList(), objects = new ArrayList();
+            string comment = null;
+            Assert.AreEqual(eStatusDB.Success, db.addRoute("Dobles", "yo", "noche de verano"));
+            Assert.AreEqual(eStatusDB.Success, db.addObjectToRoute("Dobles", "HR7417", "amarilla y azul"));
+            Assert.AreEqual(eStatusDB.Success, db.addObjectToRoute("Dobles", "HR5054", ""));
+            Assert.AreEqual(eStatusDB.Success, db.setObjectRouteInfo("Dobles", "HR5054", "con Alcor"));
+            Assert.AreEqual(eStatusDB.Success, db.delObjectFromRoute("Dobles", "HR7417"));
+            db.getObjectListFromRoute("Dobles", ref objects);
+            db.getObjectRouteInfo("Dobles", "HR5054", ref comment);
+            CollectionAssert.AreEqual(new[] { "HR5054" }, objects);
+            Assert.AreEqual("con Alcor", comment);
+
+            Assert.AreEqual(eStatusDB.Success, db.delRoute("Dobles"));
+            objects.Clear();
+            db.getRoutes(ref routes);
+            CollectionAssert.DoesNotContain(routes, "Dobles");
+            Assert.AreEqual(eStatusDB.ValueNotFound, db.getObjectListFromRoute("Dobles", ref objects));
+        }
+    }
+}
