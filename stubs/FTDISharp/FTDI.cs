@@ -16,7 +16,6 @@ namespace FTDISharp
         private const string Device = "DLP-USB245M";
         private static readonly IntPtr OpenHandle = new IntPtr(1);
 
-        [DllImport("stubsky")] private static extern void sky_guide(string lib, int axis, int dir, int ms);
         [DllImport("stubsky")] private static extern void sky_log(string lib, string fmt, string text);
 
         private static void Log(string text) { sky_log("FTDISharp", "%s", text); }
@@ -42,8 +41,12 @@ namespace FTDISharp
             foreach (byte b in data)
             {
                 Log("Write value=0x" + b.ToString("X2"));
-                sky_guide("FTDISharp", 0, ((b & 0x10) != 0 ? 1 : 0) - ((b & 0x20) != 0 ? 1 : 0), -1);
-                sky_guide("FTDISharp", 1, ((b & 0x80) != 0 ? 1 : 0) - ((b & 0x40) != 0 ? 1 : 0), -1);
+                if ((b & 0x10) != 0) StubSky.Guide("FTDISharp", 'W', -1);
+                else if ((b & 0x20) != 0) StubSky.Guide("FTDISharp", 'E', -1);
+                else StubSky.Stop("FTDISharp", 0);
+                if ((b & 0x80) != 0) StubSky.Guide("FTDISharp", 'S', -1);
+                else if ((b & 0x40) != 0) StubSky.Guide("FTDISharp", 'N', -1);
+                else StubSky.Stop("FTDISharp", 1);
             }
             written = (short)data.Length;
             return FT_STATUS.FT_OK;

@@ -562,8 +562,8 @@ namespace RENLALIO.Controls.CameraControls
             else
             {
                 // xoff and yoff are stored here because CropMove reuses them for the whole drag.
-                xoff = Math.Min((width - PicImg.Width), hScrollBar1.Value);
-                yoff = Math.Min((height - PicImg.Height), vScrollBar1.Value);
+                xoff = Math.Min(Math.Abs(width - PicImg.Width), hScrollBar1.Value);
+                yoff = Math.Min(Math.Abs(height - PicImg.Height), vScrollBar1.Value);
                 _cropInitX = e.X + xoff;
                 _cropInitY = e.Y + yoff;
             }
@@ -605,8 +605,8 @@ namespace RENLALIO.Controls.CameraControls
                 // zoomFact so they read in image pixels.
                 if (zoom == 1)
                 {
-                    double x = e.X + (Math.Min((width - PicImg.Width), hScrollBar1.Value));
-                    double y = e.Y + (Math.Min((height - PicImg.Height), vScrollBar1.Value));
+                    double x = e.X + (Math.Min(Math.Abs(width - PicImg.Width), hScrollBar1.Value));
+                    double y = e.Y + (Math.Min(Math.Abs(height - PicImg.Height), vScrollBar1.Value));
                     prj.Img2Screen(x, y, ref screenX, ref screenY);
                     string pos = "Screen (x, y): (" + (screenX * zoomFact).ToString("F") + ", " + (screenY * zoomFact).ToString("F") + ") ";
                     prj.Screen2Cam(screenX, screenY, ref cam_x, ref cam_y);
@@ -969,7 +969,8 @@ namespace RENLALIO.Controls.CameraControls
             if (zoom > 1 && showmode == ShowMode.ScrollMode && targetTaked && targets != null && targets.Count > 0)
             {
                 Bitmap zoomed = new Bitmap(PicImg.Width, PicImg.Height, ret.PixelFormat);
-                zoomed.SetResolution(ret.HorizontalResolution, ret.VerticalResolution);
+                // Under Mono an in-memory bitmap has 0 dpi, which SetResolution refuses.
+                if (ret.HorizontalResolution > 0) zoomed.SetResolution(ret.HorizontalResolution, ret.VerticalResolution);
                 g = Graphics.FromImage(zoomed);
                 Rectangle dst = new Rectangle(0, 0, PicImg.Width, PicImg.Height);
 
@@ -1077,7 +1078,7 @@ namespace RENLALIO.Controls.CameraControls
         private void cmdW_MouseDown(object sender, MouseEventArgs e)
         {
             ePulseDir dir = 0;
-            dir = ePulseDir.East;
+            dir = ePulseDir.West;
             try
             {
                 KeyPressed(this, dir);
@@ -1088,7 +1089,7 @@ namespace RENLALIO.Controls.CameraControls
         private void cmdE_MouseDown(object sender, MouseEventArgs e)
         {
             ePulseDir dir = 0;
-            dir = ePulseDir.West;
+            dir = ePulseDir.East;
             try
             {
                 KeyPressed(this, dir);

@@ -516,7 +516,8 @@ namespace RENLALIO.Camera
                         cam.Connect();
 				    break;
                 case eCameraAccessType.iNova:
-                    cam = new iNovaGAC();
+                    // iNovaPL lists its camera as device 0; iNovaGAC numbers its devices from 1.
+                    cam = (idDevice == 0) ? (CameraInterface)new iNovaPL() : new iNovaGAC();
                     // The test is > 0, so device 0 uses the parameterless Connect.
                     if (idDevice > 0)
                         cam.Connect(idDevice);
@@ -742,6 +743,38 @@ namespace RENLALIO.Camera
 			catch{}
 			oss = null;
 
+			// QHY5
+			try
+			{
+				var l1 = new QHY5Cam().DeviceList();
+				if (l1.Count > 0) ret.AddRange(l1);
+			}
+			catch{}
+
+			// QHY5N
+			try
+			{
+				var l1 = new QHY5().DeviceList();
+				if (l1.Count > 0) ret.AddRange(l1);
+			}
+			catch{}
+
+			// QHY6
+			try
+			{
+				var l1 = new QHY6Cam().DeviceList();
+				if (l1.Count > 0) ret.AddRange(l1);
+			}
+			catch{}
+
+			// WDM
+			try
+			{
+				var l1 = new WDMCam().DeviceList();
+				if (l1.Count > 0) ret.AddRange(l1);
+			}
+			catch{}
+
 			// Atik
 			Atik art = new Atik();
 			try
@@ -810,6 +843,14 @@ namespace RENLALIO.Camera
             {
 
             }
+
+			// iNova PL
+			try
+			{
+				var l1 = new iNovaPL().DeviceList();
+				if (l1.Count > 0) ret.AddRange(l1);
+			}
+			catch{}
 
 			// SBIG
 			try
