@@ -4,8 +4,12 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Drawing;
 using System.IO;
+using System.Reflection;
+using System.Runtime.Serialization;
 using Ephemerids;
 using NUnit.Framework;
+using RENLALIO;
+using RENLALIO.Controls;
 using RENLALIO.Database;
 using RENLALIO.Database.Interfaces;
 using RENLALIO.ValsaRio.Astro;
@@ -108,6 +112,41 @@ namespace MisaLix.Tests
             db.getRoutes(ref routes);
             CollectionAssert.DoesNotContain(routes, "Dobles");
             Assert.AreEqual(eStatusDB.ValueNotFound, db.getObjectListFromRoute("Dobles", ref objects));
+        }
+
+        [Test]
+        public void EachAlignmentZoneShowsItsChart()
+        {
+            var zones = new[] { eStarRegion.East, eStarRegion.West, eStarRegion.Meridian, eStarRegion.Pole, eStarRegion.None };
+            var types = new[] { ProjectionType.HA18, ProjectionType.HA6, ProjectionType.Meridian, ProjectionType.Polar, ProjectionType.Planisphaerium };
+            var panel = new UCProjection { SkyChart = new Projection { Database = db } };
+            panel.LoadData(DateTime.UtcNow);
+            for (int i = 0; i < zones.Length; i++)
+            {
+                panel.RequestZone(zones[i]);
+                Assert.AreEqual(types[i], panel.SkyChart.ProjectionType);
+            }
+        }
+
+        // The mount takes the catalogue (J2000) place or the place of date, as the options say.
+        [Test]
+        public void GotoSendsTheFoundObjectInJ2000AndOfDate()
+        {
+            var options = (ProgramOptions)FormatterServices.GetUninitializedObject(typeof(ProgramOptions));
+            options.observatoryLocation = new ObservatoryLocation { ObsLatitude = 89.9 };
+            var goTo = new UCGoto
+            {
+                DataBase = db, Options = options, Messages = new RENLALIO.i18n.MessageServer(),
+                SkyChart = new Projection { Observatory = options.observatoryLocation, Database = db }, ScopeTarget = new EquatorialCoords(18.6, 38.8)
+            };
+            StarObject target = null;
+            goTo.TargetTacked += (sender, t) => target = t;
+            goTo.objeto.Text = "vega";
+            typeof(UCGoto).GetMethod("buscar_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(goTo, new object[] { null, EventArgs.Empty });
+
+            double ra = 0, dc = 0;
+            new CoordsTime().Precession(2451545.0, new CoordsTime().JulianDay(), 18.61564, 38.7836, ref ra, ref dc);
+            Assert.That(new[] { target.AR, target.DC, target.DateAR, target.DateDC }, Is.EqualTo(new[] { 18.61564, 38.7836, ra, dc }).Within(1e-4));
         }
     }
 }
