@@ -1478,7 +1478,7 @@ namespace RENLALIO
             	this.queryAditionalInfo.Name = "queryAditionalInfo";
             	this.queryAditionalInfo.Size = new System.Drawing.Size(236, 84);
             	this.queryAditionalInfo.TabIndex = 21;
-            	this.queryAditionalInfo.TextChanged += new System.EventHandler(this.commentsChanged);
+            	this.queryAditionalInfo.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.commentsChanged);
             	this.queryAditionalInfo.Leave += new System.EventHandler(this.leaveComments);
             	// 
             	// labelType
