@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.Drawing;
 using System.IO;
 using System.Reflection;
@@ -25,17 +24,8 @@ namespace MisaLix.Tests
         [OneTimeSetUp]
         public void CreateDatabase()
         {
-            dir = Path.Combine(Path.GetTempPath(), "misalix-tests-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dir);
-            string path = Path.Combine(dir, "misalix.db");
-            string script = Path.Combine(TestContext.CurrentContext.TestDirectory, "misalix.sql");
-            var isql = Process.Start(new ProcessStartInfo("isql-fb", "-q") { RedirectStandardInput = true, UseShellExecute = false });
-            isql.StandardInput.Write("CREATE DATABASE '" + path + "' USER 'SYSDBA' PASSWORD 'masterkey' PAGE_SIZE 8192 DEFAULT CHARACTER SET NONE;\nINPUT '" + script + "';\n");
-            isql.StandardInput.Close();
-            isql.WaitForExit();
-            eStatusDB status = eStatusDB.ConectionError;
-            db = new eqDatabase(path, ref status);
-            Assert.AreEqual(eStatusDB.Success, status);
+            dir = Path.Combine(Path.GetTempPath(), "misalix-chart-" + Guid.NewGuid().ToString("N"));
+            db = DatabaseTests.Create(dir);
         }
 
         [OneTimeTearDown]
