@@ -9,20 +9,41 @@ using RENLALIO.Database.Interfaces;
 
 namespace MisaLix.Tests
 {
+    // Own lock folder for the whole run (the engine keeps the first one it sees): no other Firebird user
+    // on the machine can hold up this run.
+    [SetUpFixture]
+    public class FirebirdLock
+    {
+        readonly string dir = Path.Combine(Path.GetTempPath(), "misalix-fblock-" + Guid.NewGuid().ToString("N"));
+
+        [OneTimeSetUp]
+        public void Set() { Environment.SetEnvironmentVariable("FIREBIRD_LOCK", dir); }
+
+        [OneTimeTearDown]
+        public void Remove() { if (Directory.Exists(dir)) Directory.Delete(dir, true); }
+    }
+
     // A database made from the shipped script (copied beside the tests) in a temporary folder.
     public class DatabaseTests
     {
         string dir;
         eqDatabase db;
 
+        // The catalogue database in dir (for every test class that needs one).
+        internal static eqDatabase Create(string dir)
+        {
+            TestDb.Create(dir);
+            eStatusDB status = eStatusDB.ConectionError;
+            var db = new eqDatabase(dir + "\\misalix.db", ref status);   // the path as MainWindow builds it
+            Assert.AreEqual(eStatusDB.Success, status);
+            return db;
+        }
+
         [OneTimeSetUp]
         public void CreateDatabase()
         {
             dir = Path.Combine(Path.GetTempPath(), "misalix-dbtests-" + Guid.NewGuid().ToString("N"));
-            TestDb.Create(dir);
-            eStatusDB status = eStatusDB.ConectionError;
-            db = new eqDatabase(dir + "\\misalix.db", ref status);   // the path as MainWindow builds it
-            Assert.AreEqual(eStatusDB.Success, status);
+            db = Create(dir);
         }
 
         [OneTimeTearDown]
