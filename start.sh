@@ -7,7 +7,7 @@ set -euo pipefail
 cd "$(dirname "$0")"
 out="$PWD/bin/Debug/net48"
 [ -f "$out/MisaLix.exe" ] || dotnet build MisaLix.csproj -v q -nologo >/dev/null
-export MONO_IOMAP=all LD_LIBRARY_PATH="$out" MISALIX_STUB_LOG="${MISALIX_STUB_LOG:-/tmp/misalix-stubs.log}"
+export MONO_IOMAP=all LD_LIBRARY_PATH="$out" FIREBIRD_LOCK="$out/firebird-lock" MISALIX_STUB_LOG="${MISALIX_STUB_LOG:-/tmp/misalix-stubs.log}"
 pids=()
 trap 'kill "${pids[@]}" 2>/dev/null || true' EXIT
 if [ ! -e /dev/ttyUSB9 ]; then
