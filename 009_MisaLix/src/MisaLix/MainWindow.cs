@@ -647,12 +647,13 @@ namespace MisaLix
         private static void GoSplash()
         {
 
-                // ShowDialog blocks this thread until the splash is closed or the thread is
-                // aborted.
+                // The splash's own message loop blocks this thread until the splash is closed or
+                // the thread is aborted. It is not modal: under Mono a modal form on another
+                // thread leaves the main window disabled once the thread is aborted.
                 sp = new SplashScreen();
                 // Under Mono the abort leaves the window of the dead thread on screen, so the
                 // thread disposes it on its way out.
-                try { sp.ShowDialog(); } finally { sp.Dispose(); }
+                try { Application.Run(sp); } finally { sp.Dispose(); }
 
         }
 
