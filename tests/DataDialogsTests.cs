@@ -1,0 +1,139 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using System.Xml;
+using NUnit.Framework;
+using Ephemerids;
+using RENLALIO;
+using RENLALIO.Database;
+using RENLALIO.Database.Interfaces;
+using RENLALIO.ValsaRio.Astro;
+using MisaLix.dialogs;
+
+namespace MisaLix.Tests
+{
+    /// <summary>Data menu dialogs (their handlers reached by reflection) and the update check, over a new database.</summary>
+    public class DataDialogsTests
+    {
+        string dir;
+        eqDatabase db;
+
+        [SetUp]
+        public void CreateDatabase()
+        {
+            dir = Path.Combine(Path.GetTempPath(), "misalix-data-" + Guid.NewGuid().ToString("N"));
+            db = DatabaseTests.Create(dir);
+        }
+
+        [TearDown]
+        public void RemoveDatabase() => Directory.Delete(dir, true);
+
+        static object Call(object o, string method, params object[] args) =>
+            o.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(o, args);
+
+        static T Field<T>(object o, string name) =>
+            (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
+
+        static string Text(string file) { var d = new XmlDocument(); d.Load(file); return d.DocumentElement.InnerText; }
+
+        [Test]
+        public void UserCatalogExportedThenImportedBack()
+        {
+            // Made while User Catalog is empty: selecting an object shows message boxes.
+            var form = new userObjects(ref db);
+            Assert.AreEqual(eStatusDB.Success, db.setUserObjectInfo("Mi doble", "Par del jardín", 5.5, 20.25, 2000, 3, 2, 120.5, "", 6.1, 7.3, "Estrella doble", "Ori"));
+            Assert.AreEqual(eStatusDB.Success, db.setUserObjectInfo("Mi nebulosa", "", 18.6, -13.8, 2000, 20, 15, 0, "", 9.0, "Nebulosa", "Ser"));
+            db.setCatalogInfo("User Catalog", "Ana", "Objetos del jardín");
+            db.addRoute("User Catalog", "Ana", "");
+            db.addObjectToRoute("User Catalog", "Mi doble", "separación 2\"");
+            string first = Path.Combine(dir, "first.exc"), second = Path.Combine(dir, "second.exc");
+            Call(form, "exportCatalogTo", "User Catalog", first);
+            string exported = Text(first);
+            StringAssert.Contains("Mi nebulosa", exported);
+
+            Assert.AreEqual(eStatusDB.Success, db.deleteUserCatalog("User Catalog"));
+            db.delRoute("User Catalog");
+            Call(form, "importCatalogFrom", first);
+            Call(form, "exportCatalogTo", "User Catalog", second);
+            Assert.AreEqual(exported, Text(first)); // only read
+            Assert.AreEqual(exported, Text(second));
+            // The single-magnitude object kept its magnitude.
+            string name = "", common = "", info = "", type = "", constellation = "";
+            double ar = 0, dc = 0, dist = 0; int sx = 0, sy = 0, visits = 0, n = 0;
+            double[] mag = new double[1]; string[] cats = null;
+            Assert.AreEqual(eStatusDB.Success, db.getObjectInfo("Mi nebulosa", ref name, ref common, ref ar, ref dc, ref sx, ref sy, ref dist, ref visits, ref info, ref mag, ref cats, ref type, ref constellation, ref n, false));
+            Assert.AreEqual(new object[] { 9.0, "Nebulosa", 20 }, new object[] { mag[0], type, sx });
+            form.Dispose();
+        }
+
+        [Test]
+        public void OrbitalElementsImportedComputedAndSentAsTarget()
+        {
+            var options = new ProgramOptions(ref db);
+            // Tokyo (longitude positive to the west), where Encke is high on 1990 October 6.0 UT.
+            options.observatoryLocation = new ObservatoryLocation { ObsLatitude = 35.68, ObsLongitude = -139.69 };
+            var dlg = new dlgOrbitalElements { ConfigOptions = options, Database = db };
+            StarObject target = null;
+            dlg.UserTargetChanged += (s, t) => target = t;
+            dlg.Show();
+            Call(dlg, "ProcessCometData", false, Path.Combine(WebSim.Files, "Soft00Cmt.txt"));
+            Call(dlg, "ProcessAsteroidData", false, Path.Combine(WebSim.Files, "MPCORB.DAT"));
+            Assert.AreEqual(eStatusDB.Success, db.DeleteSolarSysObject("Ceres"));
+            Assert.AreEqual(eStatusDB.Success, db.DeleteSolarSysObject("2P/Encke"));
+            using (new WebSim())
+            {
+                Call(dlg, "cmdCometWeb_Click", null, EventArgs.Empty);
+                Call(dlg, "cmdAsteroidWeb_Click", null, EventArgs.Empty);
+            }
+            TCometData eph = new TCometData();
+            OrbitalElements orbit = new OrbitalElements();
+            Assert.AreEqual(eStatusDB.Success, db.GetSolarSysObject("Ceres", ref eph, ref orbit));
+            Assert.AreEqual(2.7691652, orbit.a, 1e-9);
+            Assert.AreEqual(eStatusDB.Success, db.GetSolarSysObject("C/2023 P1 (Nishimura)", ref eph, ref orbit));
+
+            Field<TextBox>(dlg, "TId").Text = "2P/Encke";
+            Call(dlg, "cmdFind_Click", null, EventArgs.Empty);
+            Field<DateTimePicker>(dlg, "dtDate").Value = new DateTime(1990, 10, 6, 0, 0, 0);
+            Call(dlg, "cmdScopeCoord_Click", null, EventArgs.Empty);
+            dlg.Close();
+            // J2000 place of Encke on 1990 October 6.0 (Meeus, example 33.b); of date differs by the precession.
+            Assert.NotNull(target);
+            Assert.AreEqual(158.558965 / 15.0, target.AR, 1.0 / 900); // 1'
+            Assert.AreEqual(19.158496, target.DC, 1.0 / 60);
+            Assert.Greater(Math.Abs(target.DateAR - target.AR), 20.0 / 3600);
+        }
+
+        [Test]
+        public void NewerVersionIsOfferedAndItsSetupDownloaded()
+        {
+            var options = new ProgramOptions(ref db);
+            string url = "", msg = "", version = "";
+            int length = 0;
+            using (new WebSim("V2.4.0"))
+            {
+                Assert.IsTrue(options.CheckVersion(ref url, ref msg, ref version, ref length));
+                var download = new DownLoad { Uri = url, Version = version, Length = length, LabelDownload = "" };
+                Assert.AreEqual(DialogResult.OK, download.ShowDialog());
+                Assert.AreEqual(File.ReadAllBytes(Path.Combine(WebSim.Files, "MisaLixSetup.sh")), File.ReadAllBytes(download.Path2Setup));
+            }
+            Assert.AreEqual("V2.4.0", version);
+            Assert.AreEqual("http://updates.example/projects/MisaLixSetup.sh", url);
+            Assert.AreEqual(new FileInfo(Path.Combine(WebSim.Files, "MisaLixSetup.sh")).Length, length);
+        }
+
+        [Test]
+        public void SameVersionIsUpToDate()
+        {
+            var options = new ProgramOptions(ref db);
+            string url = "", msg = "", version = "";
+            int length = 0;
+            string current = new MisaLixVersion(0, 0, 0, false).CurrentToString();
+            using (new WebSim(current))
+                Assert.IsFalse(options.CheckVersion(ref url, ref msg, ref version, ref length));
+            Assert.AreEqual(current, version);
+            Assert.AreEqual("", url);
+            Assert.AreEqual(new RENLALIO.i18n.MessageServer().getString("_MsgCurrentVersionOk"), msg);
+        }
+    }
+}
