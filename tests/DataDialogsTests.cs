@@ -95,6 +95,7 @@ namespace MisaLix.Tests
             Field<TextBox>(dlg, "TId").Text = "2P/Encke";
             Call(dlg, "cmdFind_Click", null, EventArgs.Empty);
             Field<DateTimePicker>(dlg, "dtDate").Value = new DateTime(1990, 10, 6, 0, 0, 0);
+            Call(dlg, "cmdCalc_Click", null, EventArgs.Empty); // the elements as shown
             Call(dlg, "cmdScopeCoord_Click", null, EventArgs.Empty);
             dlg.Close();
             // J2000 place of Encke on 1990 October 6.0 (Meeus, example 33.b); of date differs by the precession.

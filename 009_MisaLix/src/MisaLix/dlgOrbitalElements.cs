@@ -1063,64 +1063,63 @@ namespace MisaLix {
             orbit = new Ephemerids.OrbitalElements();
             orbit.Name = TId.Text;
             try {
-                // double.Parse uses the current culture. Turning the dot into a comma lets a value
-                // typed with a dot be read where the culture's decimal separator is a comma.
-                orbit.JD = double.Parse(TPerihelionPassage.Text.Replace(".", ","));
+                // A value typed or shown with a comma or a dot is read the same in any culture.
+                orbit.JD = double.Parse(TPerihelionPassage.Text.Replace(",", "."), System.Globalization.CultureInfo.InvariantCulture);
             }
             catch {
 
             }
             if(objtype == "C") {
                 try {
-                    orbit.q = double.Parse(TPerihelionDistance.Text.Replace(".", ","));
+                    orbit.q = double.Parse(TPerihelionDistance.Text.Replace(",", "."), System.Globalization.CultureInfo.InvariantCulture);
                 }
                 catch {
                 }
             }
             else {
                 try {
-                    orbit.a = double.Parse(Ta.Text.Replace(".", ","));
+                    orbit.a = double.Parse(Ta.Text.Replace(",", "."), System.Globalization.CultureInfo.InvariantCulture);
                 }
                 catch {
                 }
                 try {
-                    orbit.M = double.Parse(TMeanAnomaly.Text.Replace(".", ","));
+                    orbit.M = double.Parse(TMeanAnomaly.Text.Replace(",", "."), System.Globalization.CultureInfo.InvariantCulture);
                 }
                 catch {
                 }
             }
             try {
-                orbit.equinox = double.Parse(TEquinox.Text.Replace(".", ","));
+                orbit.equinox = double.Parse(TEquinox.Text.Replace(",", "."), System.Globalization.CultureInfo.InvariantCulture);
             }
             catch {
             }
             try {
-                orbit.e = double.Parse(TExcentricity.Text.Replace(".", ","));
+                orbit.e = double.Parse(TExcentricity.Text.Replace(",", "."), System.Globalization.CultureInfo.InvariantCulture);
             }
             catch {
             }
             try {
-                orbit.MH = double.Parse(TMag.Text.Replace(".", ","));
+                orbit.MH = double.Parse(TMag.Text.Replace(",", "."), System.Globalization.CultureInfo.InvariantCulture);
             }
             catch {
             }
             try {
-                orbit.MG = double.Parse(TSlope.Text.Replace(".", ","));
+                orbit.MG = double.Parse(TSlope.Text.Replace(",", "."), System.Globalization.CultureInfo.InvariantCulture);
             }
             catch {
             }
             try {
-                orbit.peri = double.Parse(TPArgument.Text.Replace(".", ","));
+                orbit.peri = double.Parse(TPArgument.Text.Replace(",", "."), System.Globalization.CultureInfo.InvariantCulture);
             }
             catch {
             }
             try {
-                orbit.node = double.Parse(TNode.Text.Replace(".", ","));
+                orbit.node = double.Parse(TNode.Text.Replace(",", "."), System.Globalization.CultureInfo.InvariantCulture);
             }
             catch {
             }
             try {
-                orbit.i = double.Parse(TInclination.Text.Replace(".", ","));
+                orbit.i = double.Parse(TInclination.Text.Replace(",", "."), System.Globalization.CultureInfo.InvariantCulture);
             }
             catch {
             }
