@@ -40,7 +40,8 @@ namespace MisaLix.Tests
         {
             var site = new ObservatoryLocation { ObsLatitude = 89.9, ObsLongitude = 0 };
             var chart = new Projection { Observatory = site, Database = db, ProjectionType = ProjectionType.Planisphaerium };
-            double jd = new CoordsTime().JulianDay();
+            // A fixed date (J2000.0) with the Moon below this horizon, so no star shares its pixels.
+            double jd = 2451545.0;
             Bitmap bmp = chart.getGraph(jd, 400, 400, 1);
 
             var located = new List<string>();
