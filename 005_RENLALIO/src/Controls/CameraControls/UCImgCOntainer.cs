@@ -369,7 +369,8 @@ namespace RENLALIO.Controls.CameraControls
                 if (showmode == ShowMode.AutoStretchMode)
                 {
 
-                    Bitmap high = new Bitmap(PicImg.Width, PicImg.Height, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
+                    // 32 bpp: Mono's libgdiplus shows a 24 bpp bitmap in a PictureBox as black.
+                    Bitmap high = new Bitmap(PicImg.Width, PicImg.Height, System.Drawing.Imaging.PixelFormat.Format32bppRgb);
                     Graphics g = Graphics.FromImage(high);
                     g.DrawImage(bmp, 0, 0, PicImg.Width, PicImg.Height);
                     g.Dispose();
@@ -390,7 +391,7 @@ namespace RENLALIO.Controls.CameraControls
 
                     Bitmap img = DrawReticle(bmp);
 
-                    Bitmap low = new Bitmap(PicImg.Width, PicImg.Height, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
+                    Bitmap low = new Bitmap(PicImg.Width, PicImg.Height, System.Drawing.Imaging.PixelFormat.Format32bppRgb);
                     Graphics g = Graphics.FromImage(low);
                     // The zoom branch of DrawReticle already returns a bitmap the size of the box,
                     // centred on the target, so it is drawn without an offset.
