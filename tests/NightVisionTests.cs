@@ -18,8 +18,10 @@ namespace MisaLix.Tests
                 panel.Controls.Add(label);
                 panel.Controls.Add(button);
                 form.Controls.Add(panel);
+                var combo = new ToolStripComboBox();
+                form.Controls.Add(new ToolStrip(combo));
                 form.Show();
-                Color labelBack = label.BackColor, labelFore = label.ForeColor;
+                Color labelBack = label.BackColor, labelFore = label.ForeColor, comboBack = combo.BackColor;
 
                 var nv = new NightVision();
                 nv.Toggle();
@@ -34,6 +36,7 @@ namespace MisaLix.Tests
                 Assert.AreEqual(labelBack, label.BackColor);
                 Assert.AreEqual(labelFore, label.ForeColor);
                 Assert.AreEqual(Color.CornflowerBlue, button.BackColor);
+                Assert.AreEqual(comboBack, combo.BackColor);
             }
         }
     }

@@ -30,8 +30,10 @@ namespace MisaLix.Utils
 
         public void Reset()
         {
-            foreach (Action a in restore)
-                a();
+            // Last saved first: a control seen twice (a ToolStrip's hosted combo is also one of its
+            // controls) gets back the colours it had before the first change.
+            for (int n = restore.Count - 1; n >= 0; n--)
+                restore[n]();
             restore.Clear();
             NightMode = false;
         }
