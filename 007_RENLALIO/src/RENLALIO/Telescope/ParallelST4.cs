@@ -285,7 +285,7 @@ namespace RENLALIO.Telescope
 		//*********************************************************************************
 		public void InitGPINTPT()
 		{
-			SetDirBit(4,5,6,7,0);
+			SetDirBit(5,4,7,6,0);
 		}
 		//*********************************************************************************
 		//
@@ -301,8 +301,9 @@ namespace RENLALIO.Telescope
 		}
 
 		/// <summary>
-		/// Each direction becomes a one-bit mask. With the defaults 4,5,6,7 this gives West 0x10,
-		/// East 0x20, North 0x40 and South 0x80, with reset 0.
+		/// Each direction becomes a one-bit mask. With the defaults 5,4,7,6 (the program options'
+		/// PPST4RAP, PPST4RAM, PPST4DecP, PPST4DecM) this gives West 0x20, East 0x10, North 0x80 and
+		/// South 0x40, with reset 0.
 		/// </summary>
 		public void SetDirBit(int ST4ARPlusBit, int ST4ARMinusBit, int ST4DCPlusBit, int ST4DCMinusBit, int resetcmd)
 		{

@@ -1,0 +1,58 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using NUnit.Framework;
+using RENLALIO.Devices;
+using RENLALIO.Telescope.Interfaces;
+
+namespace MisaLix.Tests
+{
+    /// <summary>
+    /// Guide ports opened through the device registry, as the main window's guider list does; the
+    /// native stand-ins (stubs/native) log each line change with its time.
+    /// </summary>
+    [NonParallelizable]
+    public class GuidePortTests
+    {
+        static readonly string log = Path.Combine(Path.GetTempPath(), "misalix-ports-" + Guid.NewGuid().ToString("N") + ".log");
+
+        [OneTimeSetUp]
+        public void Log() { Environment.SetEnvironmentVariable("MISALIX_STUB_LOG", log); }
+
+        // Sends a 300 ms North pulse through the guider named by id and gives back the time in ms
+        // from the stand-in's line that starts it to the next line, which ends it.
+        static long NorthPulse(string id, string start)
+        {
+            var devices = new Devices();
+            try
+            {
+                string port = "";
+                GuiderInterface guider = null;
+                Assert.AreEqual(DevStatus.Ok, devices.GetGuider(ref id, ref port, ref guider));
+                File.Delete(log);
+                guider.PulseGuide(ePulseDir.North, 300);
+                Thread.Sleep(600);
+                Assert.IsFalse(guider.IsGuiding);
+            }
+            finally { devices.Dispose(); }
+            string[] lines = File.ReadAllLines(log);
+            int i = Array.FindIndex(lines, l => l.EndsWith(start));
+            Assert.GreaterOrEqual(i, 0, string.Join("\n", lines));
+            return long.Parse(lines[i + 1].Split(' ')[0]) - long.Parse(lines[i].Split(' ')[0]);
+        }
+
+        [Test]
+        public void ParallelPortNorthIsDecPlusBitForThePulseLength()
+        {
+            // Dec+ is bit 7 at the default bits, written to LPT1.
+            Assert.AreEqual(300, NorthPulse("GPINT-PT", "inpout32 Out32 port=0x378 value=0x80"), 30);
+        }
+
+        [Test]
+        public void GPUSBNorthAssertsDecPlusForThePulseLength()
+        {
+            Assert.AreEqual(300, NorthPulse("GPUSB", "GPUSB DecPAssert"), 30);
+        }
+    }
+}
