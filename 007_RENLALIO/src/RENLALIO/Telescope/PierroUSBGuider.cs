@@ -122,14 +122,12 @@ namespace RENLALIO.Telescope
                 {
                     isConnected = true;
 
-                    // Each test pulse is queued as its own work item, so Connect returns before
-                    // they finish.
-                    PulseGuide(ePulseDir.West, 100);
-                    PulseGuide(ePulseDir.North, 100);
-                    PulseGuide(ePulseDir.East, 100);
-                    PulseGuide(ePulseDir.South, 100);
-                    PulseGuide(ePulseDir.NorthEast, 100);
-                    PulseGuide(ePulseDir.SouthWest, 100);
+                    // The test pulses go as one work item, so they run one after another while
+                    // Connect returns before they finish.
+                    List<GuidePulse> pulses = new List<GuidePulse>();
+                    foreach (ePulseDir d in new ePulseDir[] { ePulseDir.West, ePulseDir.North, ePulseDir.East, ePulseDir.South, ePulseDir.NorthEast, ePulseDir.SouthWest })
+                        pulses.Add(new GuidePulse(d, 100));
+                    ThreadPool.QueueUserWorkItem(new WaitCallback(PulseThread), pulses);
                 }
                 else
                     x = ftdi.FTDI_Close(handle);
