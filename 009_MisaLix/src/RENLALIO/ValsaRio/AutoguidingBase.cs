@@ -160,8 +160,6 @@ namespace RENLALIO.ValsaRio
             lastguide = new TimeSpan(DateTime.Now.Ticks);
             updateStatistics = false;
 
-            // Reset restarts in readout mode 0, where raw errors go to the guide logic unfiltered.
-            options.GuideReadOutMode = 0;
             ResetGuiding();
         }
 
