@@ -39,9 +39,9 @@ namespace RENLALIO.Zenrilio
 
         private void setDatasourceSites()
         {
-            list.Clear();
-            // Clearing DataSource first makes the combo rebind even when the same list instance is
-            // assigned again.
+            // A new list each time: the combo's binding keeps its position per list instance, and
+            // on a refilled shorter list a stale position (the deleted site) throws on the next choice.
+            list = new System.Collections.ArrayList();
             comboBoxNombre.DataSource = null;
             db.getSiteList(ref list);
             if (list != null)
@@ -61,7 +61,19 @@ namespace RENLALIO.Zenrilio
             double deg =0, min=0, sec=0;
             string comments =null;
           
-            db.getSite(comboBoxNombre.Text, ref lat, ref lon, ref alt, ref temp, ref press, ref comments);
+            if (db.getSite(comboBoxNombre.Text, ref lat, ref lon, ref alt, ref temp, ref press, ref comments) == eStatusDB.Success)
+            {
+                // The shown site becomes the program's site, in a new location object so that
+                // Cancel can put back the one the options held.
+                configoptions.Observatory = comboBoxNombre.Text;
+                configoptions.ObsDescription = comments;
+                configoptions.observatoryLocation = new RENLALIO.ValsaRio.Astro.ObservatoryLocation();
+                configoptions.observatoryLocation.ObsLatitude = lat;
+                configoptions.observatoryLocation.ObsLongitude = lon;
+                configoptions.observatoryLocation.ObsAltitude = alt;
+                configoptions.observatoryLocation.ObsTemperature = temp;
+                configoptions.observatoryLocation.ObsPressure = press;
+            }
             TPreassure.Text = press.ToString();
             TTemp.Text = temp.ToString();
             TAlt.Text = alt.ToString();
