@@ -135,6 +135,8 @@ namespace RENLALIO
 			this.ScopeDriver = opt.ScopeDriver;
 			this.ScopePort = opt.ScopePort;
 			this.ScopeAutoConnect = opt.ScopeAutoConnect;
+			this.Observatory = opt.Observatory;
+			this.ObsDescription = opt.ObsDescription;
 			this.observatoryLocation = opt.observatoryLocation;
 			this.AdjustARTrend = opt.AdjustARTrend;
 			this.AdjustDCTrend = opt.AdjustDCTrend;

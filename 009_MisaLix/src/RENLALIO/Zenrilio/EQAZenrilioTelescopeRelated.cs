@@ -173,6 +173,13 @@ namespace RENLALIO.Zenrilio
 			string name=null;
 			int focal=0,diameter=0;
 			db.getScope(TScopeName.Text,ref diameter,ref focal,ref name);
+			// A scope the user picks becomes the program's scope; filling the list at load does not.
+			if (!binit)
+			{
+				configoptions.ScopeName=TScopeName.Text;
+				configoptions.ScopeDiameter=diameter;
+				configoptions.ScopeFocalLenght=focal;
+			}
 			this.TScopeDiameter.Text =diameter.ToString();
 			this.TScopeFocalLenght.Text=focal.ToString();
 		}
