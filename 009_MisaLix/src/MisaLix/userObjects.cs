@@ -789,7 +789,6 @@ namespace MisaLix
 			this.buttonImportObjectList.Text = "Importar catálogo...";
 			this.buttonImportObjectList.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
 			this.buttonImportObjectList.UseVisualStyleBackColor = true;
-			this.buttonImportObjectList.Visible = false;
 			this.buttonImportObjectList.Click += new System.EventHandler(this.buttonImportObjectList_Click);
 			// 
 			// buttonOK
@@ -936,7 +935,7 @@ namespace MisaLix
 					int.Parse(textBoxEpoch.Text), int.Parse(querySizeX.Text), int.Parse(querySizeY.Text), 
 					(double)float.Parse(queryDistance.Text), 
 					queryAditionalInfo.Text, (double)float.Parse(queryMagnitudeA.Text), 
-					(double)float.Parse(queryMagnitudeB.Text), comboBoxObjectType.Text, 
+					(double)float.Parse(queryMagnitudeB.Enabled ? queryMagnitudeB.Text : queryMagnitudeA.Text), comboBoxObjectType.Text, 
 					comboBoxContellations.Text) == eStatusDB.Success)
 				{
 					MessageBox.Show("Objeto insertado correctamente", "MisaLix", MessageBoxButtons.OK, 
