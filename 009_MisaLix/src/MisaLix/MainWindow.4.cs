@@ -451,9 +451,9 @@ namespace MisaLix
                 Msg = string.Format(Msg, posicionSTR, crdSTR, coordenada);
                 // The formatted text does not start with "_", so SetMessage shows it verbatim.
                 this.SetMessage(Msg);
-                ucProjection.RequestZone(starlocation);
                 this.mainTab.SelectedTab = tabProjection;
                 pnProccessContent.Visible = false;
+                ucProjection.RequestZone(starlocation);
                 zoneRequest = true;
             }
         }
