@@ -207,7 +207,6 @@ namespace RENLALIO.Controls.CameraControls
 			this.TStackNum.Name = "TStackNum";
 			this.TStackNum.Size = new System.Drawing.Size(48, 22);
 			this.TStackNum.TabIndex = 20;
-			this.TStackNum.TextAlign = System.Windows.Forms.HorizontalAlignment.Right;
 			this.TStackNum.Value = new decimal(new int[] {
 			2,
 			0,

@@ -50,7 +50,6 @@ namespace MelriTo.dialogs
             this.nudGain.Name = "nudGain";
             this.nudGain.Size = new System.Drawing.Size(54, 22);
             this.nudGain.TabIndex = 1;
-            this.nudGain.TextAlign = System.Windows.Forms.HorizontalAlignment.Right;
             this.nudGain.ValueChanged += new System.EventHandler(this.nudGain_ValueChanged);
             // 
             // chkNoise

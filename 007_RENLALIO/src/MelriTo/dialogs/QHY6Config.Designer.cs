@@ -45,7 +45,6 @@ namespace MelriTo.dialogs
             this.nudGain.Name = "nudGain";
             this.nudGain.Size = new System.Drawing.Size(60, 22);
             this.nudGain.TabIndex = 0;
-            this.nudGain.TextAlign = System.Windows.Forms.HorizontalAlignment.Right;
             this.nudGain.ValueChanged += new System.EventHandler(this.option_Changed);
             // 
             // lblOffset
@@ -62,7 +61,6 @@ namespace MelriTo.dialogs
             this.nudOffset.Name = "nudOffset";
             this.nudOffset.Size = new System.Drawing.Size(60, 22);
             this.nudOffset.TabIndex = 1;
-            this.nudOffset.TextAlign = System.Windows.Forms.HorizontalAlignment.Right;
             this.nudOffset.ValueChanged += new System.EventHandler(this.option_Changed);
             // 
             // lblSpeed
@@ -79,7 +77,6 @@ namespace MelriTo.dialogs
             this.nudSpeed.Name = "nudSpeed";
             this.nudSpeed.Size = new System.Drawing.Size(60, 22);
             this.nudSpeed.TabIndex = 2;
-            this.nudSpeed.TextAlign = System.Windows.Forms.HorizontalAlignment.Right;
             this.nudSpeed.ValueChanged += new System.EventHandler(this.option_Changed);
             // 
             // lblMode
@@ -96,7 +93,6 @@ namespace MelriTo.dialogs
             this.nudMode.Name = "nudMode";
             this.nudMode.Size = new System.Drawing.Size(60, 22);
             this.nudMode.TabIndex = 3;
-            this.nudMode.TextAlign = System.Windows.Forms.HorizontalAlignment.Right;
             this.nudMode.ValueChanged += new System.EventHandler(this.option_Changed);
             // 
             // chkAntiAmp

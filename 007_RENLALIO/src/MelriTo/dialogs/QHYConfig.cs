@@ -87,7 +87,6 @@ namespace MelriTo.dialogs
 
                     var nud = new NumericUpDown();
                     nud.Size = new System.Drawing.Size(54, 22);
-                    nud.TextAlign = HorizontalAlignment.Right;
                     nud.Increment = (decimal)(_prop.Fractionary ? 0.1 : 1.0);
                     nud.Location = new System.Drawing.Point(437, 15);
                     nud.Maximum = (decimal)_prop.MaxValue;

@@ -50,7 +50,6 @@ namespace MelriTo.dialogs
             n.DecimalPlaces = decimals;
             n.Location = new System.Drawing.Point(170, y);
             n.Size = new System.Drawing.Size(90, 22);
-            n.TextAlign = HorizontalAlignment.Right;
             this.Controls.Add(l);
             this.Controls.Add(n);
             return n;
