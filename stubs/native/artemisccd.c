@@ -29,7 +29,7 @@ int ArtemisDisconnect(void *h) { sky_stop(); return 1; }
 /* recv is the caller's 40-character buffer. */
 int ArtemisGetDescription(char *recv, int info, int unit) {
     if (unit != 0) return 1;
-    strcpy(recv, "Artemis stand-in");
+    strcpy(recv, L " stand-in");
     return 0;
 }
 int ArtemisProperties(void *h, ARTEMISPROPERTIES *p) {

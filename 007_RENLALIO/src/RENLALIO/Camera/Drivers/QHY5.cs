@@ -597,7 +597,7 @@ namespace RENLALIO.Camera.Drivers
                 bool result = checkdevice(0) == 1;
                 if (result)
                 {
-                    name = "QHY5";
+                    name = "QHY5N";
                     list.Add(new object[] { "QHY5N", name, 0, true });
                 }
             }
