@@ -72,11 +72,12 @@ namespace SDK2
             capture = null;
         }
 
-        /// <summary>Drives the ST-4 lines for ms milliseconds; AllStop releases both axes.</summary>
+        /// <summary>Drives the ST-4 lines for ms milliseconds, or until AllStop when ms is 0 (a held
+        /// move); AllStop releases both axes.</summary>
         public void MoveST4(eST4Move move, int ms)
         {
             if (move == eST4Move.AllStop) { StubSky.Stop("sdk2", 0); StubSky.Stop("sdk2", 1); }
-            else StubSky.Guide("sdk2", move.ToString()[0], ms);
+            else StubSky.Guide("sdk2", move.ToString()[0], ms > 0 ? ms : -1);
         }
 
         public void Dispose()

@@ -125,7 +125,7 @@ namespace RENLALIO.Camera.Drivers
 
         public bool CanPulseGuide
         {
-            get { return false; }
+            get { return canautoguide; }
         }
 
         public bool CanSetCCDTemperature
