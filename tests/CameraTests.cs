@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -83,6 +84,28 @@ namespace MisaLix.Tests
             PointF p1 = Star(Shoot());
             Assert.AreEqual(-6.9, p1.X - p0.X, 1.5, "dx");
             Assert.AreEqual(1.2, p1.Y - p0.Y, 1.5, "dy");
+        }
+
+        /// <summary>
+        /// Each camera of the toolbar list opens through Devices by its name, as the main window
+        /// opens it, guides as its list entry says and gives a frame with the star.
+        /// </summary>
+        [TestCase("QHY5III-stand-in"), TestCase("Orion SSAG"), TestCase("QHY5"), TestCase("QHY5N"), TestCase("QHY6"),
+         TestCase("ArtemisCCD stand-in"), TestCase("ArtemisHSC stand-in"), TestCase("SBIG stand-in"), TestCase("DSI2"),
+         TestCase("Simulated webcam"), TestCase("iNova stand-in"), TestCase("PLA-M stand-in"), TestCase("ASCOMCam")]
+        public void ListedCameraGivesFrameWithStar(string id)
+        {
+            // DirectX shows its device's property page when it connects: accept it.
+            EventHandler accept = (s, e) => { foreach (Form f in Application.OpenForms.Cast<Form>().ToArray()) if (f.Modal) f.DialogResult = DialogResult.OK; };
+            Application.Idle += accept;
+            try { Assert.AreEqual(DevStatus.Ok, devices.GetCamera(id, ref cam)); }
+            finally { Application.Idle -= accept; }
+            object[] entry = devices.CameraList.Cast<object[]>().Single(c => (string)c[1] == id);
+            Assert.AreEqual(entry[3], cam.CanPulseGuide, "can guide");
+            cam.ImgReadyEvent += s => ready = true;
+            FloatImage img = Shoot();
+            img.GetInfo();
+            Assert.Greater(img.Max[0], img.Mean[0] + 0.3f, "no star");
         }
 
         [Test]
