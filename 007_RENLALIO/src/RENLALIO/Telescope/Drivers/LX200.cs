@@ -317,13 +317,15 @@ namespace RENLALIO.Telescope.Drivers
                     delimiters = DCdegdelim + DCmindelim + DCsecdelim;
                     tmp = c.Split(delimiters.ToCharArray());
                     // Magnitudes are summed first and the sign of the degree field is applied
-                    // afterwards. For example, "-12*30:36" gives -(12 + 0.5 + 0.01) = -12.51.
+                    // afterwards. For example, "-12*30:36" gives -(12 + 0.5 + 0.01) = -12.51, and
+                    // "+00*20" gives +0.33.
                     Dec = Math.Abs(Double.Parse(tmp[0], CurrentCultureNumbInfo)) + Double.Parse(tmp[1], CurrentCultureNumbInfo) / 60;
                     if (tmp.Length == 3)
                     {
                         Dec += (Double.Parse(tmp[2], CurrentCultureNumbInfo) / 3600.0);
                     }
-                    Dec *= Math.Sign(Double.Parse(tmp[0], CurrentCultureNumbInfo));
+                    if (tmp[0].Trim().StartsWith("-"))
+                        Dec = -Dec;
                 }
                 else
                 {
@@ -756,7 +758,8 @@ namespace RENLALIO.Telescope.Drivers
         /// <summary>
         /// No terminator is awaited. The method waits a fixed 500 ms and returns whatever arrived,
         /// so a slow or split reply can come back partial, and each query costs at least 500 ms. An
-        /// error returns "" after a message box.
+        /// error returns "" after a message box; a thread being aborted (Halt stops the slew
+        /// monitor) shows none.
         /// </summary>
         private String LX200CommandString(String cmd)
         {
@@ -770,7 +773,8 @@ namespace RENLALIO.Telescope.Drivers
             }
             catch (Exception e)
             {
-                MessageBox.Show(e.Message);
+                if (!(e is ThreadAbortException))
+                    MessageBox.Show(e.Message);
                 return "";
             }
         }
