@@ -75,7 +75,7 @@ namespace RENLALIO.Controls.ScopeControls
                 // that same instance: 5h30m36s gives 5.51.
                 target.RightAscension = (double)ARh.Value + (double)ARm.Value / 60.0 + (double)ARs.Value / 3600.0;
                 double dec = Math.Abs((double)DCg.Value) + (double)DCm.Value / 60.0 + (double)DCs.Value / 3600.0;
-                dec *= Math.Sign(DCg.Value);
+                if (DCg.Value < 0) dec = -dec;
                 target.Declination = dec;
                 return target;
             }
@@ -121,14 +121,15 @@ namespace RENLALIO.Controls.ScopeControls
         }
 
         /// <summary>
-        /// Applies the sign of the degrees field to the whole magnitude, so -12°30' gives -12.5.
+        /// Applies the sign of the degrees field to the whole magnitude, so -12°30' gives -12.5
+        /// and 0°30' gives 0.5.
         /// </summary>
         private void CalcDC()
         {
             if (!StarCoordChanging)
             {
                 double dec = Math.Abs((double)DCg.Value) + (double)DCm.Value / 60.0 + (double)DCs.Value / 3600.0;
-                dec *= Math.Sign(DCg.Value);
+                if (DCg.Value < 0) dec = -dec;
                 target.Declination = dec;
                 // The delegate is null when nothing subscribes. The empty catch absorbs that and
                 // any exception a handler throws, so an edit never fails here.
