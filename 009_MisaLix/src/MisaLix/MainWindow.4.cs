@@ -298,6 +298,9 @@ namespace MisaLix
                 else
                 {
                     actualTelescopeController.SelectedIndex = 0;
+                    // Gemini has no entry in the list: its setting alone connects it.
+                    if (options.ScopeDriver == "Gemini")
+                        SetScope("Gemini", options.ScopePort);
                 }
             }
             else
