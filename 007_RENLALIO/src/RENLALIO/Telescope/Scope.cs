@@ -314,7 +314,7 @@ namespace RENLALIO.Telescope
                 if (ret == DialogResult.OK)
                 {
                     // After OK, the id or port is read again so the next Connect reuses the new
-                    // choice. Gemini keeps its previous port.
+                    // choice.
                     switch (driver)
                     {
                         case RENLALIO.Telescope.Interfaces.eDriverType.ascom:
@@ -329,6 +329,9 @@ namespace RENLALIO.Telescope
                             break;
                         case RENLALIO.Telescope.Interfaces.eDriverType.lx200:
                             if (scope.IsConnected) port = ((LX200)scope).Port;
+                            break;
+                        case RENLALIO.Telescope.Interfaces.eDriverType.Gemini:
+                            if (scope.IsConnected) port = ((Gemini)scope).Port;
                             break;
                         default:
                             break;
