@@ -55,6 +55,7 @@ namespace Garnenor
 		private System.Windows.Forms.Label label4;
 		private Button cmdCancel;
         private Button cmdSaveDate;
+        private string ipPort = "";
 	
 		public SBConfig()
 		{
@@ -70,6 +71,13 @@ namespace Garnenor
             
             StarBook.Initialize();
             string IP = StarBook.GetIP();
+            // An address may end in ":port"; the four fields show the address and Set IP puts the
+            // port back.
+            if (IP.IndexOf(':') >= 0)
+            {
+                ipPort = IP.Substring(IP.IndexOf(':'));
+                IP = IP.Substring(0, IP.IndexOf(':'));
+            }
 	
             string[] O=IP.Split('.');
 
@@ -92,7 +100,7 @@ namespace Garnenor
         {
             Status Stat;
 
-            if (StarBook.SetIP(TIP0.Value + "." + TIP1.Value + "." + TIP2.Value + "." + TIP3.Value))
+            if (StarBook.SetIP(TIP0.Value + "." + TIP1.Value + "." + TIP2.Value + "." + TIP3.Value + ipPort))
             {
                 
                 // Cleared first so a failed version query leaves no earlier version on screen.
