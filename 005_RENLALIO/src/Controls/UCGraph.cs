@@ -337,8 +337,9 @@ namespace RENLALIO.Controls
 			if (bmp==null)
 				return null;
 			// A 20-pixel border, with the plot drawn at (20,10), leaves room for the Y labels on
-			// the left and the X labels below.
-			graph=new Bitmap(bmp.Width+20,bmp.Height+20,System.Drawing.Imaging.PixelFormat.Format24bppRgb);
+			// the left and the X labels below. 32 bpp: under Mono a 24 bpp bitmap in a PictureBox
+			// is not shown (libgdiplus).
+			graph=new Bitmap(bmp.Width+20,bmp.Height+20,System.Drawing.Imaging.PixelFormat.Format32bppRgb);
 			Graphics g=Graphics.FromImage(graph);
 			g.CompositingQuality=System.Drawing.Drawing2D.CompositingQuality.HighQuality;
 			g.SmoothingMode=System.Drawing.Drawing2D.SmoothingMode.HighQuality;

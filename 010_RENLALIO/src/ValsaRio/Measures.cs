@@ -574,7 +574,9 @@ namespace RENLALIO.ValsaRio
             // No passes from 800 pixels
             //
             height = Math.Min(height, 800);
-            bitmap = new Bitmap(width, height, PixelFormat.Format24bppRgb);
+            // 32 bpp: the realtime graph goes to a PictureBox, and under Mono a 24 bpp bitmap there
+            // is not shown (libgdiplus).
+            bitmap = new Bitmap(width, height, PixelFormat.Format32bppRgb);
             // install the painter object
             Graphics    g = Graphics.FromImage(bitmap);
             g.CompositingQuality = CompositingQuality.HighQuality;
@@ -868,7 +870,7 @@ namespace RENLALIO.ValsaRio
             {
                 height = (int)Math.Min(2.5 * maxdrawed + 10, 800.0);
                 Bitmap  tmpBitmap;
-                tmpBitmap = new Bitmap(width, height, PixelFormat.Format24bppRgb);
+                tmpBitmap = new Bitmap(width, height, PixelFormat.Format32bppRgb);
                 // install the painter object
                 g = Graphics.FromImage(tmpBitmap);
                 g.CompositingQuality = CompositingQuality.HighQuality;
