@@ -242,7 +242,6 @@ namespace MisaLix
 			this.TPulseTRA.Name = "TPulseTRA";
 			this.TPulseTRA.Size = new System.Drawing.Size(50, 20);
 			this.TPulseTRA.TabIndex = 94;
-			this.TPulseTRA.TextAlign = System.Windows.Forms.HorizontalAlignment.Right;
 			this.TPulseTRA.Value = new decimal(new int[] {
             1000,
             0,
@@ -279,7 +278,6 @@ namespace MisaLix
 			this.TRACalibCicles.Name = "TRACalibCicles";
 			this.TRACalibCicles.Size = new System.Drawing.Size(35, 20);
 			this.TRACalibCicles.TabIndex = 91;
-			this.TRACalibCicles.TextAlign = System.Windows.Forms.HorizontalAlignment.Right;
 			this.TRACalibCicles.ThousandsSeparator = true;
 			this.TRACalibCicles.Value = new decimal(new int[] {
             2,
@@ -313,7 +311,6 @@ namespace MisaLix
 			this.TPulseTDec.Name = "TPulseTDec";
 			this.TPulseTDec.Size = new System.Drawing.Size(50, 20);
 			this.TPulseTDec.TabIndex = 98;
-			this.TPulseTDec.TextAlign = System.Windows.Forms.HorizontalAlignment.Right;
 			this.TPulseTDec.Value = new decimal(new int[] {
             1000,
             0,
@@ -341,7 +338,6 @@ namespace MisaLix
 			this.TDecCalibCicles.Name = "TDecCalibCicles";
 			this.TDecCalibCicles.Size = new System.Drawing.Size(35, 20);
 			this.TDecCalibCicles.TabIndex = 95;
-			this.TDecCalibCicles.TextAlign = System.Windows.Forms.HorizontalAlignment.Right;
 			this.TDecCalibCicles.ThousandsSeparator = true;
 			this.TDecCalibCicles.Value = new decimal(new int[] {
             2,
@@ -406,7 +402,6 @@ namespace MisaLix
 			this.TDecBacklash.Name = "TDecBacklash";
 			this.TDecBacklash.Size = new System.Drawing.Size(55, 20);
 			this.TDecBacklash.TabIndex = 83;
-			this.TDecBacklash.TextAlign = System.Windows.Forms.HorizontalAlignment.Right;
 			this.TDecBacklash.Value = new decimal(new int[] {
             20,
             0,
@@ -439,7 +434,6 @@ namespace MisaLix
 			this.TReadOutLapse.Name = "TReadOutLapse";
 			this.TReadOutLapse.Size = new System.Drawing.Size(55, 20);
 			this.TReadOutLapse.TabIndex = 92;
-			this.TReadOutLapse.TextAlign = System.Windows.Forms.HorizontalAlignment.Right;
 			this.TReadOutLapse.Value = new decimal(new int[] {
             20,
             0,
@@ -490,7 +484,6 @@ namespace MisaLix
 			this.TVecCount.Name = "TVecCount";
 			this.TVecCount.Size = new System.Drawing.Size(35, 20);
 			this.TVecCount.TabIndex = 101;
-			this.TVecCount.TextAlign = System.Windows.Forms.HorizontalAlignment.Right;
 			this.TVecCount.ThousandsSeparator = true;
 			this.TVecCount.Value = new decimal(new int[] {
             10,
@@ -528,7 +521,6 @@ namespace MisaLix
 			this.TDZAR.Name = "TDZAR";
 			this.TDZAR.Size = new System.Drawing.Size(50, 20);
 			this.TDZAR.TabIndex = 56;
-			this.TDZAR.TextAlign = System.Windows.Forms.HorizontalAlignment.Right;
 			this.TDZAR.ThousandsSeparator = true;
 			this.TDZAR.Value = new decimal(new int[] {
             1,
@@ -562,7 +554,6 @@ namespace MisaLix
 			this.TGuideMaxPulseRA.Name = "TGuideMaxPulseRA";
 			this.TGuideMaxPulseRA.Size = new System.Drawing.Size(50, 20);
 			this.TGuideMaxPulseRA.TabIndex = 75;
-			this.TGuideMaxPulseRA.TextAlign = System.Windows.Forms.HorizontalAlignment.Right;
 			this.TGuideMaxPulseRA.Value = new decimal(new int[] {
             10000,
             0,
@@ -586,7 +577,6 @@ namespace MisaLix
 			this.TGuideMinPulseRA.Name = "TGuideMinPulseRA";
 			this.TGuideMinPulseRA.Size = new System.Drawing.Size(50, 20);
 			this.TGuideMinPulseRA.TabIndex = 90;
-			this.TGuideMinPulseRA.TextAlign = System.Windows.Forms.HorizontalAlignment.Right;
 			this.TGuideMinPulseRA.Value = new decimal(new int[] {
             20,
             0,
@@ -666,7 +656,6 @@ namespace MisaLix
 			this.TGuideMaxPulseDec.Name = "TGuideMaxPulseDec";
 			this.TGuideMaxPulseDec.Size = new System.Drawing.Size(50, 20);
 			this.TGuideMaxPulseDec.TabIndex = 95;
-			this.TGuideMaxPulseDec.TextAlign = System.Windows.Forms.HorizontalAlignment.Right;
 			this.TGuideMaxPulseDec.Value = new decimal(new int[] {
             1000,
             0,
@@ -690,7 +679,6 @@ namespace MisaLix
 			this.TGuideMinPulseDec.Name = "TGuideMinPulseDec";
 			this.TGuideMinPulseDec.Size = new System.Drawing.Size(50, 20);
 			this.TGuideMinPulseDec.TabIndex = 97;
-			this.TGuideMinPulseDec.TextAlign = System.Windows.Forms.HorizontalAlignment.Right;
 			this.TGuideMinPulseDec.Value = new decimal(new int[] {
             20,
             0,
@@ -746,7 +734,6 @@ namespace MisaLix
 			this.TDZDCPlus.Name = "TDZDCPlus";
 			this.TDZDCPlus.Size = new System.Drawing.Size(50, 20);
 			this.TDZDCPlus.TabIndex = 62;
-			this.TDZDCPlus.TextAlign = System.Windows.Forms.HorizontalAlignment.Right;
 			this.TDZDCPlus.ThousandsSeparator = true;
 			this.TDZDCPlus.Value = new decimal(new int[] {
             1,
@@ -772,7 +759,6 @@ namespace MisaLix
 			this.TDZDCMinus.Name = "TDZDCMinus";
 			this.TDZDCMinus.Size = new System.Drawing.Size(50, 20);
 			this.TDZDCMinus.TabIndex = 82;
-			this.TDZDCMinus.TextAlign = System.Windows.Forms.HorizontalAlignment.Right;
 			this.TDZDCMinus.ThousandsSeparator = true;
 			this.TDZDCMinus.Value = new decimal(new int[] {
             1,
@@ -806,7 +792,6 @@ namespace MisaLix
 			this.TGuideFrequency.Name = "TGuideFrequency";
 			this.TGuideFrequency.Size = new System.Drawing.Size(55, 20);
 			this.TGuideFrequency.TabIndex = 73;
-			this.TGuideFrequency.TextAlign = System.Windows.Forms.HorizontalAlignment.Right;
 			this.TGuideFrequency.Value = new decimal(new int[] {
             20,
             0,
