@@ -33,7 +33,7 @@ namespace MisaLix.Tests
         Measures Drift => (Measures)this["mediciones"];
         Measures Pulses => (Measures)this["guidepulses"];
 
-        static ProgramOptions Options() => (ProgramOptions)FormatterServices.GetUninitializedObject(typeof(ProgramOptions));
+        internal static ProgramOptions Options() => (ProgramOptions)FormatterServices.GetUninitializedObject(typeof(ProgramOptions));
 
         // The window as its Load leaves it for the readers: measures, options, autoguider, the
         // simulated camera, a mount, the decimal separator and a plate scale of 1.5"/px.

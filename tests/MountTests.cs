@@ -44,7 +44,6 @@ namespace MisaLix.Tests
         [OneTimeSetUp]
         public void StartStandIn()
         {
-            string root = Path.GetFullPath(Path.Combine(TestContext.CurrentContext.TestDirectory, "../../../.."));
             log = Path.GetTempFileName();
             geminiPort = FreePort();
             starbookPort = FreePort();
@@ -52,7 +51,7 @@ namespace MisaLix.Tests
             sim = Process.Start(new ProcessStartInfo("python3", "stubs/mount/mountsim.py --pty lx200:" + Lx200Port +
                 " --pty da1:" + Da1Port + " --gemini-http " + geminiPort + " --starbook-http " + starbookPort +
                 " --log " + log + " --site 28.316944,-16.420278 --slew-secs 1")
-            { WorkingDirectory = root, UseShellExecute = false, RedirectStandardOutput = true });
+            { WorkingDirectory = WebSim.Root, UseShellExecute = false, RedirectStandardOutput = true });
             for (int n = 0; n < 4; n++)
                 Assert.IsNotNull(sim.StandardOutput.ReadLine(), "mount stand-in did not start");
         }
@@ -75,11 +74,6 @@ namespace MisaLix.Tests
             return ct.SideralTime(ct.JulianDay());
         }
 
-        static double RaDiff(double a, double b)
-        {
-            return (a - b + 36.0) % 24.0 - 12.0;
-        }
-
         /// <summary>
         /// Position of the simulated mount: "RA=[-]D+MM.MM&amp;DEC=[-]D+MM.MM&amp;...".
         /// </summary>
@@ -99,7 +93,7 @@ namespace MisaLix.Tests
             DateTime end = DateTime.Now.AddSeconds(seconds);
             for (double[] p = StandIn(); ; p = StandIn())
             {
-                if (Math.Abs(RaDiff(p[0], ra)) < tolRa && Math.Abs(p[1] - dec) < tolDec) return;
+                if (Math.Abs(PointingModelTests.RaDiff(p[0], ra)) < tolRa && Math.Abs(p[1] - dec) < tolDec) return;
                 if (DateTime.Now > end) Assert.Fail("mount at " + p[0] + " " + p[1] + ", expected " + ra + " " + dec);
                 Thread.Sleep(300);
             }
@@ -299,9 +293,9 @@ namespace MisaLix.Tests
             double ra = (Lst() + 0.2) % 24, dec = 50, r = 0, d = 0, st = 0, alt = 0, az = 0;
             DateTime ut = DateTime.Now;
             Assert.IsTrue(s.GoTo(ra, dec));
-            for (int n = 0; n < 200 && !(Math.Abs(RaDiff(r, ra)) < 0.002 && Math.Abs(d - dec) < 0.02); n++, Thread.Sleep(100))
+            for (int n = 0; n < 200 && !(Math.Abs(PointingModelTests.RaDiff(r, ra)) < 0.002 && Math.Abs(d - dec) < 0.02); n++, Thread.Sleep(100))
                 s.GetScopeInfo(ref r, ref d, ref ut, ref st, ref alt, ref az);
-            Assert.AreEqual(0, RaDiff(r, ra), 0.002);
+            Assert.AreEqual(0, PointingModelTests.RaDiff(r, ra), 0.002);
             Assert.AreEqual(dec, d, 0.02);
             s.Disconnect();
         }

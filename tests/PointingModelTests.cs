@@ -7,7 +7,8 @@ namespace MisaLix.Tests
 {
     public class PointingModelTests
     {
-        static double RaDiff(double a, double b)
+        // The signed difference of two right ascensions in hours, within ±12.
+        internal static double RaDiff(double a, double b)
         {
             return (a - b + 36.0) % 24.0 - 12.0;
         }

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Reflection;
-using System.Runtime.Serialization;
 using Ephemerids;
 using NUnit.Framework;
 using RENLALIO;
@@ -123,7 +122,7 @@ namespace MisaLix.Tests
         [Test]
         public void GotoSendsTheFoundObjectInJ2000AndOfDate()
         {
-            var options = (ProgramOptions)FormatterServices.GetUninitializedObject(typeof(ProgramOptions));
+            var options = GuidingTests.Options();
             options.observatoryLocation = new ObservatoryLocation { ObsLatitude = 89.9 };
             var goTo = new UCGoto
             {
