@@ -572,28 +572,7 @@ namespace RENLALIO.Camera.Drivers
         public void PulseGuide(ePulseDir direction, int durationRA, int durationDC)
         {
             if (!isConnected) return;
-            List<GuidePulse> pulses = new List<GuidePulse>();
-            switch (direction)
-            {
-                case ePulseDir.East:
-                case ePulseDir.West:
-                    if (durationRA > 0) pulses.Add(new GuidePulse(direction, durationRA));
-                    break;
-                case ePulseDir.North:
-                case ePulseDir.South:
-                    if (durationDC > 0) pulses.Add(new GuidePulse(direction, durationDC));
-                    break;
-                default:
-                    int smin = Math.Min(durationRA, durationDC);
-                    int smax = Math.Max(durationRA, durationDC) - smin;
-                    bool north = direction == ePulseDir.NorthEast || direction == ePulseDir.NorthWest;
-                    bool east = direction == ePulseDir.NorthEast || direction == ePulseDir.SouthEast;
-                    if (smin > 0) pulses.Add(new GuidePulse(direction, smin));
-                    if (smax > 0)
-                        pulses.Add(new GuidePulse(durationRA > durationDC ? (east ? ePulseDir.East : ePulseDir.West)
-                                                                          : (north ? ePulseDir.North : ePulseDir.South), smax));
-                    break;
-            }
+            List<GuidePulse> pulses = GuidePulse.Split(direction, durationRA, durationDC);
             // Each PulseGuide waits for the pulse before it to end.
             if (pulses.Count > 0)
                 ThreadPool.QueueUserWorkItem(delegate { foreach (GuidePulse p in pulses) PulseGuide(p.direction, p.duration); });

@@ -153,13 +153,7 @@ namespace RENLALIO.Telescope.Drivers
         public void PulseGuide(ePulseDir direction, int durationAR, int durationDC)
         {
             if (!isConnected) return;
-            ePulseDir ra = durationAR > 0 ? direction & (ePulseDir.East | ePulseDir.West) : ePulseDir.None;
-            ePulseDir dc = durationDC > 0 ? direction & (ePulseDir.North | ePulseDir.South) : ePulseDir.None;
-            List<GuidePulse> pulses = new List<GuidePulse>();
-            int both = (ra != ePulseDir.None && dc != ePulseDir.None) ? Math.Min(durationAR, durationDC) : 0;
-            if (both > 0) pulses.Add(new GuidePulse(ra | dc, both));
-            if (ra != ePulseDir.None && durationAR > both) pulses.Add(new GuidePulse(ra, durationAR - both));
-            if (dc != ePulseDir.None && durationDC > both) pulses.Add(new GuidePulse(dc, durationDC - both));
+            List<GuidePulse> pulses = GuidePulse.Split(direction, durationAR, durationDC);
             if (pulses.Count > 0)
                 ThreadPool.QueueUserWorkItem(new WaitCallback(PulseThread), pulses);
         }
