@@ -73,10 +73,11 @@ namespace Garnenor
             string IP = StarBook.GetIP();
             // An address may end in ":port"; the four fields show the address and Set IP puts the
             // port back.
-            if (IP.IndexOf(':') >= 0)
+            int colon = IP.IndexOf(':');
+            if (colon >= 0)
             {
-                ipPort = IP.Substring(IP.IndexOf(':'));
-                IP = IP.Substring(0, IP.IndexOf(':'));
+                ipPort = IP.Substring(colon);
+                IP = IP.Substring(0, colon);
             }
 	
             string[] O=IP.Split('.');

@@ -33,7 +33,6 @@ namespace INovaSDK
         private bool open, video;
         private double expMs = 10;
         private ENUM_FRAME_SPEED speed = ENUM_FRAME_SPEED.FRAME_SPEED_LOW;
-        private int gain, blackLevel;
         private volatile bool cancel;
 
         public int MaxCamera() { return 1; }
@@ -56,8 +55,8 @@ namespace INovaSDK
         public bool HasColorSensor() { return false; }
         public bool HasST4() { return true; }
         public void InitST4() { SendST4(ENUM_DIRECTION.DIRECTION_NONE); }
-        public void SetAnalogGain(int gain) { this.gain = Math.Min(gain, MAX_GAIN); }
-        public void SetBlackLevel(int blackLevel) { this.blackLevel = Math.Min(blackLevel, MAX_BLACKLEVEL); }
+        public void SetAnalogGain(int gain) { }
+        public void SetBlackLevel(int blackLevel) { }
         public void SetExpTime(double milliseconds) { expMs = Math.Min(milliseconds, MAX_EXPOSURE); }
         public void SetFrameSpeed(ENUM_FRAME_SPEED speed) { this.speed = speed; }
         public ENUM_FRAME_SPEED GetFrameSpeed() { return speed; }

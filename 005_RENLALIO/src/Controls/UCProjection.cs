@@ -402,7 +402,6 @@ namespace RENLALIO.Controls
 		/// </summary>
 		private void cntxtMenu_ItemClicked(System.Object sender, System.Windows.Forms.ToolStripItemClickedEventArgs e)
 		{
-            StarObject star;
 			switch(e.ClickedItem.Name)
 			{
 				case "mnZoomPlus":

@@ -119,20 +119,15 @@ namespace RENLALIO.Controls.dialogs
 		{
 			string filter = "";
 			if (constellation.Text != "")
-				filter += " AND nombreConstelacion = '" + quote(constellation.Text) + "'";
+				filter += " AND nombreConstelacion = '" + eqDatabase.escape(constellation.Text) + "'";
 			if (objectType.Text != "")
-				filter += " AND nombreObjeto IN (SELECT nombreObjeto FROM ObjetoDeTipo WHERE nombreTipo = '" + quote(objectType.Text) + "')";
+				filter += " AND nombreObjeto IN (SELECT nombreObjeto FROM ObjetoDeTipo WHERE nombreTipo = '" + eqDatabase.escape(objectType.Text) + "')";
 			if (catalog.Text != "")
-				filter += " AND nombreObjeto IN (SELECT nombreObjeto FROM ObjetosCatalogados WHERE nombreCatalogo = '" + quote(catalog.Text) + "')";
+				filter += " AND nombreObjeto IN (SELECT nombreObjeto FROM ObjetosCatalogados WHERE nombreCatalogo = '" + eqDatabase.escape(catalog.Text) + "')";
 			if (useMagnitude.Checked)
 				filter += " AND nombreObjeto IN (SELECT nombreObjeto FROM Magnitudes WHERE Magnitud <= " +
 					magnitude.Value.ToString(CultureInfo.InvariantCulture) + ")";
 			return filter;
-		}
-
-		private static string quote(string value)
-		{
-			return value.Replace("'", "''");
 		}
 
 		private void bOK_Click(object sender, EventArgs e)

@@ -22,12 +22,13 @@ namespace RENLALIO.Controls
 		private void InitializeComponent()
 		{
 			this.SuspendLayout();
+			Font keyFont = new Font("Arial", 9.75F, FontStyle.Bold);
 			for (int r = 0; r < rows.Length; r++)
 				for (int c = 0; c < rows[r].Length; c++)
 				{
 					Button key = new Button();
 					key.FlatStyle = FlatStyle.Flat;
-					key.Font = new Font("Arial", 9.75F, FontStyle.Bold);
+					key.Font = keyFont;
 					key.Location = new Point(6 + 36 * c + 12 * r, 6 + 36 * r);
 					key.Size = new Size(34, 34);
 					key.Text = rows[r][c] == ' ' ? "__" : rows[r][c].ToString();

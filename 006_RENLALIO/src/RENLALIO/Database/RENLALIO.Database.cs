@@ -2171,7 +2171,7 @@ namespace RENLALIO.Database
 		#endregion
 		#region Query's generales
 		#region Origin
-		private static string escape(string value)
+		internal static string escape(string value)
 		{
 			if (value == null) return null;
 			return value.Replace("'", "''");

@@ -31,9 +31,9 @@ namespace MisaLix.Utils
 
         public short getPlatform()
         {
-            // 6 matches no PLATFORM_ constant; it stays the result for any OS not matched below,
-            // such as NT major 6 or later.
-            short PlatformID = 6;
+            // Undetected (6) matches no PLATFORM_ constant; it stays the result for any OS not
+            // matched below, such as NT major 6 or later.
+            short PlatformID = PlatformDetected.Undetected;
 
             //  Get the OS information from the Environment class.
             OperatingSystem os = Environment.OSVersion;

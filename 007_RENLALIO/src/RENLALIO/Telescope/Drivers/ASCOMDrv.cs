@@ -52,8 +52,7 @@ namespace RENLALIO.Telescope.Drivers
         /// </summary>
         public void Connect()
         {
-            string id = ASCOM.DriverAccess.Telescope.Choose(progId);
-            if (!string.IsNullOrEmpty(id)) Connect(id);
+            Configure();
         }
 
         public void Connect(string id)
