@@ -55,7 +55,6 @@ namespace Garnenor
 		private System.Windows.Forms.Label label4;
 		private Button cmdCancel;
         private Button cmdSaveDate;
-        private string ipPort = "";
 	
 		public SBConfig()
 		{
@@ -71,14 +70,6 @@ namespace Garnenor
             
             StarBook.Initialize();
             string IP = StarBook.GetIP();
-            // An address may end in ":port"; the four fields show the address and Set IP puts the
-            // port back.
-            int colon = IP.IndexOf(':');
-            if (colon >= 0)
-            {
-                ipPort = IP.Substring(colon);
-                IP = IP.Substring(0, colon);
-            }
 	
             string[] O=IP.Split('.');
 
@@ -101,7 +92,7 @@ namespace Garnenor
         {
             Status Stat;
 
-            if (StarBook.SetIP(TIP0.Value + "." + TIP1.Value + "." + TIP2.Value + "." + TIP3.Value + ipPort))
+            if (StarBook.SetIP(TIP0.Value + "." + TIP1.Value + "." + TIP2.Value + "." + TIP3.Value))
             {
                 
                 // Cleared first so a failed version query leaves no earlier version on screen.
