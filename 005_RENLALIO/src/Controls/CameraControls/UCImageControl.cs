@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
 using RENLALIO.Camera;
-using RENLALIO.i18n;
+using RENLALIO.Lang;
 using System.Runtime.CompilerServices;
 using System.Reflection;
 
@@ -117,8 +117,8 @@ namespace RENLALIO.Controls.CameraControls
             get
             {
                 // Index 0 is the first list item. Any other index, including -1, gives Sum.
-                if (this.cStackMethod.SelectedIndex == 0) return eCameraStackMode.StackMean;
-                return eCameraStackMode.StackSum;
+                if (this.cStackMethod.SelectedIndex == 0) return eCameraStackMode.Average;
+                return eCameraStackMode.Sum;
             }
         }
 
