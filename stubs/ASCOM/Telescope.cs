@@ -4,7 +4,6 @@
 // the sky's rotation. Guide pulses also move the star of the native stand-ins (libstubsky).
 // Sidereal time is that of longitude 0.
 using System;
-using System.Threading;
 using ASCOM.DeviceInterface;
 
 namespace ASCOM.DriverAccess
@@ -37,9 +36,7 @@ namespace ASCOM.DriverAccess
         public bool CanSlew { get { return true; } }
         public bool CanSync { get { return true; } }
         public bool CanPulseGuide { get { return true; } }
-        public bool CanMoveAxis(TelescopeAxes axis) { return axis != TelescopeAxes.axisTertiary; }
-        public double GuideRateRightAscension { get { return guideRa; } set { guideRa = value; } }
-        public double GuideRateDeclination { get { return guideDec; } set { guideDec = value; } }
+        public bool CanMoveAxis(TelescopeAxes axis) { return true; }
         public bool Tracking { get { Update(); return tracking; } set { Update(); tracking = value; } }
         public double RightAscension { get { Update(); return ra; } }
         public double Declination { get { Update(); return dec; } }
@@ -54,12 +51,6 @@ namespace ASCOM.DriverAccess
                 double d = (DateTime.UtcNow - new DateTime(2000, 1, 1, 12, 0, 0, DateTimeKind.Utc)).TotalDays;
                 return Hours(18.697374558 + 24.06570982441908 * d);
             }
-        }
-
-        public void SlewToCoordinates(double ra, double dec)
-        {
-            SlewToCoordinatesAsync(ra, dec);
-            while (Slewing) Thread.Sleep(50);
         }
 
         public void SlewToCoordinatesAsync(double ra, double dec)
@@ -85,7 +76,6 @@ namespace ASCOM.DriverAccess
         /// <summary>Rate in deg/s; 0 stops the axis. The primary axis moves RA, the secondary Dec.</summary>
         public void MoveAxis(TelescopeAxes axis, double rate)
         {
-            if (!CanMoveAxis(axis)) throw new ArgumentException("Axis " + axis + " cannot move");
             Check(0, 0);
             Update();
             lock (sync) { if (axis == TelescopeAxes.axisPrimary) rateRa = rate; else rateDec = rate; }

@@ -46,9 +46,9 @@ namespace Meade.Imager
 {
     public abstract class AImager : IDisposable
     {
-        public enum ErrorCode { Success, NotFound, Busy, Disposed }
-        public enum ADCtype { ADC_8Bit, ADC_16Bit }
-        public enum ImagerStatusType { Idle, Exposing, Downloading }
+        public enum ErrorCode { Success, NotFound }
+        public enum ADCtype { ADC_16Bit }
+        public enum ImagerStatusType { Idle, Exposing }
         public delegate void ImageHandler(object sender, ImageEventArgs e);
 
         public event ImageHandler OnNewImage;
@@ -114,12 +114,10 @@ namespace Meade.Imager
         {
             do
             {
-                status = ImagerStatusType.Exposing;
                 DateTime end = DateTime.Now.AddSeconds(ExposureTime);
                 while (!abort && DateTime.Now < end) Thread.Sleep(5);
                 if (abort) break;
-                status = ImagerStatusType.Downloading;
-                RaiseNewImage(new MeadeImage(StubSky.Frame(W, H), W, H, ADCSelect == ADCtype.ADC_16Bit ? 65535 : 255));
+                RaiseNewImage(new MeadeImage(StubSky.Frame(W, H), W, H, 65535));
             } while (continuous && !abort);
             status = ImagerStatusType.Idle;
         }
