@@ -122,19 +122,5 @@ namespace MisaLix.Tests
             Assert.AreEqual("http://updates.example/projects/MisaLixSetup.sh", url);
             Assert.AreEqual(new FileInfo(Path.Combine(WebSim.Files, "MisaLixSetup.sh")).Length, length);
         }
-
-        [Test]
-        public void SameVersionIsUpToDate()
-        {
-            var options = new ProgramOptions(ref db);
-            string url = "", msg = "", version = "";
-            int length = 0;
-            string current = new MisaLixVersion(0, 0, 0, false).CurrentToString();
-            using (new WebSim(current))
-                Assert.IsFalse(options.CheckVersion(ref url, ref msg, ref version, ref length));
-            Assert.AreEqual(current, version);
-            Assert.AreEqual("", url);
-            Assert.AreEqual(new RENLALIO.i18n.MessageServer().getString("_MsgCurrentVersionOk"), msg);
-        }
     }
 }

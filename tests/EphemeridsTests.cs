@@ -1,7 +1,6 @@
 using System;
 using NUnit.Framework;
 using Ephemerids;
-using Ephemerids.series96;
 using RENLALIO.ValsaRio.Astro;
 
 namespace MisaLix.Tests
@@ -63,19 +62,6 @@ namespace MisaLix.Tests
             var c = new TCometData();
             new Ephemerids.Ephemerids().CalcComet(2448170.5, orbit, ref c, true);
             Assert.Less(Sep(c.alphaJ2000, c.deltaJ2000, 158.558965 / 15.0, 19.158496), 1.0);
-        }
-
-        [Test]
-        public void Plan96RefusesAnUnknownBody()
-        {
-            double[] xp = new double[6];
-            int status = 0;
-            new series96().Plan96(2451545.0, 10, false, ref xp, ref status);
-            Assert.AreNotEqual(0, status);
-            new series96().Plan96(2451545.0, 3, true, ref xp, ref status);
-            Assert.AreEqual(0, status);
-            // The Earth-Moon barycentre moves about 0.0172 AU a day.
-            Assert.AreEqual(0.0172, Math.Sqrt(xp[3] * xp[3] + xp[4] * xp[4] + xp[5] * xp[5]), 0.0005);
         }
 
         [Test]

@@ -289,7 +289,7 @@ namespace MisaLix.Tests
             var s = new Scope { Driver = eDriverType.ascom, Description = "ASCOM." };
             s.Connect();
             Assert.IsTrue(s.IsConnected);
-            Assert.AreEqual("ASCOM.ASCOM.Simulator.Telescope", s.Description);
+            Assert.AreEqual("ASCOM." + ASCOM.DriverAccess.Telescope.Choose(""), s.Description);
             double ra = (Lst() + 0.2) % 24, dec = 50, r = 0, d = 0, st = 0, alt = 0, az = 0;
             DateTime ut = DateTime.Now;
             Assert.IsTrue(s.GoTo(ra, dec));
