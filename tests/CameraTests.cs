@@ -86,6 +86,19 @@ namespace MisaLix.Tests
             Assert.AreEqual(1.2, p1.Y - p0.Y, 1.5, "dy");
         }
 
+        [Test]
+        public void SimCamStarMovesByShortPulseBetweenFrames()
+        {
+            // As the guider sends them: a pulse after a frame, over before the next one. The next
+            // frame shows the star moved by the 1 s pulse (3.5 px along the RA axis), neither left
+            // where it was nor moved for the whole 2 s between the frames.
+            PointF p0 = Star(Shoot());
+            cam.PulseGuide(ePulseDir.East, 1000);
+            Thread.Sleep(2000);
+            PointF p1 = Star(Shoot());
+            Assert.AreEqual(-3.4, p1.X - p0.X, 1.2, "dx");
+        }
+
         /// <summary>
         /// Each camera of the toolbar list opens through Devices by its name, as the main window
         /// opens it, guides as its list entry says and gives a frame with the star.

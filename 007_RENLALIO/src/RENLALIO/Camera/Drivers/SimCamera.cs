@@ -773,9 +773,9 @@ namespace RENLALIO.Camera.Drivers
 				time = DateTime.Now;
 				ts = time.Subtract(timeInitPulse);
 				// Offset grows with the time since the move or pulse began, since moveRate is in
-				// arcsec/s. Example: guide rate 3.75 for 1000 ms at pRad 0.93 gives about 3.5
-				// pixels.
-				double m = pRad*ts.TotalMilliseconds*moveRate/1000;
+				// arcsec/s, up to a timed pulse's own length. Example: guide rate 3.75 for 1000 ms
+				// at pRad 0.93 gives about 3.5 pixels.
+				double m = pRad*(scopestatus==2 ? Math.Min(ts.TotalMilliseconds, pulseWait) : ts.TotalMilliseconds)*moveRate/1000;
 				currentPulse = scopemovedirection;
 				// scopestatus 1 is a manual move or release, and 2 is a timed pulse. Only status 2
 				// expires through pulseWait below.
@@ -784,6 +784,8 @@ namespace RENLALIO.Camera.Drivers
 						isGuiding = false;
 						bResetPos = true;
 						scopestatus = 0;
+						x = lastStarAR;
+						y = lastStarDC;
 						break;
 					case ePulseDir.Stop:
 						x += (float)m;
@@ -835,17 +837,18 @@ namespace RENLALIO.Camera.Drivers
 					bResetPos = true;
 					scopestatus= 0;
 					currentPulse = ePulseDir.None;
+					lastStarAR = x;
+					lastStarDC = y;
 				}
 			} else currentPulse = ePulseDir.None;
 			// On a reset, the star origin is re-anchored at the last position reached without
-			// drift. The frame returns before starPosition is updated, so this image shows the
-			// previous position.
+			// drift (a released move's last frame, or an ended pulse's full offset), and this
+			// frame shows the star there with the drift.
 			if(bResetPos){
 				float xx1 = 0;
 				float yy1 = 0;
 				Equat2Screen( lastStarAR, lastStarDC, ref xx1, ref yy1);
 				starInitPosition = new PointF(xx1, yy1);
-				return;
 			} else {
 				// Saved before drift and noise are added, so a later reset anchors to the
 				// commanded position only.
