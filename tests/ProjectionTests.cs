@@ -118,6 +118,19 @@ namespace MisaLix.Tests
             }
         }
 
+        static object Member(object o, string name) => o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
+
+        // Meeus, Astronomical Algorithms, example 12.b: on 1987 April 10 at 19h21m00s UT the mean
+        // sidereal time at Greenwich is 8h34m57.1s, so 9h34m57s at 15°E (longitude counts west).
+        [Test]
+        public void ChartShowsTheSiderealTimeOfTheSiteFromTheStart()
+        {
+            var site = new ObservatoryLocation { ObsLatitude = 45.5, ObsLongitude = -15 };
+            var panel = new UCProjection { SkyChart = new Projection { Observatory = site, Database = db } };
+            panel.LoadData(new DateTime(1987, 4, 10, 19, 21, 0, DateTimeKind.Utc));
+            Assert.AreEqual("09h34m", ((System.Windows.Forms.Label)Member(panel, "lHS")).Text);
+        }
+
         // The mount takes the catalogue (J2000) place or the place of date, as the options say.
         [Test]
         public void GotoSendsTheFoundObjectInJ2000AndOfDate()

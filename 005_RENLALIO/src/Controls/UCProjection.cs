@@ -181,8 +181,9 @@ namespace RENLALIO.Controls
 			// dt must be UTC, since it is converted to local time below. getImage measures against
 			// dateChart, so LoadData has to run before the first getImage, as Start does.
 			dateChart=dt;
-			// Needs projection to be set already, or this line throws.
+			// Needs projection to be set already, or these lines throw.
 			eph.Observatory=projection.Observatory;
+			tm.Observatory=projection.Observatory;
 			DateTime dtLocal=dt.ToLocalTime();
 			lHora.Text=Hours.ToString(dtLocal.Hour + dtLocal.Minute/60d + dtLocal.Second/3600d, true, true, false);
 			double ut=dt.Hour + dt.Minute/60d + dt.Second/3600d;
