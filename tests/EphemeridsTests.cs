@@ -45,6 +45,17 @@ namespace MisaLix.Tests
             Assert.Less(Sep(p.alphaJ2000, p.deltaJ2000, 2.15866, 10.66574), 3.2);
         }
 
+        // Venus on 2001 January 27, 0h TD, at phase angle 95 degrees: V = -4.4 in NASA RP 1349
+        // (Espenak, Twelve Year Planetary Ephemeris 1995-2006). That table runs about 0.1 fainter
+        // than the program's formula (-4.40 at 1 AU and zero phase) at any phase.
+        [Test]
+        public void VenusMagnitude()
+        {
+            TPlanetData p = null;
+            new Ephemerids.Ephemerids().Planet(2, 2451936.5, ref p);
+            Assert.AreEqual(-4.4, p.magnitude, 0.15);
+        }
+
         [Test]
         public void SunRaDec()
         {

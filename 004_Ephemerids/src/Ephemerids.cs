@@ -241,23 +241,6 @@ namespace Ephemerids
                 default:
                     break;
             }
-            switch (ipla)
-            {
-                case 1:
-                    data.magnitude = data.magnitude + 0.02838 * (data.phase - 50.0) + 0.0001023 * (data.phase - 50.0) * (data.phase - 50.0);
-                    break;
-                case 2:
-                    data.magnitude = data.magnitude + data.phase * (0.01322 + data.phase * 0.0000004247);
-                    break;
-                case 4:
-                    data.magnitude = data.magnitude + 0.01486 * data.phase;
-                    break;
-                case 6:
-                    data.magnitude = data.magnitude + 0.044 * Math.Abs(data.phase);
-                    break;
-                default:
-                    break;
-            }
         }
 
         private double XSol, YSol, ZSol;
