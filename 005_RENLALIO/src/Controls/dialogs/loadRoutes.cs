@@ -253,14 +253,13 @@ namespace RENLALIO.Controls.dialogs
 					{
 						MessageBox.Show("Planificación borrada con éxito","MisaLix",MessageBoxButtons.OK,MessageBoxIcon.Asterisk);
 						// Remove by the list's index before rebinding; indices match because
-						// routes is the DataSource. newRoutes is the same list. Setting DataSource
-						// to null first makes the ListBox re-read it, since ArrayList raises no
-						// change events.
+						// routes is the DataSource. Rebound to a new list: the ListBox's binding
+						// keeps its position per list instance, and on the same list made shorter
+						// the deleted last route's position throws.
 						routes.RemoveAt(routesList.SelectedIndex);
-						IList newRoutes=new ArrayList();
-						newRoutes=routes;
+						routes=new ArrayList(routes);
 						routesList.DataSource=null;
-						routesList.DataSource=newRoutes;
+						routesList.DataSource=routes;
 					}
 					else
 					{
