@@ -8,6 +8,7 @@ using Ephemerids;
 using NUnit.Framework;
 using RENLALIO;
 using RENLALIO.Controls;
+using RENLALIO.Controls.dialogs;
 using RENLALIO.Database;
 using RENLALIO.Database.Interfaces;
 using RENLALIO.ValsaRio.Astro;
@@ -129,6 +130,29 @@ namespace MisaLix.Tests
             var panel = new UCProjection { SkyChart = new Projection { Observatory = site, Database = db } };
             panel.LoadData(new DateTime(1987, 4, 10, 19, 21, 0, DateTimeKind.Utc));
             Assert.AreEqual("09h34m", ((System.Windows.Forms.Label)Member(panel, "lHS")).Text);
+        }
+
+        // An object added to a plan by its common name shows its plan comment when the GoTo tab,
+        // following that plan, finds it.
+        [Test]
+        public void PlanCommentShowsOnTheGotoTab()
+        {
+            Assert.AreEqual(eStatusDB.Success, db.addRoute("Verano", "yo", ""));
+            var box = new System.Windows.Forms.ComboBox { Text = "Vega" };
+            var plan = new planificator(ref db, ref box);
+            ((System.Windows.Forms.ListBox)Member(plan, "routesList")).SelectedItem = "Verano";
+            ((System.Windows.Forms.TextBox)Member(plan, "objectComment")).Text = "junto a la Lira";
+            typeof(planificator).GetMethod("addObject_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(plan, new object[] { null, EventArgs.Empty });
+
+            var options = GuidingTests.Options();
+            options.observatoryLocation = new ObservatoryLocation();
+            var goTo = new UCGoto { DataBase = db, Options = options, Messages = new RENLALIO.i18n.MessageServer(),
+                SkyChart = new Projection { Observatory = options.observatoryLocation, Database = db }, ScopeTarget = new EquatorialCoords(18.6, 38.8) };
+            typeof(UCGoto).GetField("actualRouteName", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(goTo, "Verano");
+            ((System.Windows.Forms.RadioButton)Member(goTo, "planifiedRoute")).Checked = true;
+            goTo.objeto.Text = "Vega";
+            typeof(UCGoto).GetMethod("buscar_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(goTo, new object[] { null, EventArgs.Empty });
+            Assert.AreEqual("junto a la Lira", ((System.Windows.Forms.TextBox)Member(goTo, "queryAditionalInfo")).Text);
         }
 
         // The mount takes the catalogue (J2000) place or the place of date, as the options say.

@@ -164,13 +164,21 @@ namespace RENLALIO.Controls.dialogs
 		}
 
 		/// <summary>
-		/// Añade al recorrido el objeto del cuadro de búsqueda
+		/// Añade al recorrido el objeto del cuadro de búsqueda, con el nombre de catálogo por el que
+		/// UCGoto busca sus comentarios ("HR7001" para "Vega"); un nombre que el catálogo no conoce
+		/// queda como se escribió.
 		/// </summary>
 		private void addObject_Click(object sender, EventArgs e)
 		{
-			string name = objeto.Text.Trim();
+			string name = objeto.Text.Trim(), commonName = null, info = null, type = null, constellation = null;
 			if (selectedRoute.Length == 0 || name.Length == 0)
 				return;
+			double ra = 0, dc = 0, distance = 0;
+			int sizeX = 0, sizeY = 0, visits = 0, count = 0;
+			double[] magnitude = new double[2];
+			string[] catalogs = null;
+			db.getObjectInfo(name, ref name, ref commonName, ref ra, ref dc, ref sizeX, ref sizeY, ref distance, ref visits,
+				ref info, ref magnitude, ref catalogs, ref type, ref constellation, ref count, false);
 			if (db.addObjectToRoute(selectedRoute, name, objectComment.Text) == eStatusDB.Success)
 				routesList_SelectedIndexChanged(sender, e);
 		}
