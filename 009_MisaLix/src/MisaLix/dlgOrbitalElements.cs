@@ -1062,6 +1062,7 @@ namespace MisaLix {
         private void Screen2Struct() {
             orbit = new Ephemerids.OrbitalElements();
             orbit.Name = TId.Text;
+            orbit.ObjetType = objtype;
             try {
                 // A value typed or shown with a comma or a dot is read the same in any culture.
                 orbit.JD = double.Parse(TPerihelionPassage.Text.Replace(",", "."), System.Globalization.CultureInfo.InvariantCulture);
