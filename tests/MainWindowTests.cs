@@ -1,9 +1,13 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Threading;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using Timer = System.Windows.Forms.Timer;
 using NUnit.Framework;
+using RENLALIO.Database.Interfaces;
 
 namespace MisaLix.Tests
 {
@@ -40,6 +44,40 @@ namespace MisaLix.Tests
                 StringAssert.Contains("Garnenor VISAC", Items(w, "actualScope"));
                 StringAssert.Contains("SimCam", Items(w, "actualCamera"));
             }
+        }
+
+        static object Field(object o, string name) =>
+            o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
+
+        // The window after its Load, on the database beside the executable; boxes opening meanwhile are closed.
+        static MainWindow Loaded()
+        {
+            var timer = new Timer { Interval = 200 };
+            timer.Tick += (s, e) => { foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList()) f.Close(); };
+            timer.Start();
+            var w = new MainWindow();
+            w.Show();
+            timer.Stop();
+            return w;
+        }
+
+        [Test]
+        public void ToolbarSiteSwitchKeepsEachSitesComment()
+        {
+            var db = DatabaseTests.Create(Path.GetDirectoryName(Application.ExecutablePath));
+            Assert.AreEqual(eStatusDB.Success, db.addSite("Cerro", 37.5, 3.25, 900, 12, 990, "huerto de Ana"));
+            using (var w = Loaded())
+            {
+                var site = (ToolStripComboBox)Field(w, "actualSite");
+                site.SelectedItem = "Observatorio por defecto";
+                site.SelectedItem = "Cerro";
+            }
+            double lat = 0, lon = 0;
+            int alt = 0, temp = 0, press = 0;
+            string cerro = null, byDefault = null;
+            db.getSite("Cerro", ref lat, ref lon, ref alt, ref temp, ref press, ref cerro);
+            db.getSite("Observatorio por defecto", ref lat, ref lon, ref alt, ref temp, ref press, ref byDefault);
+            Assert.AreEqual(new[] { "huerto de Ana", "" }, new[] { cerro, byDefault });
         }
     }
 }

@@ -149,6 +149,7 @@ namespace MisaLix
                 options.observatoryLocation.ObsPressure = press;
                 options.observatoryLocation.ObsTemperature = temp;
                 options.Observatory = actualSite.Text;
+                options.ObsDescription = mplace;
                 options.SaveOptions();
                 // Derived parameters are rebuilt before the sky map is redrawn, so the projection
                 // uses the new latitude and longitude.
