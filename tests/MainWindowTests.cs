@@ -79,5 +79,29 @@ namespace MisaLix.Tests
             db.getSite("Observatorio por defecto", ref lat, ref lon, ref alt, ref temp, ref press, ref byDefault);
             Assert.AreEqual(new[] { "huerto de Ana", "" }, new[] { cerro, byDefault });
         }
+
+        [Test]
+        public void FramesStayStackedWhileStackIsTicked()
+        {
+            TestDb.Create(Path.GetDirectoryName(Application.ExecutablePath));
+            using (var w = Loaded())
+            {
+                var cam = (RENLALIO.Camera.Camera)Field(w, "guidercam");
+                var means = new List<float>();
+                cam.ImgReadyEvent += s => { var img = cam.GetFrame(); img.GetInfo(); means.Add(img.Mean[0]); };
+                Action<int> frames = n => { var end = DateTime.Now.AddSeconds(20); while (means.Count < n && DateTime.Now < end) { Application.DoEvents(); Thread.Sleep(10); } };
+                frames(2);
+                float single = means.Last();
+                // The user picks Sum of 3 and ticks Stack.
+                var controls = Field(w, "ucImageControl");
+                ((ComboBox)Field(controls, "cStackMethod")).SelectedIndex = 1;
+                ((NumericUpDown)Field(controls, "TStackNum")).Value = 3;
+                ((CheckBox)Field(controls, "chkStack")).Checked = true;
+                means.Clear();
+                frames(5);
+                // The first one may have been read before the tick; every later one is a sum.
+                Assert.That(means.Skip(1), Has.All.GreaterThan(2 * single), "means " + string.Join(" ", means) + " single " + single);
+            }
+        }
     }
 }

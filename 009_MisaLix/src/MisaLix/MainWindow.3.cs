@@ -21,8 +21,10 @@ namespace MisaLix
             // Tells the guidercam the type of image to take
             if (status == StatusEnum.Calibrate)
                 this.guidercam.ExposureMode = RENLALIO.Camera.eCameraReadOutMode.SingleShoot;
-            else
+            else if (!ucImageControl.Stack)
                 this.guidercam.ExposureMode = RENLALIO.Camera.eCameraReadOutMode.ContinueShortMode;
+            else
+                this.guidercam.ExposureMode = RENLALIO.Camera.eCameraReadOutMode.ContinueStackMode;
 
             // Tells guidercam details of sensor
             this.options.CameraPixelSizeX = this.guidercam.PixelSizeX;
