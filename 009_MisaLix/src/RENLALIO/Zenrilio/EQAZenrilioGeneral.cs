@@ -14,10 +14,12 @@ namespace RENLALIO.Zenrilio
         private void EQAZenrilioGeneral_Load(object sender, EventArgs e)
         {
             SetUILanguage();
+            // Kept before binding: the binding shows the first site, which updateParameters takes.
+            string observatory = configoptions.Observatory;
             setDatasourceSites();
             //Mostrar información de los sites si hay alguno coincidiendo con el predeterminado
-            if (comboBoxNombre.Items.Contains(configoptions.Observatory))
-                comboBoxNombre.SelectedItem = configoptions.Observatory;
+            if (comboBoxNombre.Items.Contains(observatory))
+                comboBoxNombre.SelectedItem = observatory;
         }
         public void SetUILanguage()
         {

@@ -56,6 +56,8 @@ namespace RENLALIO.Zenrilio
 			// ones.
 			SetUILanguage();
 			setDatasourceScopes();		
+			if (TScopeName.Items.Contains(configoptions.ScopeName))
+				TScopeName.SelectedItem = configoptions.ScopeName;
 			// The order of these items must match the SelectedIndex values 0 to 3 used below.
 			comboControler.Items.Add("Manual");
 			comboControler.Items.Add("LX200 compatible");
