@@ -1,8 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
 using System.Xml;
+using FirebirdSql.Data.FirebirdClient;
 using NUnit.Framework;
 using Ephemerids;
 using RENLALIO;
@@ -65,6 +67,34 @@ namespace MisaLix.Tests
             Assert.AreEqual(eStatusDB.Success, db.getObjectInfo("Mi nebulosa", ref name, ref common, ref ar, ref dc, ref sx, ref sy, ref dist, ref visits, ref info, ref mag, ref cats, ref type, ref constellation, ref n, false));
             Assert.AreEqual(new object[] { 9.0, "Nebulosa", 20 }, new object[] { mag[0], type, sx });
             form.Dispose();
+        }
+
+        [Test]
+        public void VariableStarKeepsItsTwoMagnitudes()
+        {
+            var form = new userObjects(ref db);
+            form.Show();
+            Field<ComboBox>(form, "comboBoxObjectType").SelectedItem = "variable star";
+            Field<ComboBox>(form, "comboBoxObjectList").Text = "chi Cyg";
+            Field<NumericUpDown>(form, "ARh").Value = 19;
+            Field<NumericUpDown>(form, "DCg").Value = 32;
+            Field<TextBox>(form, "queryMagnitudeA").Text = "3.3";
+            Field<TextBox>(form, "queryMagnitudeB").Text = "14.2";
+            // The box telling the object is in is closed as it opens.
+            var timer = new Timer { Interval = 200 };
+            timer.Tick += (s, e) => { foreach (Form f in Application.OpenForms) if (f.Modal) { f.Close(); break; } };
+            timer.Start();
+            Call(form, "buttonInsertObject_Click", null, EventArgs.Empty);
+            timer.Stop();
+            form.Dispose();
+            var magnitudes = new List<double>();
+            using (var c = new FbConnection("ServerType=1;User=SYSDBA;Password=masterkey;Charset=NONE;Pooling=false;Database=" + Path.Combine(dir, "misalix.db")))
+            {
+                c.Open();
+                var read = new FbCommand("SELECT Magnitud FROM Magnitudes WHERE nombreObjeto = 'chi Cyg' ORDER BY Magnitud", c).ExecuteReader();
+                while (read.Read()) magnitudes.Add(read.GetDouble(0));
+            }
+            Assert.That(magnitudes, Is.EqualTo(new[] { 3.3, 14.2 }).Within(1e-5));
         }
 
         [Test]

@@ -109,7 +109,7 @@ namespace MisaLix.Tests
             Assert.AreEqual(18.6, ar, 0.1);   // precessed from J2000 to today
             Assert.AreEqual(eStatusDB.Success, db.getObjectInfo("HR 5054", ref name, ref common, ref ar, ref dc, ref sizeX, ref sizeY,
                 ref distance, ref visits, ref info, ref magnitude, ref catalogs, ref type, ref constellation, ref tuples, false));
-            Assert.AreEqual(new object[] { "Mizar", "Estrella doble" }, new object[] { common, type });
+            Assert.AreEqual(new object[] { "Mizar", "double star" }, new object[] { common, type });
 
             IList byName = new ArrayList(), byCommon = new ArrayList(), doubles = new ArrayList();
             Assert.AreEqual(eStatusDB.Success, db.getObjectNameLikeList("hr700", ref byName));

@@ -118,9 +118,8 @@ namespace MisaLix.Tests
             }
         }
 
-        // The mount takes the catalogue (J2000) place or the place of date, as the options say.
-        [Test]
-        public void GotoSendsTheFoundObjectInJ2000AndOfDate()
+        // The GoTo panel (at a site by the north pole) after a search for name.
+        UCGoto Search(string name, UserTarget tacked = null)
         {
             var options = GuidingTests.Options();
             options.observatoryLocation = new ObservatoryLocation { ObsLatitude = 89.9 };
@@ -129,14 +128,28 @@ namespace MisaLix.Tests
                 DataBase = db, Options = options, Messages = new RENLALIO.i18n.MessageServer(),
                 SkyChart = new Projection { Observatory = options.observatoryLocation, Database = db }, ScopeTarget = new EquatorialCoords(18.6, 38.8)
             };
-            StarObject target = null;
-            goTo.TargetTacked += (sender, t) => target = t;
-            goTo.objeto.Text = "vega";
+            goTo.TargetTacked += tacked;
+            goTo.objeto.Text = name;
             typeof(UCGoto).GetMethod("buscar_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(goTo, new object[] { null, EventArgs.Empty });
+            return goTo;
+        }
+
+        // The mount takes the catalogue (J2000) place or the place of date, as the options say.
+        [Test]
+        public void GotoSendsTheFoundObjectInJ2000AndOfDate()
+        {
+            StarObject target = null;
+            Search("vega", (sender, t) => target = t);
 
             double ra = 0, dc = 0;
             new CoordsTime().Precession(2451545.0, new CoordsTime().JulianDay(), 18.61564, 38.7836, ref ra, ref dc);
             Assert.That(new[] { target.AR, target.DC, target.DateAR, target.DateDC }, Is.EqualTo(new[] { 18.61564, 38.7836, ra, dc }).Within(1e-4));
+        }
+
+        [Test]
+        public void GotoShowsADoubleStarsSeparation()
+        {
+            Assert.AreEqual("14.4", Search("Mizar").Controls.Find("querySeparation", true)[0].Text);
         }
     }
 }

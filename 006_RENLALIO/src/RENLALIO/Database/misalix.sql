@@ -97,7 +97,8 @@ INSERT INTO ClaveTipoHardware VALUES ('ScopeDiameter', 'Scope', 'Garnenor VISAC'
 INSERT INTO ClaveTipoHardware VALUES ('ScopeFocalLenght', 'Scope', 'Garnenor VISAC', 1800);
 
 INSERT INTO Tipos VALUES ('Estrella');
-INSERT INTO Tipos VALUES ('Estrella doble');
+INSERT INTO Tipos VALUES ('double star');
+INSERT INTO Tipos VALUES ('variable star');
 INSERT INTO Tipos VALUES ('Galaxia');
 INSERT INTO Tipos VALUES ('Nebulosa');
 INSERT INTO Catalogos VALUES ('HR', 'system', 'RENLALIO', 'Yale Bright Star Catalogue');
@@ -150,6 +151,10 @@ INSERT INTO Magnitudes VALUES ('HR7417', 3.08);
 INSERT INTO Constelaciones SELECT DISTINCT nombreConstelacion FROM Objetos;
 INSERT INTO ObjetosCatalogados SELECT nombreObjeto, 'HR' FROM Objetos;
 INSERT INTO ObjetosCatalogados SELECT nombreObjeto, 'Estrellas dobles' FROM Objetos WHERE nombreObjeto IN ('HR2891', 'HR5054', 'HR7417');
-INSERT INTO ObjetoDeTipo SELECT nombreObjeto, 'Estrella doble' FROM ObjetosCatalogados WHERE nombreCatalogo = 'Estrellas dobles';
+INSERT INTO ObjetoDeTipo SELECT nombreObjeto, 'double star' FROM ObjetosCatalogados WHERE nombreCatalogo = 'Estrellas dobles';
+/* The pairs' separations in arc seconds, as the GoTo panel shows them for a double star. */
+INSERT INTO ObjetosObjetos VALUES ('HR2891', 'HR2890', 5.4);
+INSERT INTO ObjetosObjetos VALUES ('HR5054', 'HR5055', 14.4);
+INSERT INTO ObjetosObjetos VALUES ('HR7417', 'HR7418', 34.4);
 INSERT INTO ObjetoDeTipo SELECT nombreObjeto, 'Estrella' FROM Objetos WHERE nombreObjeto NOT IN (SELECT nombreObjeto FROM ObjetoDeTipo);
 COMMIT;
