@@ -1344,9 +1344,10 @@ namespace MisaLix
             // 
             // uControlPad1
             // 
-            this.uControlPad1.Location = new System.Drawing.Point(4, 16);
+            this.uControlPad1.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.uControlPad1.Location = new System.Drawing.Point(3, 16);
             this.uControlPad1.Name = "uControlPad1";
-            this.uControlPad1.Size = new System.Drawing.Size(73, 105);
+            this.uControlPad1.Size = new System.Drawing.Size(74, 106);
             this.uControlPad1.TabIndex = 0;
             // 
             // MainWindow
