@@ -703,6 +703,7 @@ namespace RENLALIO
 						msg = msg.Replace("#NL#","\r\n\r\n");
 					}
 				}
+				file.Close();
 			}
 			catch
 			{
