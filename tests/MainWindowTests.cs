@@ -1,9 +1,13 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Threading;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using Timer = System.Windows.Forms.Timer;
 using NUnit.Framework;
+using RENLALIO.Database.Interfaces;
 
 namespace MisaLix.Tests
 {
@@ -39,6 +43,64 @@ namespace MisaLix.Tests
                 StringAssert.Contains("Observatorio por defecto", Items(w, "actualSite"));
                 StringAssert.Contains("Garnenor VISAC", Items(w, "actualScope"));
                 StringAssert.Contains("SimCam", Items(w, "actualCamera"));
+            }
+        }
+
+        static object Field(object o, string name) =>
+            o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
+
+        // The window after its Load, on the database beside the executable; boxes opening meanwhile are closed.
+        static MainWindow Loaded()
+        {
+            var timer = new Timer { Interval = 200 };
+            timer.Tick += (s, e) => { foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList()) f.Close(); };
+            timer.Start();
+            var w = new MainWindow();
+            w.Show();
+            timer.Stop();
+            return w;
+        }
+
+        [Test]
+        public void ToolbarSiteSwitchKeepsEachSitesComment()
+        {
+            var db = DatabaseTests.Create(Path.GetDirectoryName(Application.ExecutablePath));
+            Assert.AreEqual(eStatusDB.Success, db.addSite("Cerro", 37.5, 3.25, 900, 12, 990, "huerto de Ana"));
+            using (var w = Loaded())
+            {
+                var site = (ToolStripComboBox)Field(w, "actualSite");
+                site.SelectedItem = "Observatorio por defecto";
+                site.SelectedItem = "Cerro";
+            }
+            double lat = 0, lon = 0;
+            int alt = 0, temp = 0, press = 0;
+            string cerro = null, byDefault = null;
+            db.getSite("Cerro", ref lat, ref lon, ref alt, ref temp, ref press, ref cerro);
+            db.getSite("Observatorio por defecto", ref lat, ref lon, ref alt, ref temp, ref press, ref byDefault);
+            Assert.AreEqual(new[] { "huerto de Ana", "" }, new[] { cerro, byDefault });
+        }
+
+        [Test]
+        public void FramesStayStackedWhileStackIsTicked()
+        {
+            TestDb.Create(Path.GetDirectoryName(Application.ExecutablePath));
+            using (var w = Loaded())
+            {
+                var cam = (RENLALIO.Camera.Camera)Field(w, "guidercam");
+                var means = new List<float>();
+                cam.ImgReadyEvent += s => { var img = cam.GetFrame(); img.GetInfo(); means.Add(img.Mean[0]); };
+                Action<int> frames = n => { var end = DateTime.Now.AddSeconds(20); while (means.Count < n && DateTime.Now < end) { Application.DoEvents(); Thread.Sleep(10); } };
+                frames(2);
+                float single = means.Last();
+                // The user picks Sum of 3 and ticks Stack.
+                var controls = Field(w, "ucImageControl");
+                ((ComboBox)Field(controls, "cStackMethod")).SelectedIndex = 1;
+                ((NumericUpDown)Field(controls, "TStackNum")).Value = 3;
+                ((CheckBox)Field(controls, "chkStack")).Checked = true;
+                means.Clear();
+                frames(5);
+                // The first one may have been read before the tick; every later one is a sum.
+                Assert.That(means.Skip(1), Has.All.GreaterThan(2 * single), "means " + string.Join(" ", means) + " single " + single);
             }
         }
     }
