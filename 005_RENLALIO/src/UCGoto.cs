@@ -376,8 +376,8 @@ namespace RENLALIO
                             database.newVisitOfObject(Objname);
                         }
                     }
-                    // Only OK and E are handled. Any other status ends the search without a
-                    // message.
+                    // Only Success and ValueNotFound are handled. Any other status ends the search
+                    // without a message.
                     if (status == RENLALIO.Database.Interfaces.eStatusDB.ValueNotFound)
                     {
                         //                        Si la conexión no tiene exito, lanzamos un informe de error
@@ -1124,6 +1124,7 @@ namespace RENLALIO
             	            | System.Windows.Forms.AnchorStyles.Left) 
             	            | System.Windows.Forms.AnchorStyles.Right)));
             	this.bAV.Cursor = System.Windows.Forms.Cursors.Hand;
+            	this.bAV.Enabled = false;
             	this.bAV.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
             	this.bAV.Font = new System.Drawing.Font("Arial", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             	this.bAV.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(64)))), ((int)(((byte)(64)))), ((int)(((byte)(64)))));

@@ -257,16 +257,16 @@ namespace RENLALIO.Database
 				
 				if (likeSearch)
 				{
-					cgoi.CommandText =	"SELECT * from Objetos where (lower(nombreObjeto) like lower('%"
+					cgoi.CommandText =	"SELECT * from Objetos where lower(nombreObjeto) like lower('%"
 						+ escape(objectSearched) + "%') OR lower(nombreComunObjeto) like lower('%"
-						+ escape(objectSearched) + "%'))"+filterString;
+						+ escape(objectSearched) + "%')"+filterString;
 				}
 				else
 				{
 					string objectNameWithoutSpaces = "OR lower(nombreObjeto)=lower('"+escape(objectSearched.Replace(" ",""))+"')";
-					cgoi.CommandText =	"SELECT * from Objetos where (lower(nombreObjeto)=lower('"
+					cgoi.CommandText =	"SELECT * from Objetos where lower(nombreObjeto)=lower('"
 						+ escape(objectSearched) + "') OR lower(nombreComunObjeto)= lower('"
-						+ escape(objectSearched) + "')"+objectNameWithoutSpaces+")"+filterString;
+						+ escape(objectSearched) + "')"+objectNameWithoutSpaces+filterString;
 				}
 
 				Console.WriteLine(cgoi.CommandText);
@@ -2171,7 +2171,7 @@ namespace RENLALIO.Database
 		#endregion
 		#region Query's generales
 		#region Origin
-		internal static string escape(string value)
+		private static string escape(string value)
 		{
 			if (value == null) return null;
 			return value.Replace("'", "''");
