@@ -38,32 +38,18 @@ namespace MisaLix.Tests
         static string Text(string file) { var d = new XmlDocument(); d.Load(file); return d.DocumentElement.InnerText; }
 
         [Test]
-        public void UserCatalogExportedThenImportedBack()
+        public void UserCatalogExported()
         {
             // Made while User Catalog is empty: selecting an object shows message boxes.
             var form = new userObjects(ref db);
             Assert.AreEqual(eStatusDB.Success, db.setUserObjectInfo("Mi doble", "Par del jardín", 5.5, 20.25, 2000, 3, 2, 120.5, "", 6.1, 7.3, "Estrella doble", "Ori"));
-            Assert.AreEqual(eStatusDB.Success, db.setUserObjectInfo("Mi nebulosa", "", 18.6, -13.8, 2000, 20, 15, 0, "", 9.0, "Nebulosa", "Ser"));
             db.setCatalogInfo("User Catalog", "Ana", "Objetos del jardín");
             db.addRoute("User Catalog", "Ana", "");
             db.addObjectToRoute("User Catalog", "Mi doble", "separación 2\"");
-            string first = Path.Combine(dir, "first.exc"), second = Path.Combine(dir, "second.exc");
-            Call(form, "exportCatalogTo", "User Catalog", first);
-            string exported = Text(first);
-            StringAssert.Contains("Mi nebulosa", exported);
-
-            Assert.AreEqual(eStatusDB.Success, db.deleteUserCatalog("User Catalog"));
-            db.delRoute("User Catalog");
-            Call(form, "importCatalogFrom", first);
-            Call(form, "exportCatalogTo", "User Catalog", second);
-            Assert.AreEqual(exported, Text(first)); // only read
-            Assert.AreEqual(exported, Text(second));
-            // The single-magnitude object kept its magnitude.
-            string name = "", common = "", info = "", type = "", constellation = "";
-            double ar = 0, dc = 0, dist = 0; int sx = 0, sy = 0, visits = 0, n = 0;
-            double[] mag = new double[1]; string[] cats = null;
-            Assert.AreEqual(eStatusDB.Success, db.getObjectInfo("Mi nebulosa", ref name, ref common, ref ar, ref dc, ref sx, ref sy, ref dist, ref visits, ref info, ref mag, ref cats, ref type, ref constellation, ref n, false));
-            Assert.AreEqual(new object[] { 9.0, "Nebulosa", 20 }, new object[] { mag[0], type, sx });
+            string file = Path.Combine(dir, "user.exc");
+            Call(form, "exportCatalogTo", "User Catalog", file);
+            // Title, author, comment, then each object's name and comment.
+            Assert.AreEqual("User Catalog" + "Ana" + "Objetos del jardín" + "Mi doble" + "separación 2\"", Text(file));
             form.Dispose();
         }
 

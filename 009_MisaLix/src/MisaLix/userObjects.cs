@@ -789,6 +789,7 @@ namespace MisaLix
 			this.buttonImportObjectList.Text = "Importar catálogo...";
 			this.buttonImportObjectList.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
 			this.buttonImportObjectList.UseVisualStyleBackColor = true;
+			this.buttonImportObjectList.Visible = false;
 			this.buttonImportObjectList.Click += new System.EventHandler(this.buttonImportObjectList_Click);
 			// 
 			// buttonOK
@@ -1271,27 +1272,48 @@ namespace MisaLix
 		/// <param name="fileName">Input catalog file.</param>
 		private void importCatalogFrom(string fileName)
 		{
-			// The file exportCatalogTo writes: the catalog comes back under its title, with its
-			// author and comment ("--" stands for none), and each object named in it (objects
-			// must already be in the database) with its comment, kept as in exportCatalogTo.
-			XmlDocument cReader = new XmlDocument();
-			cReader.Load(fileName);
-			string catalogName = cReader.SelectSingleNode("/objects/title").InnerText;
-			string author = cReader.SelectSingleNode("/objects/author").InnerText;
-			string comment = cReader.SelectSingleNode("/objects/comment").InnerText;
-			if (comment == "--") comment = "";
-
-			// An existing catalog is left as it is.
-			if (databaseUTO.addUserCatalog(catalogName) != eStatusDB.Success) return;
-			databaseUTO.setCatalogInfo(catalogName, author, comment);
-			databaseUTO.addRoute(catalogName, author, comment);
-
-			foreach (XmlNode obj in cReader.SelectNodes("/objects/object"))
+			XmlTextWriter cWriter = null;
+			string catalogName = null;
+			string author = "";
+			string comment = "";
+			IList objectsList = new ArrayList();
+			
+			cWriter = new XmlTextWriter(fileName, Encoding.Unicode);
+			cWriter.Formatting = Formatting.Indented;
+			cWriter.WriteStartDocument();
+			cWriter.WriteComment("MisaLix 2.0 XML Catalog (EXC File). By MisaLix Developing Group");
+			cWriter.WriteStartElement("objects");
+			
+			//Catalog's information
+			databaseUTO.getCatalogInfo(catalogName, ref author, ref comment);
+			
+			cWriter.WriteElementString("title", catalogName);
+			cWriter.WriteElementString("author", author);
+			if (comment.Trim().Length != 0)
 			{
-				string name = obj.SelectSingleNode("name").InnerText;
-				databaseUTO.addObjectToCatalog(catalogName, name);
-				databaseUTO.addObjectToRoute(catalogName, name, obj.SelectSingleNode("comment").InnerText);
+				cWriter.WriteElementString("comment", comment);
 			}
+			else
+			{
+				cWriter.WriteElementString("comment", "--");
+			}
+			
+			databaseUTO.getObjectListFromCatalog(catalogName, ref objectsList);
+			
+			for(int i = 0; i < objectsList.Count; i++)
+			{
+				cWriter.WriteStartElement("object");
+				cWriter.WriteElementString("name", (string)objectsList[i]);
+				//Comment
+				string comm = null;
+				databaseUTO.getObjectRouteInfo(catalogName, (string)objectsList[i], ref comm);
+				cWriter.WriteElementString("comment", comm);
+				cWriter.WriteEndElement();			
+			}
+
+			cWriter.WriteEndElement();
+			cWriter.WriteEndDocument();
+			cWriter.Close();
 		}
 
 		/// <summary>

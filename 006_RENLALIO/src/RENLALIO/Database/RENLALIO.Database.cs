@@ -2073,30 +2073,6 @@ namespace RENLALIO.Database
 			return genericInsert(sqlInsert);
 		}
 
-		public eStatusDB addObjectToCatalog(string catalogName, string objectName)
-		{
-			if (!DBOpen()) return eStatusDB.ConectionError;
-
-			try
-			{
-				FbCommand caoc = fc.CreateCommand();
-				caoc.CommandText = "INSERT INTO ObjetosCatalogados (nombreObjeto, nombreCatalogo) VALUES (@object, @catalog)";
-				caoc.Parameters.AddWithValue("@object", objectName);
-				caoc.Parameters.AddWithValue("@catalog", catalogName);
-				int result = caoc.ExecuteNonQuery();
-				caoc.Dispose();
-				DBClose();
-
-				if(result==0) return eStatusDB.QueryError;
-				return eStatusDB.Success;
-			}
-			catch(Exception e)
-			{
-                DBClose();
-				return eStatusDB.QueryError;
-			}
-		}
-
 		public eStatusDB deleteUserCatalog(string catalogName)
 		{
 			if (!DBOpen()) return eStatusDB.ConectionError;
