@@ -582,21 +582,26 @@ namespace MisaLix
                     try
                     {
                         string str;
-                        // Each sample is "<axis>\t<pulse ms>\t<shift arcsec>". The mean |pulse / shift| of
-                        // each axis is its gain, as the autoguiders' statistics set GuideARK and GuideDCK.
-                        double[] k = new double[4];
                         while ((str = sr.ReadLine()) != null)
-                        {
-                            string[] f = str.Split('\t');
-                            int a = (f[0] == "ARP" || f[0] == "ARM") ? 0 : (f[0] == "DecP" || f[0] == "DecM") ? 2 : -1;
-                            if (a >= 0 && double.Parse(f[2]) != 0)
+                            switch ((str.Split('\t'))[0])
                             {
-                                k[a] += Math.Abs(double.Parse(f[1]) / double.Parse(f[2]));
-                                k[a + 1]++;
+                                case "ARP":
+                                    double.Parse((str.Split('\t'))[1]);
+                                    double.Parse((str.Split('\t'))[2]);
+                                    break;
+                                case "ARM":
+                                    double.Parse((str.Split('\t'))[1]);
+                                    double.Parse((str.Split('\t'))[2]);
+                                    break;
+                                case "DecP":
+                                    double.Parse((str.Split('\t'))[1]);
+                                    double.Parse((str.Split('\t'))[2]);
+                                    break;
+                                case "DecM":
+                                    double.Parse((str.Split('\t'))[1]);
+                                    double.Parse((str.Split('\t'))[2]);
+                                    break;
                             }
-                        }
-                        if (k[1] > 0) this.options.GuideARK = k[0] / k[1];
-                        if (k[3] > 0) this.options.GuideDCK = k[2] / k[3];
                         this.autoguiding.dataloaded = true;
                     }
                     catch
