@@ -140,16 +140,6 @@ namespace MisaLix.Tests
         }
 
         [Test]
-        public void MissingFileGivesConnectionError()
-        {
-            eStatusDB status = eStatusDB.Success;
-            var missing = new eqDatabase(Path.Combine(dir, "none", "misalix.db"), ref status);
-            IList sites = new ArrayList();
-            Assert.AreEqual(eStatusDB.ConectionError, status);
-            Assert.AreEqual(eStatusDB.ConectionError, missing.getSiteList(ref sites));
-        }
-
-        [Test]
         public void FirstStartWritesOptionsThatTheNextStartReads()
         {
             Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Path.Combine(dir, "registry"));

@@ -86,7 +86,7 @@ namespace RENLALIO.Database
 				catch(Exception ex)
 				{
 					string except= ex.Message;
-					Console.WriteLine("FirebirdDriver: " + except);
+					MessageBox.Show(except);
 				}
 			}
 			return isConnected;
