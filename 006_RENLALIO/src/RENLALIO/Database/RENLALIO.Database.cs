@@ -109,7 +109,7 @@ namespace RENLALIO.Database
 		{
 			try
 			{
-				fc?.Close();
+				fc.Close();
 				fc = null;
 				return eStatusDB.Success;
 			}

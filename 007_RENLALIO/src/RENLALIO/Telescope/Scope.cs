@@ -264,7 +264,7 @@ namespace RENLALIO.Telescope
                 case eDriverType.Gemini:
                     // Gemini receives the site before it connects.
                     scope = new Gemini();
-                    ((Gemini)scope).Site = this.site ?? target.Observatory;
+                    ((Gemini)scope).Site = this.site;
                     if (port != "")
                     {
                         scope.Connect(port);

@@ -95,7 +95,7 @@ namespace MisaLix.dialogs
         {
             this.progressBar1.Value = Math.Min(length, writed);
             this.progressBar1.Refresh();
-            int prc = length > 0 ? (writed * 100) / length : 0;
+            int prc = (writed * 100) / length;
             this.lSetupUpdate.Text = lDownload + " " + writed.ToString() + " bytes " + prc.ToString() + "%";
         }
     }
