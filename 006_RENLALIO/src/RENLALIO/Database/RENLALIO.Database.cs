@@ -86,7 +86,7 @@ namespace RENLALIO.Database
 				catch(Exception ex)
 				{
 					string except= ex.Message;
-					Console.WriteLine("FirebirdDriver: " + except);
+					MessageBox.Show(except);
 				}
 			}
 			return isConnected;
@@ -109,7 +109,7 @@ namespace RENLALIO.Database
 		{
 			try
 			{
-				fc?.Close();
+				fc.Close();
 				fc = null;
 				return eStatusDB.Success;
 			}
@@ -257,16 +257,16 @@ namespace RENLALIO.Database
 				
 				if (likeSearch)
 				{
-					cgoi.CommandText =	"SELECT * from Objetos where (lower(nombreObjeto) like lower('%"
+					cgoi.CommandText =	"SELECT * from Objetos where lower(nombreObjeto) like lower('%"
 						+ escape(objectSearched) + "%') OR lower(nombreComunObjeto) like lower('%"
-						+ escape(objectSearched) + "%'))"+filterString;
+						+ escape(objectSearched) + "%')"+filterString;
 				}
 				else
 				{
 					string objectNameWithoutSpaces = "OR lower(nombreObjeto)=lower('"+escape(objectSearched.Replace(" ",""))+"')";
-					cgoi.CommandText =	"SELECT * from Objetos where (lower(nombreObjeto)=lower('"
+					cgoi.CommandText =	"SELECT * from Objetos where lower(nombreObjeto)=lower('"
 						+ escape(objectSearched) + "') OR lower(nombreComunObjeto)= lower('"
-						+ escape(objectSearched) + "')"+objectNameWithoutSpaces+")"+filterString;
+						+ escape(objectSearched) + "')"+objectNameWithoutSpaces+filterString;
 				}
 
 				Console.WriteLine(cgoi.CommandText);
@@ -2073,30 +2073,6 @@ namespace RENLALIO.Database
 			return genericInsert(sqlInsert);
 		}
 
-		public eStatusDB addObjectToCatalog(string catalogName, string objectName)
-		{
-			if (!DBOpen()) return eStatusDB.ConectionError;
-
-			try
-			{
-				FbCommand caoc = fc.CreateCommand();
-				caoc.CommandText = "INSERT INTO ObjetosCatalogados (nombreObjeto, nombreCatalogo) VALUES (@object, @catalog)";
-				caoc.Parameters.AddWithValue("@object", objectName);
-				caoc.Parameters.AddWithValue("@catalog", catalogName);
-				int result = caoc.ExecuteNonQuery();
-				caoc.Dispose();
-				DBClose();
-
-				if(result==0) return eStatusDB.QueryError;
-				return eStatusDB.Success;
-			}
-			catch(Exception e)
-			{
-                DBClose();
-				return eStatusDB.QueryError;
-			}
-		}
-
 		public eStatusDB deleteUserCatalog(string catalogName)
 		{
 			if (!DBOpen()) return eStatusDB.ConectionError;
@@ -2171,7 +2147,7 @@ namespace RENLALIO.Database
 		#endregion
 		#region Query's generales
 		#region Origin
-		internal static string escape(string value)
+		private static string escape(string value)
 		{
 			if (value == null) return null;
 			return value.Replace("'", "''");
