@@ -31,10 +31,10 @@ namespace MisaLix.Tests
         [TearDown]
         public void RemoveDatabase() => Directory.Delete(dir, true);
 
-        static object Call(object o, string method, params object[] args) =>
+        internal static object Call(object o, string method, params object[] args) =>
             o.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(o, args);
 
-        static T Field<T>(object o, string name) =>
+        internal static T Field<T>(object o, string name) =>
             (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
 
         static string Text(string file) { var d = new XmlDocument(); d.Load(file); return d.DocumentElement.InnerText; }

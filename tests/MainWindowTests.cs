@@ -46,9 +46,6 @@ namespace MisaLix.Tests
             }
         }
 
-        static object Field(object o, string name) =>
-            o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
-
         // The window after its Load, on the database beside the executable; boxes opening meanwhile are closed.
         static MainWindow Loaded()
         {
@@ -68,7 +65,7 @@ namespace MisaLix.Tests
             Assert.AreEqual(eStatusDB.Success, db.addSite("Cerro", 37.5, 3.25, 900, 12, 990, "huerto de Ana"));
             using (var w = Loaded())
             {
-                var site = (ToolStripComboBox)Field(w, "actualSite");
+                var site = DataDialogsTests.Field<ToolStripComboBox>(w, "actualSite");
                 site.SelectedItem = "Observatorio por defecto";
                 site.SelectedItem = "Cerro";
             }
@@ -86,17 +83,17 @@ namespace MisaLix.Tests
             TestDb.Create(Path.GetDirectoryName(Application.ExecutablePath));
             using (var w = Loaded())
             {
-                var cam = (RENLALIO.Camera.Camera)Field(w, "guidercam");
+                var cam = DataDialogsTests.Field<RENLALIO.Camera.Camera>(w, "guidercam");
                 var means = new List<float>();
                 cam.ImgReadyEvent += s => { var img = cam.GetFrame(); img.GetInfo(); means.Add(img.Mean[0]); };
                 Action<int> frames = n => { var end = DateTime.Now.AddSeconds(20); while (means.Count < n && DateTime.Now < end) { Application.DoEvents(); Thread.Sleep(10); } };
                 frames(2);
                 float single = means.Last();
                 // The user picks Sum of 3 and ticks Stack.
-                var controls = Field(w, "ucImageControl");
-                ((ComboBox)Field(controls, "cStackMethod")).SelectedIndex = 1;
-                ((NumericUpDown)Field(controls, "TStackNum")).Value = 3;
-                ((CheckBox)Field(controls, "chkStack")).Checked = true;
+                var controls = DataDialogsTests.Field<object>(w, "ucImageControl");
+                DataDialogsTests.Field<ComboBox>(controls, "cStackMethod").SelectedIndex = 1;
+                DataDialogsTests.Field<NumericUpDown>(controls, "TStackNum").Value = 3;
+                DataDialogsTests.Field<CheckBox>(controls, "chkStack").Checked = true;
                 means.Clear();
                 frames(5);
                 // The first one may have been read before the tick; every later one is a sum.

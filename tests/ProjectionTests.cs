@@ -119,8 +119,6 @@ namespace MisaLix.Tests
             }
         }
 
-        static object Member(object o, string name) => o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
-
         // Meeus, Astronomical Algorithms, example 12.b: on 1987 April 10 at 19h21m00s UT the mean
         // sidereal time at Greenwich is 8h34m57.1s, so 9h34m57s at 15°E (longitude counts west).
         [Test]
@@ -129,7 +127,7 @@ namespace MisaLix.Tests
             var site = new ObservatoryLocation { ObsLatitude = 45.5, ObsLongitude = -15 };
             var panel = new UCProjection { SkyChart = new Projection { Observatory = site, Database = db } };
             panel.LoadData(new DateTime(1987, 4, 10, 19, 21, 0, DateTimeKind.Utc));
-            Assert.AreEqual("09h34m", ((System.Windows.Forms.Label)Member(panel, "lHS")).Text);
+            Assert.AreEqual("09h34m", DataDialogsTests.Field<System.Windows.Forms.Label>(panel, "lHS").Text);
         }
 
         // An object added to a plan by its common name shows its plan comment when the GoTo tab,
@@ -140,19 +138,19 @@ namespace MisaLix.Tests
             Assert.AreEqual(eStatusDB.Success, db.addRoute("Verano", "yo", ""));
             var box = new System.Windows.Forms.ComboBox { Text = "Vega" };
             var plan = new planificator(ref db, ref box);
-            ((System.Windows.Forms.ListBox)Member(plan, "routesList")).SelectedItem = "Verano";
-            ((System.Windows.Forms.TextBox)Member(plan, "objectComment")).Text = "junto a la Lira";
-            typeof(planificator).GetMethod("addObject_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(plan, new object[] { null, EventArgs.Empty });
+            DataDialogsTests.Field<System.Windows.Forms.ListBox>(plan, "routesList").SelectedItem = "Verano";
+            DataDialogsTests.Field<System.Windows.Forms.TextBox>(plan, "objectComment").Text = "junto a la Lira";
+            DataDialogsTests.Call(plan, "addObject_Click", null, EventArgs.Empty);
 
             var options = GuidingTests.Options();
             options.observatoryLocation = new ObservatoryLocation();
             var goTo = new UCGoto { DataBase = db, Options = options, Messages = new RENLALIO.i18n.MessageServer(),
                 SkyChart = new Projection { Observatory = options.observatoryLocation, Database = db }, ScopeTarget = new EquatorialCoords(18.6, 38.8) };
             typeof(UCGoto).GetField("actualRouteName", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(goTo, "Verano");
-            ((System.Windows.Forms.RadioButton)Member(goTo, "planifiedRoute")).Checked = true;
+            DataDialogsTests.Field<System.Windows.Forms.RadioButton>(goTo, "planifiedRoute").Checked = true;
             goTo.objeto.Text = "Vega";
-            typeof(UCGoto).GetMethod("buscar_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(goTo, new object[] { null, EventArgs.Empty });
-            Assert.AreEqual("junto a la Lira", ((System.Windows.Forms.TextBox)Member(goTo, "queryAditionalInfo")).Text);
+            DataDialogsTests.Call(goTo, "buscar_Click", null, EventArgs.Empty);
+            Assert.AreEqual("junto a la Lira", DataDialogsTests.Field<System.Windows.Forms.TextBox>(goTo, "queryAditionalInfo").Text);
         }
 
         // The GoTo panel (at a site by the north pole) after a search for name.
@@ -167,7 +165,7 @@ namespace MisaLix.Tests
             };
             goTo.TargetTacked += tacked;
             goTo.objeto.Text = name;
-            typeof(UCGoto).GetMethod("buscar_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(goTo, new object[] { null, EventArgs.Empty });
+            DataDialogsTests.Call(goTo, "buscar_Click", null, EventArgs.Empty);
             return goTo;
         }
 
