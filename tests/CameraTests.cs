@@ -99,6 +99,20 @@ namespace MisaLix.Tests
             Assert.AreEqual(-3.4, p1.X - p0.X, 1.2, "dx");
         }
 
+        [Test]
+        public void SimCamStarStaysWhenItsClockRestarts()
+        {
+            // As Autoguide starts ten minutes after the camera opened: the drift and periodic
+            // error reached by then stay in the star's place, and the clock starts again.
+            var sim = (RENLALIO.Camera.Drivers.SimCamera)cam.CamDriver;
+            sim.GetType().GetField("timeInit", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(sim, DateTime.Now.AddMinutes(-10));
+            PointF p0 = Star(Shoot());
+            sim.ResetInitPETime();
+            PointF p1 = Star(Shoot());
+            Assert.Less(Math.Sqrt((p1.X - p0.X) * (p1.X - p0.X) + (p1.Y - p0.Y) * (p1.Y - p0.Y)), 1.0, p0 + " " + p1);
+            Assert.Greater(DataDialogsTests.Field<DateTime>(sim, "timeInit"), DateTime.Now.AddMinutes(-1));
+        }
+
         /// <summary>
         /// Each camera of the toolbar list opens through Devices by its name, as the main window
         /// opens it, guides as its list entry says and gives a frame with the star.

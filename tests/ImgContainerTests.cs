@@ -44,6 +44,23 @@ namespace MisaLix.Tests
         }
 
         [Test]
+        public void PickInFittedViewGivesTheFramePixelDrawnThere()
+        {
+            // At the main window's size the panel is taller than a 4:3 frame. The frame's pixel
+            // (320, 400) is drawn at half the picture's width and 5/6 of its height.
+            UCImgCOntainer box = new UCImgCOntainer { Size = new Size(770, 670) };
+            box.SetImage(new FloatImage(640, 480, 1));
+            box.ProccessImage(1, 0, 0, 0, 1, false, false, true);
+            Point picked = Point.Empty;
+            box.UserPickStar += (s, x, y) => picked = new Point(x, y);
+            Control pic = box.Controls.Find("PicImg", true)[0];
+            typeof(Control).GetMethod("OnMouseUp", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(pic, new object[] { new MouseEventArgs(MouseButtons.Left, 1, pic.Width / 2, pic.Height * 5 / 6, 0) });
+            Assert.AreEqual(320, picked.X, 2, "x");
+            Assert.AreEqual(400, picked.Y, 2, "y");
+        }
+
+        [Test]
         public void ZoomCentresOnTheTarget()
         {
             UCImgCOntainer box = new UCImgCOntainer();

@@ -722,6 +722,7 @@ namespace MisaLix
                 }
             }
             string auxStr = newscope;
+            this.scope.Site = this.options.observatoryLocation;
             this.devices.GetScope(ref auxStr, ref newport, ref this.scope);
             if (scope.IsConnected)
             {

@@ -1215,7 +1215,6 @@ namespace RENLALIO.Controls.CameraControls
             // 
             this.PicImg.BackColor = System.Drawing.Color.Black;
             this.PicImg.Cursor = System.Windows.Forms.Cursors.Cross;
-            this.PicImg.Dock = System.Windows.Forms.DockStyle.Left;
             this.PicImg.Location = new System.Drawing.Point(0, 0);
             this.PicImg.Name = "PicImg";
             this.PicImg.Size = new System.Drawing.Size(629, 469);

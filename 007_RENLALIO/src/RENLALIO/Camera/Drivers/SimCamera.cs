@@ -709,12 +709,14 @@ namespace RENLALIO.Camera.Drivers
 		float lastStarDC;
 
 		bool bResetPos;
+		bool bRestartClock;
 		private void CalcNext()
 		{
 			float dRARel = 0;
 			float dDecRel = 0;
 
 			DateTime time = DateTime.Now;
+			if(bRestartClock) timeInit = time;
 			TimeSpan ts = time.Subtract(timeInit);
 			// tp is in minutes since timeInit, so resetting timeInit restarts both the periodic
 			// error phase and the misalignment drift.
@@ -861,6 +863,14 @@ namespace RENLALIO.Camera.Drivers
 			float ys = 0;
 
 			Equat2Screen( x, y, ref xs, ref ys);
+			// A restarted clock takes away the drift and periodic error reached so far: the anchor
+			// takes them up instead, so the star stays where the last frame showed it.
+			if(bRestartClock){
+				bRestartClock = false;
+				starInitPosition.X += starPosition.X - xs;
+				starInitPosition.Y += starPosition.Y - ys;
+				return;
+			}
 
 			starPosition.X = xs;
 			starPosition.Y = ys;
@@ -889,8 +899,12 @@ namespace RENLALIO.Camera.Drivers
 			yScreen = yMid - (x*sinang - y*cosang*InvertDCAxis);
 		}
 		
+		/// <summary>
+		/// Restarts the clock of the periodic error and the drift with the next frame, which
+		/// leaves the star where it is.
+		/// </summary>
 		public void ResetInitPETime(){
-			timeInit = DateTime.Now;
+			bRestartClock = true;
 		}
 	}
 }
