@@ -126,11 +126,12 @@ namespace Ephemerids
             {
                 // The first call yields the distance ratio in dist. It is used to rescale diameter
                 // and distances to the topocentric values before the second call.
-                coordstime.Paralaxe(t0, t0, coordstime.SideralTime(t0), data.distance, data.alpha, data.delta, ref data.alpha, ref data.delta, ref dist);
+                double ta = 0.0, td = 0.0;
+                coordstime.Paralaxe(t0, t0, coordstime.SideralTime(t0), data.distance, data.alpha, data.delta, ref ta, ref td, ref dist);
                 data.diameter = data.diameter / dist;
                 data.distance = data.distance * dist;
                 data.distanceKm = data.distanceKm * dist;
-                coordstime.Paralaxe(t0, t0, coordstime.SideralTime(t0), data.distance, data.alpha, data.delta, ref data.alpha, ref data.delta, ref dist);
+                coordstime.Paralaxe(t0, t0, coordstime.SideralTime(t0), data.distance / dist, data.alpha, data.delta, ref data.alpha, ref data.delta, ref dist);
             }
             if (apparentpos) coordstime.ApparentEquatorial(t0, Sollong, ref data.alpha, ref data.delta);
             data.hourangle = coordstime.HourAngle(t0, data.alpha);
@@ -311,8 +312,9 @@ namespace Ephemerids
             data.Delta = Math.Sqrt((xc + xs) * (xc + xs) + (yc + ys) * (yc + ys) + (zc + zs) * (zc + zs));
             if (lightcorrection)
             {
-                // Moves t0 back by the light time. Everything below, including precession, hour
-                // angle and horizon coordinates, is then computed for the shifted t0.
+                // Moves t0 back by the light time for the orbit only. t0 is restored afterward,
+                // so precession, hour angle and horizon coordinates use the observation time.
+                double tobs = t0;
                 t0 = t0 - data.Delta * tlight;
                 if (orbit.e < 1.0) CalcElipticOrbit(t0, orbit, ref nu, ref r);
                 else if (orbit.e == 1.0) CalcParabolicOrbit(t0, orbit, ref nu, ref r);
@@ -321,6 +323,7 @@ namespace Ephemerids
                 yc = r * orbit.Ob * Math.Sin(orbit.Obb + c_rads * orbit.peri + nu);
                 zc = r * orbit.Oc * Math.Sin(orbit.Occ + c_rads * orbit.peri + nu);
                 data.Delta = Math.Sqrt((xc + xs) * (xc + xs) + (yc + ys) * (yc + ys) + (zc + zs) * (zc + zs));
+                t0 = tobs;
             }
             data.distance = r;
             data.x = xc;
@@ -364,15 +367,15 @@ namespace Ephemerids
             coordstime.Precession(jd2000, t0, data.alphaJ2000, data.deltaJ2000, ref data.alpha, ref data.delta);
             coordstime.Precession(jd2000, t0, data.tailalpha, data.taildelta, ref data.tailalpha, ref data.taildelta);
             double dist2 = 0.0;
-            if (paralax) coordstime.Paralaxe(t0, t0, coordstime.SideralTime(t0), data.distance , data.alpha, data.delta, ref data.alpha, ref data.delta, ref dist2);
+            if (paralax) coordstime.Paralaxe(t0, t0, coordstime.SideralTime(t0), data.Delta , data.alpha, data.delta, ref data.alpha, ref data.delta, ref dist2);
             if (apparentpos) coordstime.ApparentEquatorial(t0, Sollong, ref data.alpha, ref data.delta);
             data.hourangle = coordstime.HourAngle(t0, data.alpha);
             coordstime.Equatorial2Horizontal(t0, data.alpha, data.delta, ref data.azimut, ref data.altitude);
         }
         /// <summary>
         /// Elliptic orbit from semimajor axis a and mean anomaly M at epoch JD, with the H,G
-        /// magnitude system. As in CalcComet, the light-time correction shifts t0 for all later
-        /// steps.
+        /// magnitude system. As in CalcComet, the light-time correction shifts only the orbit
+        /// time; later steps use t0.
         /// </summary>
         public void CalcAsteroid(double t0, OrbitalElements orbit, ref TCometData data, bool lightcorrection)
         {
@@ -385,8 +388,8 @@ namespace Ephemerids
             double deltax = Math.Sqrt((xc + xs) * (xc + xs) + (yc + ys) * (ys + yc) + (zc + zs) * (zc + zs));
             if (lightcorrection)
             {
-                t0 = t0 - deltax * tlight;
-                CalcAstGeom(t0, orbit, lightcorrection, ref xc, ref yc, ref zc, ref r);
+                double tret = t0 - deltax * tlight;
+                CalcAstGeom(tret, orbit, lightcorrection, ref xc, ref yc, ref zc, ref r);
             }
             data.distance = r;
             deltax = Math.Sqrt((xc + xs) * (xc + xs) + (ys + yc) * (ys + yc) + (zc + zs) * (zc + zs));
@@ -406,7 +409,7 @@ namespace Ephemerids
             data.deltaJ2000 = data.deltaJ2000 * degs;
             coordstime.Precession(jd2000, t0, data.alphaJ2000, data.deltaJ2000, ref data.alpha, ref data.delta);
             double dist2 = 0.0;
-            if (paralax) coordstime.Paralaxe(t0, t0, coordstime.SideralTime(t0), data.distance, data.alpha, data.delta, ref data.alpha, ref data.delta, ref dist2);
+            if (paralax) coordstime.Paralaxe(t0, t0, coordstime.SideralTime(t0), data.Delta, data.alpha, data.delta, ref data.alpha, ref data.delta, ref dist2);
             if (apparentpos) coordstime.ApparentEquatorial(t0, Sollong, ref data.alpha, ref data.delta);
             data.hourangle = coordstime.HourAngle(t0, data.alpha);
             coordstime.Equatorial2Horizontal(t0, data.alpha, data.delta, ref data.azimut, ref data.altitude);
