@@ -73,9 +73,11 @@ namespace Ephemerids
                     string key = o.Name == "" ? o.ProvisionatlDesignation : o.Name;
 
                     o.ObjetType = "C";
-                    // A duplicate key throws, which the outer catch swallows, so loading stops
-                    // with the comets read so far kept.
-                    CometList.Add(key, o);
+                    // Repeated keys are ignored, so the first line with a given key wins and
+                    // loading continues with the next line.
+                    if (CometList.IndexOfKey(key) < 0) {
+                        CometList.Add(key, o);
+                    }
 
                 }
                 
