@@ -176,6 +176,7 @@ namespace RENLALIO.Controls.CameraControls
                 sem = false;
                 trkHistMin.Value = (Int32)THistMin.Value;
                 sem = true;
+                try { r(this); } catch { }
             }
         }
 
@@ -196,6 +197,7 @@ namespace RENLALIO.Controls.CameraControls
                 sem = false;
                 trkHistMax.Value = (Int32)THistMax.Value;
                 sem = true;
+                try { r(this); } catch { }
             }
         }
 
@@ -216,6 +218,7 @@ namespace RENLALIO.Controls.CameraControls
                 sem = false;
                 trkGamma.Value = (Int32)(TGamma.Value * 1000);
                 sem = true;
+                try { r(this); } catch { }
             }
         }
 
@@ -237,6 +240,7 @@ namespace RENLALIO.Controls.CameraControls
                 // The cast truncates: 12.34 gives 123.
                 trkContrast.Value = (Int32)(TContrast.Value * 10);
                 sem = true;
+                try { r(this); } catch { }
             }
         }
 
@@ -257,6 +261,7 @@ namespace RENLALIO.Controls.CameraControls
                 sem = false;
                 trkBlur.Value = (Int32)(TBlur.Value * 100);
                 sem = true;
+                try { r(this); } catch { }
             }
         }
 
