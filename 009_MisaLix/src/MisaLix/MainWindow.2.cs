@@ -614,7 +614,8 @@ namespace MisaLix
             }
             Interfaces.GuiderInterface driver = null;
             // The pad drives the connected scope first and the separate guider otherwise. Driver
-            // errors are swallowed so a failing device does not break the key handler.
+            // errors do not break the key handler; a failed stop is reported, as the mount may
+            // still be moving.
             if (scope != null && scope.IsConnected)
                 driver = scope;
             else if (guider != null && guider.IsConnected)
@@ -628,7 +629,11 @@ namespace MisaLix
                     else
                         driver.ReleaseMove();
                 }
-                catch { }
+                catch (Exception ex)
+                {
+                    if (direction == Interfaces.ePulseDir.Stop || direction == Interfaces.ePulseDir.None)
+                        ShowMessage("_err_ScopeNotRespond", ex.Message, MessageBoxIcon.Error);
+                }
             }
             // The simulated camera always receives the move as well, so its image follows the pad.
             if (guidercam.Description == "Sim")
