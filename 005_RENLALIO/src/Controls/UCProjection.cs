@@ -166,9 +166,9 @@ namespace RENLALIO.Controls
 			DateTime dt=DateTime.Now;								// actual fecha y hora
 			ts=dt.ToUniversalTime().Subtract(dateChart);
 
-			// Refreshes only while the chart shows roughly the present, less than 5 minutes behind
+			// Refreshes only while the chart shows roughly the present, less than 5 minutes away from
 			// current UTC, so a date the user picked stays on screen.
-			if (ts.TotalMinutes<5)								// solo se actualiza si se está mostrando la hora actual
+			if (System.Math.Abs(ts.TotalMinutes)<5)								// solo se actualiza si se está mostrando la hora actual
 				LoadData(DateTime.Now.ToUniversalTime());		// cargar datos de fecha y hora
 		}
 
@@ -225,9 +225,9 @@ namespace RENLALIO.Controls
 			DateTime now=System.DateTime.UtcNow;
 			TimeSpan ts;
 			ts=now.Subtract(dateChart);
-			// Draws the chosen date when it is more than 5 minutes behind now, and the current
+			// Draws the chosen date when it is more than 5 minutes away from now, and the current
 			// time otherwise; the same 5-minute rule as timer1_Tick.
-			if(ts.TotalMinutes>5)
+			if(System.Math.Abs(ts.TotalMinutes)>5)
 				now=dateChart;
 			double ut=now.Hour + now.Minute/60d + now.Second/3600d;
 			JDChart=tm.JulianDay(now.Day, now.Month, now.Year, ut);
