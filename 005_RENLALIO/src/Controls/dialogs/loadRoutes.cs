@@ -349,7 +349,8 @@ namespace RENLALIO.Controls.dialogs
 				w.WriteElementString("time","0");
 				string commentObj=null;
 				db.getObjectRouteInfo(routeName,(string)objects[i],ref commentObj);
-				w.WriteElementString("comment",commentObj);
+				// An empty comment is written as "--" so the importer still reads a text node for it.
+				w.WriteElementString("comment",(commentObj==null || commentObj.Trim().Length==0)?"--":commentObj);
 				w.WriteEndElement();
 			}
 			// END THE Route SECTION 
@@ -425,102 +426,122 @@ namespace RENLALIO.Controls.dialogs
 			bool timeRead = false;
 			bool objectCommentRead = false;
 			
-			r=new XmlTextReader(fileName);
-			// With a null resolver, no DTD or external entity is fetched while reading the file.
-			r.XmlResolver=null;
-			//Leemos el documento
-			while(r.Read())
+			try
 			{
-				switch(r.NodeType)
+				r=new XmlTextReader(fileName);
+				// With a null resolver, no DTD or external entity is fetched while reading the file.
+				r.XmlResolver=null;
+				//Leemos el documento
+				while(r.Read())
 				{
-						//Nodo
-					case XmlNodeType.Element:
-						// Text is attributed to the last opened element, whatever its depth. Empty
-						// elements produce no Text node, so their flags stay false.
-						currentNode=r.Name;
-						break;
-						//Contenido
-					case XmlNodeType.Text:
-						switch(currentNode)
+					switch(r.NodeType)
+					{
+							//Nodo
+						case XmlNodeType.Element:
+							// Text is attributed to the last opened element, whatever its depth. Empty
+							// elements produce no Text node, so their flags stay false.
+							currentNode=r.Name;
+							break;
+							//Contenido
+						case XmlNodeType.Text:
+							switch(currentNode)
+							{
+								case "title":
+									title=r.Value;
+									titleRead=true;
+									break;
+								case "author":
+									author=r.Value;
+									authorRead=true;
+									break;
+								case "comment":
+									// Depth 2 is text inside route/comment, the route's own comment.
+									// Text in route/object/comment is at depth 3.
+									if(r.Depth==2)
+									{
+										comment=r.Value;
+										commentRead=true;
+									}
+									else
+									{
+										objectComment=r.Value;
+										objectCommentRead=true;
+									}
+									break;
+								case "object":
+									//Reiniciar objetos
+									nameRead=false;
+									timeRead=false;
+									objectCommentRead=false;
+									break;
+								case "name":
+									objectName=r.Value;
+									nameRead=true;
+									break;
+								case "time":
+									string st=r.Value;
+									timeRead=true;
+									break;
+							}
+							break;
+					}
+					//Intentamos añadir la ruta
+					if(titleRead && authorRead && commentRead)
+					{
+						if(routeAdded==false)
 						{
-							case "title":
-								title=r.Value;
-								titleRead=true;
-								break;
-							case "author":
-								author=r.Value;
-								authorRead=true;
-								break;
-							case "comment":
-								// Depth 2 is text inside route/comment, the route's own comment.
-								// Text in route/object/comment is at depth 3.
-								if(r.Depth==2)
+							IList rutas=new ArrayList();
+							db.getRoutes(ref rutas);
+							// A title already in the database ends the import with returnRouteName
+							// still empty, so the caller does not reload the list.
+							if(!rutas.Contains(title))
+							{
+								if(db.addRoute(title,author,comment)==eStatusDB.Success)
 								{
-									comment=r.Value;
-									commentRead=true;
+									// Set only when addRoute succeeds. The caller uses it to decide
+									// whether to refresh the list.
+									returnRouteName=title;
 								}
-								else
-								{
-									objectComment=r.Value;
-									objectCommentRead=true;
-								}
-								break;
-							case "object":
-								//Reiniciar objetos
+								routeAdded=true;
+							}
+							else
+							{
+								MessageBox.Show("La ruta ya existe en la base de datos","MisaLix",MessageBoxButtons.OK,MessageBoxIcon.Error);
+								return;
+							}
+						}
+					}
+					//Si tiene objeto, intentamos añadir el objeto a la ruta
+					if(nameRead && timeRead && objectCommentRead)
+					{
+						if(routeAdded)
+						{
+							if(db.addObjectToRoute(title,objectName,objectComment)==eStatusDB.Success)
+							{
 								nameRead=false;
 								timeRead=false;
 								objectCommentRead=false;
-								break;
-							case "name":
-								objectName=r.Value;
-								nameRead=true;
-								break;
-							case "time":
-								string st=r.Value;
-								timeRead=true;
-								break;
-						}
-						break;
-				}
-				//Intentamos añadir la ruta
-				if(titleRead && authorRead && commentRead)
-				{
-					if(routeAdded==false)
-					{
-						IList rutas=new ArrayList();
-						db.getRoutes(ref rutas);
-						// A title already in the database ends the import with returnRouteName
-						// still empty, so the caller does not reload the list.
-						if(!rutas.Contains(title))
-						{
-							if(db.addRoute(title,author,comment)==eStatusDB.Success)
-							{
-								// Set only when addRoute succeeds. The caller uses it to decide
-								// whether to refresh the list.
-								returnRouteName=title;
 							}
-							routeAdded=true;
-						}
-						else
-						{
-							MessageBox.Show("La ruta ya existe en la base de datos","MisaLix",MessageBoxButtons.OK,MessageBoxIcon.Error);
-							return;
 						}
 					}
 				}
-				//Si tiene objeto, intentamos añadir el objeto a la ruta
-				if(nameRead && timeRead && objectCommentRead)
-				{
-					if(routeAdded)
-					{
-						if(db.addObjectToRoute(title,objectName,objectComment)==eStatusDB.Success)
-						{
-							nameRead=false;
-							timeRead=false;
-							objectCommentRead=false;
-						}
-					}
-				}
+			}
+			catch(XmlException)
+			{
+				MessageBox.Show("No ha sido posible leer el fichero","MisaLix",MessageBoxButtons.OK,MessageBoxIcon.Error);
+			}
+			catch(IOException)
+			{
+				MessageBox.Show("No ha sido posible leer el fichero","MisaLix",MessageBoxButtons.OK,MessageBoxIcon.Error);
+			}
+			catch(UnauthorizedAccessException)
+			{
+				MessageBox.Show("No ha sido posible leer el fichero","MisaLix",MessageBoxButtons.OK,MessageBoxIcon.Error);
+			}
+			finally
+			{
+				if(r!=null)
+					r.Close();
 			}
 		}
 	}
