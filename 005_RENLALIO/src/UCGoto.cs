@@ -329,9 +329,10 @@ namespace RENLALIO
                             this.generalObjectComment = comments != null ? comments.ToString() : "";
                             this.planningObjectComment = "";
 
-                            // In manual mode the general comment goes to the box only when the
-                            // database returned one. In planned mode only an OK route lookup
-                            // replaces the box contents.
+                            // The box is cleared first. In manual mode the general comment goes
+                            // to the box only when the database returned one. In planned mode only
+                            // an OK route lookup fills the box.
+                            this.queryAditionalInfo.Text = "";
                             if(this.manualRoute.Checked)
                             {
                                 if(comments != null)
