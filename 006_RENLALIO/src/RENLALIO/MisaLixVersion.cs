@@ -81,7 +81,7 @@ namespace RENLALIO
 			return (ver.IsUpToDate());
 		}
 
-		public string ToString()
+		public override string ToString()
 		{
 			return ("V" + Version + "." + Subversion + "." + Revision + (Beta ? "B" : ""));
 		}
