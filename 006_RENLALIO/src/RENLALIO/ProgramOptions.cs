@@ -127,6 +127,17 @@ namespace RENLALIO
 		public void FromProgramOptions (ProgramOptions opt)
 		{
 			this.Language = opt.Language;
+			this.db = opt.db;
+			this.showZENRILIO = opt.showZENRILIO;
+			this.ScopeDescription = opt.ScopeDescription;
+			this.CameraDescription = opt.CameraDescription;
+			this.FrameFrequency = opt.FrameFrequency;
+			this.InvertDCAxis = opt.InvertDCAxis;
+			this.FFT = opt.FFT;
+			this.GuideBacklashAR = opt.GuideBacklashAR;
+			this.GuideBacklashARValue = opt.GuideBacklashARValue;
+			this.GuideBacklashDC = opt.GuideBacklashDC;
+			this.GuideBacklashDCValue = opt.GuideBacklashDCValue;
 			this.cameraOptions = new LXOptions (opt.cameraOptions);
 			this.ScopeDiameter = opt.ScopeDiameter;
 			this.ScopeFocalLenght = opt.ScopeFocalLenght;
