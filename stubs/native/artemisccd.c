@@ -63,11 +63,11 @@ int ArtemisGetImageData(void *h, int *x, int *y, int *w, int *hh, int *binx, int
     return 0;
 }
 void *ArtemisImageBuffer(void *h) { return buf; }
-/* Returned strings are freed by the caller's marshaller, so this is a heap copy. */
+/* The returned string belongs to the library: a static buffer that the next call overwrites. */
 char *ArtemisLastStartTime(void *h) {
-    char s[32];
+    static char s[32];
     strftime(s, sizeof s, "%Y-%m-%d %H:%M:%S", localtime(&started));
-    return strdup(s);
+    return s;
 }
 /* Axis codes: 0 North, 1 South, 2 East, 3 West; each runs until ArtemisStopGuiding. */
 int ArtemisGuide(void *h, int axis) {

@@ -257,8 +257,10 @@ namespace MelriTo.Camera.Drivers
                 return false;
             }
             camState = eCameraStatus.CameraExposing;
-            while (!ArtemisImageReady(hCam))
+            while (camState == eCameraStatus.CameraExposing && !ArtemisImageReady(hCam))
                 Thread.Sleep(20);
+            if (camState != eCameraStatus.CameraExposing)
+                return false;
             camState = eCameraStatus.CameraDownload;
             int x = 0, y = 0, w = 0, h = 0, bx = 0, by = 0;
             ArtemisGetImageData(hCam, ref x, ref y, ref w, ref h, ref bx, ref by);

@@ -193,7 +193,7 @@ namespace RENLALIO.Camera.Drivers {
         static extern unsafe float ArtemisExposureTimeRemaining(void* hCam);
         
         [DllImport(dllName, EntryPoint = "ArtemisLastStartTime")]
-        static extern unsafe string ArtemisLastStartTime(void* hCam);
+        static extern unsafe IntPtr ArtemisLastStartTime(void* hCam);
         
         [DllImport(dllName, EntryPoint = "ArtemisImageReady")]
         static extern unsafe bool ArtemisImageReady(void* hCam);
@@ -438,9 +438,9 @@ namespace RENLALIO.Camera.Drivers {
                 if (isConnected && hCam != null) {
 
                     // The string returned by the library is not used. While connected, this
-                    // returns the current time rather than the moment the exposure started.
+                    // returns the time recorded when the exposure was started.
                     ArtemisLastStartTime(hCam);
-                    return DateTime.Now;
+                    return lastStartTime;
                 }
                 return lastStartTime;
             }
@@ -606,6 +606,7 @@ namespace RENLALIO.Camera.Drivers {
             if (hCam != null) {
                 camState = eCameraStatus.CameraWaiting;
                 lastExposureDuration = Duration;
+                ArtemisBin(hCam, binX, binY);
                 
                 // Define SubFrame
                 if (subframe) {
@@ -843,11 +844,12 @@ namespace RENLALIO.Camera.Drivers {
             Thread.Sleep((int)LastExposureDuration);
 
             int sleepMs = 50;
-            // Readiness is polled every 50 ms with no upper bound, so this loop returns only once
-            // the library reports an image.
+            // Readiness is polled every 50 ms with no upper bound, so this loop ends once the
+            // library reports an image or the exposure is no longer in progress.
             do {
                 Thread.Sleep(sleepMs);
-            } while (!ArtemisImageReady(hCam));
+            } while (camState == eCameraStatus.CameraExposing && !ArtemisImageReady(hCam));
+            if (camState != eCameraStatus.CameraExposing) return;
 
             // Download
             camState = eCameraStatus.CameraDownload;
