@@ -130,6 +130,8 @@ namespace RENLALIO.Camera.Drivers
 
         private ePulseDir pulsedirection;
 
+        private readonly object pulseLock = new object();
+
         public OrionSSAG()
         {
             // -1 means no device is chosen yet.
@@ -632,7 +634,8 @@ namespace RENLALIO.Camera.Drivers
             {
                 int res;
 
-                res = _SSAG_openUSB(0);
+                // An open connection already shows device 0 is present, so it is not reopened.
+                res = isConnected ? 1 : _SSAG_openUSB(0);
                 loaded = (res == 1);
 
                 if (loaded)
@@ -642,8 +645,11 @@ namespace RENLALIO.Camera.Drivers
                     devs.Add(dev);
                 }
 
-                // The probe connection is always closed again after the check.
-                _SSAG_closeUSB();
+                // A probe connection is closed again after the check.
+                if (!isConnected)
+                {
+                    _SSAG_closeUSB();
+                }
             }
             catch (Exception e)
             {
@@ -894,7 +900,7 @@ namespace RENLALIO.Camera.Drivers
             if (dirs.Count > 0)
             {
                 // Pulses run on a pool thread so the caller is not blocked by the sleeps. Two
-                // calls in quick succession can run their pulse lists at the same time.
+                // calls in quick succession run their pulse lists one after the other.
                 ThreadPool.QueueUserWorkItem(new WaitCallback(PulseThread), dirs);
             }
         }
@@ -917,29 +923,32 @@ namespace RENLALIO.Camera.Drivers
                 return;
             }
 
-            DateTime t1 = DateTime.Now;
-
-            isGuiding = true;
-
-            // Clears any move still active before the new sequence starts.
-            ReleaseMove();
-
-            List<GuidePulse> dirs = (List<GuidePulse>)args;
-
-            // Each pulse is sent, then held for its duration in milliseconds via Thread.Sleep,
-            // then explicitly cancelled. The total time is the sum of all durations.
-            foreach (GuidePulse dp in dirs)
+            lock (pulseLock)
             {
-                currentPulse = dp.direction;
-                Move(dp.direction, dp.duration);
-                Thread.Sleep(dp.duration);
+                DateTime t1 = DateTime.Now;
+
+                isGuiding = true;
+
+                // Clears any move still active before the new sequence starts.
                 ReleaseMove();
+
+                List<GuidePulse> dirs = (List<GuidePulse>)args;
+
+                // Each pulse is sent, then held for its duration in milliseconds via Thread.Sleep,
+                // then explicitly cancelled. The total time is the sum of all durations.
+                foreach (GuidePulse dp in dirs)
+                {
+                    currentPulse = dp.direction;
+                    Move(dp.direction, dp.duration);
+                    Thread.Sleep(dp.duration);
+                    ReleaseMove();
+                }
+
+                TimeSpan t2 = DateTime.Now.Subtract(t1);
+                System.Console.WriteLine("End guiding: " + t2.TotalMilliseconds.ToString());
+
+                isGuiding = false;
             }
-
-            TimeSpan t2 = DateTime.Now.Subtract(t1);
-            System.Console.WriteLine("End guiding: " + t2.TotalMilliseconds.ToString());
-
-            isGuiding = false;
         }
 
         /// <summary>
@@ -1152,7 +1161,10 @@ namespace RENLALIO.Camera.Drivers
             }
 
             DateTime t0 = DateTime.Now;
-
+            if (debayer)
+            {
+                img.BayerToRGB();
+            }
             DateTime t1 = DateTime.Now;
             TimeSpan d0 = t1.Subtract(t0);
 
