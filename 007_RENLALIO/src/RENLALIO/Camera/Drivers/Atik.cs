@@ -79,6 +79,7 @@ namespace RENLALIO.Camera.Drivers {
         private int binY;
         private eCameraStatus camState;
         private ePulseDir currentPulse;
+        private readonly object pulseLock = new object();
         private int channels;
         private string strId;
         private int height;
@@ -737,7 +738,7 @@ namespace RENLALIO.Camera.Drivers {
             
             if (pulses.Count > 0) {
                 // Pulses run on a thread-pool thread so the caller is not blocked for their
-                // duration. Two overlapping calls can both drive the guide outputs at once.
+                // duration. Overlapping calls run their pulse lists one after the other.
                 ThreadPool.QueueUserWorkItem(new WaitCallback(this.PulseThread), pulses);
             }
         }
@@ -753,6 +754,7 @@ namespace RENLALIO.Camera.Drivers {
         }
 
         private unsafe void PulseThread(object args) {
+            lock (pulseLock)
             if (isConnected) {
                 DateTime start = DateTime.Now;
                 isGuiding = true;

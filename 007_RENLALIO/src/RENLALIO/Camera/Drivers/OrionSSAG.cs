@@ -741,6 +741,7 @@ namespace RENLALIO.Camera.Drivers
             }
             else
             {
+                subframeRegion = new Rectangle(0, 0, width, height);
                 _SSAG_ProgramCamera(0, 0, (uint)width, (uint)height, g);
             }
 

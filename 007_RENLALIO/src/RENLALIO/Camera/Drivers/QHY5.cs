@@ -92,6 +92,7 @@ namespace RENLALIO.Camera.Drivers
         int width;
 
         ePulseDir pulsedirection;
+        private readonly object pulseLock = new object();
 
         #endregion
 
@@ -671,7 +672,10 @@ namespace RENLALIO.Camera.Drivers
                 ProgramCamera((int)Duration, width - subframeRegion.X - subframeRegion.Width, height - subframeRegion.Y - subframeRegion.Height, subframeRegion.Width, subframeRegion.Height, g, g, g, g);
             }
             else
+            {
+                subframeRegion = new Rectangle(0, 0, width, height);
                 ProgramCamera((int)Duration, 0, 0, width, height, g, g, g, g);
+            }
 
 
 
@@ -821,6 +825,7 @@ namespace RENLALIO.Camera.Drivers
         /// </summary>
         private void PulseThread(object args)
         {
+            lock (pulseLock)
             if (isConnected)
             {
                 DateTime start = DateTime.Now;

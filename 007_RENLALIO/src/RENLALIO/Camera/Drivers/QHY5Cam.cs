@@ -32,6 +32,7 @@ namespace RENLALIO.Camera.Drivers
         private int binY;
         private eCameraStatus camState;
         private ePulseDir currentPulse;
+        private readonly object pulseLock = new object();
         private string strId;
         private int height;
         private bool imageReady;
@@ -529,7 +530,10 @@ namespace RENLALIO.Camera.Drivers
             if (subframe)
                 ProgramCamera(width-subframeRegion.X-subframeRegion.Width, height-subframeRegion.Y-subframeRegion.Height, subframeRegion.Width, subframeRegion.Height, g);
             else
+            {
+                subframeRegion = new Rectangle(0, 0, width, height);
                 ProgramCamera(0, 0, width, height, g);
+            }
             
             // The buffer mode is sent only when the selection changes, and that change takes
             // effect only at the start of an exposure. Mode 0 is used for 16 bit readout and mode
@@ -669,30 +673,33 @@ namespace RENLALIO.Camera.Drivers
 
         private void PulseThread(object args)
         {
-            if (!isConnected) return;
-
-            DateTime startTime = DateTime.Now;
-            isGuiding = true;
-
-            // Any pulse still running is cancelled before the sequence starts.
-            ReleaseMove();
-
-            List<GuidePulse> pulses = (List<GuidePulse>)args;
-
-            foreach (GuidePulse gp in pulses)
+            lock (pulseLock)
             {
-                currentPulse = gp.direction;
-                Move(gp.direction, gp.duration);
-                // The thread sleeps for the full duration and then cancels explicitly, so each
-                // pulse ends by ReleaseMove and does not rely on the timer passed to the device.
-                Thread.Sleep(gp.duration);
-                ReleaseMove();
-            }
+                if (!isConnected) return;
 
-            TimeSpan ts = DateTime.Now.Subtract(startTime);
-            Console.WriteLine("End guiding: " + ts.TotalMilliseconds.ToString());
+                DateTime startTime = DateTime.Now;
+                isGuiding = true;
+
+                // Any pulse still running is cancelled before the sequence starts.
+                ReleaseMove();
+
+                List<GuidePulse> pulses = (List<GuidePulse>)args;
+
+                foreach (GuidePulse gp in pulses)
+                {
+                    currentPulse = gp.direction;
+                    Move(gp.direction, gp.duration);
+                    // The thread sleeps for the full duration and then cancels explicitly, so each
+                    // pulse ends by ReleaseMove and does not rely on the timer passed to the device.
+                    Thread.Sleep(gp.duration);
+                    ReleaseMove();
+                }
+
+                TimeSpan ts = DateTime.Now.Subtract(startTime);
+                Console.WriteLine("End guiding: " + ts.TotalMilliseconds.ToString());
  
-            isGuiding = false;
+                isGuiding = false;
+            }
         }
 
         //  Move to a direcion

@@ -159,6 +159,7 @@ namespace RENLALIO.Camera.Drivers
 
         private RENLALIO.Telescope.Interfaces.ePulseDir currentPulse = RENLALIO.Telescope.Interfaces.ePulseDir.None;
         private RENLALIO.Telescope.Interfaces.ePulseDir pulsedirection;
+        private readonly object pulseLock = new object();
 
         public QHY6Cam()
         {
@@ -714,7 +715,7 @@ namespace RENLALIO.Camera.Drivers
             if (ls.Count > 0)
             {
                 // Runs off the calling thread so the caller does not block for the length of the
-                // pulse. Pulses from separate calls can overlap.
+                // pulse. Pulses from separate calls run one after the other.
                 ThreadPool.QueueUserWorkItem(PulseThread, ls);
             }
         }
@@ -735,33 +736,36 @@ namespace RENLALIO.Camera.Drivers
         /// </summary>
         private void PulseThread(object args)
         {
-            if (!isConnected)
+            lock (pulseLock)
             {
-                return;
-            }
+                if (!isConnected)
+                {
+                    return;
+                }
 
-            DateTime mark = DateTime.Now;
-            isGuiding = true;
-            // Stops any movement already in progress before the new sequence starts.
-            ReleaseMove();
-
-            List<GuidePulse> ls = (List<GuidePulse>)args;
-
-            foreach (GuidePulse pulse in ls)
-            {
-                currentPulse = pulse.direction;
-                Move(pulse.direction, pulse.duration);
-                // The driver call is not relied on to time the pulse, so the thread sleeps for the
-                // duration here.
-                Thread.Sleep(pulse.duration);
+                DateTime mark = DateTime.Now;
+                isGuiding = true;
+                // Stops any movement already in progress before the new sequence starts.
                 ReleaseMove();
+
+                List<GuidePulse> ls = (List<GuidePulse>)args;
+
+                foreach (GuidePulse pulse in ls)
+                {
+                    currentPulse = pulse.direction;
+                    Move(pulse.direction, pulse.duration);
+                    // The driver call is not relied on to time the pulse, so the thread sleeps for the
+                    // duration here.
+                    Thread.Sleep(pulse.duration);
+                    ReleaseMove();
+                }
+
+                TimeSpan delta = DateTime.Now.Subtract(mark);
+
+                Console.WriteLine("End guiding: "+ delta.TotalMilliseconds);
+
+                isGuiding = false;
             }
-
-            TimeSpan delta = DateTime.Now.Subtract(mark);
-
-            Console.WriteLine("End guiding: "+ delta.TotalMilliseconds);
-
-            isGuiding = false;
         }
 
         public void Move(RENLALIO.Telescope.Interfaces.ePulseDir direction)

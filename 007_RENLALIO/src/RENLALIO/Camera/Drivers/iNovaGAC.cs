@@ -76,6 +76,10 @@ namespace RENLALIO.Camera.Drivers
         /// </summary>
         private ePulseDir currentPulse;
         /// <summary>
+        /// Pulse lists run one at a time
+        /// </summary>
+        private readonly object pulseLock = new object();
+        /// <summary>
         /// Camera description (Style)
         /// </summary>
         private string strId;
@@ -1077,26 +1081,29 @@ namespace RENLALIO.Camera.Drivers
         /// <param name="args"></param>
         private void PulseThread(object args)
         {
-            if (isConnected == false) { return; }
-            DateTime tmpTime = DateTime.Now;
-            isGuiding = true;
-            // The line is set to no direction before the first pulse, so a pulse still active is
-            // not combined with the new one.
-            this.ReleaseMove();
-            List<GuidePulse> lstPulses = (List<GuidePulse>)args;
-            foreach (GuidePulse p in lstPulses)
+            lock (pulseLock)
             {
-                currentPulse = p.direction;
-                // Move drives the line for p.duration and then releases it itself. The sleep after
-                // it adds an equal idle gap before the next pulse. Example: two pulses of 100 ms
-                // keep the thread busy for about 400 ms.
-                Move(p.direction, p.duration);
-                Thread.Sleep(p.duration);
+                if (isConnected == false) { return; }
+                DateTime tmpTime = DateTime.Now;
+                isGuiding = true;
+                // The line is set to no direction before the first pulse, so a pulse still active is
+                // not combined with the new one.
                 this.ReleaseMove();
+                List<GuidePulse> lstPulses = (List<GuidePulse>)args;
+                foreach (GuidePulse p in lstPulses)
+                {
+                    currentPulse = p.direction;
+                    // Move drives the line for p.duration and then releases it itself. The sleep after
+                    // it adds an equal idle gap before the next pulse. Example: two pulses of 100 ms
+                    // keep the thread busy for about 400 ms.
+                    Move(p.direction, p.duration);
+                    Thread.Sleep(p.duration);
+                    this.ReleaseMove();
+                }
+                TimeSpan time = DateTime.Now.Subtract(tmpTime);
+                Console.WriteLine("End guiding: " + time.TotalMilliseconds.ToString());
+                isGuiding = false;
             }
-            TimeSpan time = DateTime.Now.Subtract(tmpTime);
-            Console.WriteLine("End guiding: " + time.TotalMilliseconds.ToString());
-            isGuiding = false;
         }
         /// <summary>
         /// Move
