@@ -586,7 +586,7 @@ namespace RENLALIO.Camera.Drivers
             {
                 // Connected
 
-                selectedReadOut16 = false;
+                selectedReadOut16 = ReadOut16;
 
                 if (ReadOut16)
                 {

@@ -547,9 +547,9 @@ namespace RENLALIO.Camera.Drivers
                 int success = openUSB(camid);
                 if (success == 1)
                 {
-                    // Clears the staged 16-bit choice. StartExposure switches the buffer mode
-                    // before the next exposure whenever this differs from ReadOut16.
-                    selectedReadOut16 = false;
+                    // The staged choice matches the current mode. StartExposure switches the buffer
+                    // mode before the next exposure whenever this differs from ReadOut16.
+                    selectedReadOut16 = ReadOut16;
                     // Buffer mode 0 pairs with getbufptr16/ReadBuffer16 and mode 2 with
                     // getbufptr/ReadBuffer8. These must stay in step with ReadOut16 or the reader
                     // walks the wrong buffer.

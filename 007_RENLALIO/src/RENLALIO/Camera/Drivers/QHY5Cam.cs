@@ -407,10 +407,10 @@ namespace RENLALIO.Camera.Drivers
             {
                 if (openUSB(camid) == 1)
                 {
-                    // After a connect the pending selection is reset to 8 bit, so the next
+                    // After a connect the pending selection matches the current mode, so the next
                     // exposure keeps the mode set here. The constructor's true value is
                     // overwritten before any exposure can run.
-                    selectedReadOut16 = false;
+                    selectedReadOut16 = ReadOut16;
                     if (ReadOut16) SETBUFFERMODE(0);
                     else SETBUFFERMODE(2);
 
