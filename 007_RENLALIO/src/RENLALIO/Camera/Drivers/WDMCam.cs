@@ -656,6 +656,7 @@ namespace RENLALIO.Camera.Drivers
                 isConnected = false;
                 // The LX port is closed on every disconnect, whether or not LX mode was used.
                 LXControl.ClosePort();
+                LXMode = false;
             }
             // The state becomes NotConnected even when there was no connection.
             camState = RENLALIO.Camera.Interfaces.eCameraStatus.NotConnected ;
@@ -829,12 +830,17 @@ namespace RENLALIO.Camera.Drivers
 					lastError = ex.Message;
 					imageReady = false;
 				}
-				// The state returns to idle on success, on a lost frame and on a grab error. Only
-				// an abort skips it.
+				// The state returns to idle on success, on a lost frame and on a grab error; an
+				// abort ends the LX exposure and returns it to idle below.
 				camState = eCameraStatus.CameraIdle;
 			}
 			catch (ThreadAbortException)
 			{
+				if (LXMode)
+				{
+					LXControl.stopLxExposure();
+				}
+				camState = eCameraStatus.CameraIdle;
 			}
         }
 
