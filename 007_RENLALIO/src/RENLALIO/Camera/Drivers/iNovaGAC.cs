@@ -852,7 +852,7 @@ namespace RENLALIO.Camera.Drivers
             ArrayList alst = new ArrayList();
             try
             {
-                camera = new INovaWrapper();
+                INovaWrapper camera = new INovaWrapper();
                 if (camera.Loaded)
                 {
                     int max = camera.MaxCamera();
