@@ -309,8 +309,7 @@ namespace RENLALIO.Camera.Drivers
 
         public void AbortExposure()
         {
-            // Calls the SDK directly, so it throws if Connect or DeviceList has never created the
-            // camera.
+            // Calls the SDK directly, so it throws if Connect has never created the camera.
             camera.CancelExposure();
             imageReady = false;
             camState = eCameraStatus.CameraIdle;
@@ -386,9 +385,9 @@ namespace RENLALIO.Camera.Drivers
 
             try
             {
-                // Replaces the camera field, so calling this while connected drops the live SDK
-                // instance without disconnecting it.
-                camera = new SDK(GetCpuCores());
+                // Probes with a local SDK instance, so a live connection held in the camera field
+                // is left untouched.
+                SDK camera = new SDK(GetCpuCores());
 
                 if (camera.InitCamera(eResolution.Full))
                 {
