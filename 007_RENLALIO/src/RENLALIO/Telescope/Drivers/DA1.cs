@@ -687,6 +687,7 @@ namespace RENLALIO.Telescope.Drivers
       /// </summary>
       private void PulseThread(Object args)
         {
+            lock (pulseLock)
             if (isConnected)
             {
                 DateTime ini = DateTime.Now;
@@ -710,6 +711,8 @@ namespace RENLALIO.Telescope.Drivers
 		/// Starts at 202, so the first 142 is always written.
 		/// </summary>
 		private int lastGuideCommand = 202;
+
+		private readonly object pulseLock = new object();
 
         /// <summary>
         /// Diagonal directions are sent as two pulses one after the other, RA first, each for the
