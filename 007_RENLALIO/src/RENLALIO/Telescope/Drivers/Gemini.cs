@@ -52,9 +52,9 @@ namespace RENLALIO.Telescope.Drivers
                     if (IsConnected)
                     {
                         Command(":Gm#");
-                        if (response.Substring(0, 1) == "E")
+                        if (response.StartsWith("E"))
                             res = "E";
-                        else if (response.Substring(0, 1) == "W")
+                        else if (response.StartsWith("W"))
                             res = "W";
                     }
                     return res;
@@ -68,7 +68,9 @@ namespace RENLALIO.Telescope.Drivers
 
         private string response;
 
-        private string dirMove;
+        private readonly object commandLock = new object();
+
+        private string dirMove = "";
 
         private GeminiOptions options;
 
@@ -112,7 +114,7 @@ namespace RENLALIO.Telescope.Drivers
             options = new GeminiOptions();
             description = "Gemini";
             // Until Connect chooses a transport, commands go over HTTP with a 1000 ms timeout. The
-            // timeout applies to the HTTP path only.
+            // same timeout bounds each serial read.
             ethernet = true;
             timeout = 1000;
             isGuiding = false;
@@ -173,6 +175,7 @@ namespace RENLALIO.Telescope.Drivers
                     port.Open();
                     port.DtrEnable = true;
                     port.Encoding = Encoding.GetEncoding("Latin1");
+                    port.ReadTimeout = timeout;
                     options.isConnected = true;
                 }
                 catch
@@ -264,10 +267,13 @@ namespace RENLALIO.Telescope.Drivers
 
         public bool GetScopeInfo(ref double AR, ref double Dec, ref DateTime UT, ref double ST, ref double Altitude, ref double Azimut)
         {
-            Command(":GD#");
-            Dec = Grades.Value(response);
-            Command(":GR#");
-            AR = Hours.Value(response);
+            lock (commandLock)
+            {
+                Command(":GD#");
+                Dec = Grades.Value(response);
+                Command(":GR#");
+                AR = Hours.Value(response);
+            }
 
             actualtarget.RightAscension = AR;
             actualtarget.Declination = Dec;
@@ -479,7 +485,7 @@ namespace RENLALIO.Telescope.Drivers
                     cmd = ":ONPC Object";
                     // Each step runs only if the previous reply starts with "1" (value accepted).
                     // The object is named before Dec is set.
-                    if (response.Substring(0, 1) == "1" && Command(cmd, false)) // PC Mode object
+                    if (response.StartsWith("1") && Command(cmd, false)) // PC Mode object
                     {
                         cmd = ":Sd" + Grades.ToString(DC, ":", ":", ""); //Dec & slew
 
@@ -488,7 +494,7 @@ namespace RENLALIO.Telescope.Drivers
                             cmd = ":MS";
                             // actualtarget changes only when ":MS" answers "0", meaning the slew
                             // was accepted.
-                            if (response.Substring(0, 1) == "1" && Command(cmd) && response.Substring(0, 1) == "0")
+                            if (response.StartsWith("1") && Command(cmd) && response.StartsWith("0"))
                             {
                                 actualtarget.RightAscension = AR;
                                 actualtarget.Declination = DC;
@@ -532,7 +538,7 @@ namespace RENLALIO.Telescope.Drivers
                 if (Command(cmd))
                 {
                     cmd = ":ONtarget";
-                    if (response.Substring(0, 1) == "1" && Command(cmd, false)) // Set target
+                    if (response.StartsWith("1") && Command(cmd, false)) // Set target
                     {
                         cmd = ":Sd" + Grades.ToString(DC, ":", ":", ""); //Dec
 
@@ -546,7 +552,7 @@ namespace RENLALIO.Telescope.Drivers
                             // The sync reply must begin with "target", the name set by
                             // ":ONtarget". ":Cm" is used when options.aditionalAlign is set, ":CM"
                             // otherwise.
-                            if (response.Substring(0, 1) == "1" && Command(cmd) && response.Substring(0, 6) == "target")
+                            if (response.StartsWith("1") && Command(cmd) && response.StartsWith("target"))
                             {
                                 actualtarget.RightAscension = AR;
                                 actualtarget.Declination = DC;
@@ -579,10 +585,13 @@ namespace RENLALIO.Telescope.Drivers
 
         private bool Command(string cmd, bool waitForResponse)
         {
-            if (ethernet)
-                return EthernetCommand(cmd, waitForResponse);
-            else
-                return SerialCommand(cmd, waitForResponse);
+            lock (commandLock)
+            {
+                if (ethernet)
+                    return EthernetCommand(cmd, waitForResponse);
+                else
+                    return SerialCommand(cmd, waitForResponse);
+            }
         }
 
         private bool EthernetCommand(string cmd, bool waitForResponse)
@@ -643,10 +652,11 @@ namespace RENLALIO.Telescope.Drivers
                     {
                         // Latin1 encodes one byte per char, so cmd.Length equals the byte count
                         // written. A multi-byte encoding would truncate the command.
+                        port.DiscardInBuffer();
                         port.Write(Encoding.GetEncoding("Latin1").GetBytes(cmd), 0, cmd.Length);
                         port.BaseStream.Flush();
-                        // Every command blocks until '#' arrives, whatever waitForResponse says.
-                        // The text before '#' becomes response, without the '#'.
+                        // Every command waits for '#', whatever waitForResponse says, for at most
+                        // timeout ms. The text before '#' becomes response, without the '#'.
                         response = port.ReadTo("#");
                         result = true;
                     }
@@ -709,7 +719,9 @@ namespace RENLALIO.Telescope.Drivers
             {
                 // Degrees are in the first three chars and minutes at index 4. For example,
                 // "+40*30" gives 40 + 30/60 = 40.5.
-                options.latitude = double.Parse(response.Substring(0, 3)) + double.Parse(response.Substring(4, 2)) / 60.0;
+                double latDeg = double.Parse(response.Substring(0, 3));
+                double latMin = double.Parse(response.Substring(4, 2)) / 60.0;
+                options.latitude = response.StartsWith("-") ? latDeg - latMin : latDeg + latMin;
             }
             catch { }
 
@@ -717,7 +729,9 @@ namespace RENLALIO.Telescope.Drivers
             Command(":Gg#");
             try
             {
-                options.longitude = double.Parse(response.Substring(0, 4)) + double.Parse(response.Substring(5, 2)) / 60.0;
+                double lonDeg = double.Parse(response.Substring(0, 4));
+                double lonMin = double.Parse(response.Substring(5, 2)) / 60.0;
+                options.longitude = response.StartsWith("-") ? lonDeg - lonMin : lonDeg + lonMin;
                 // For firmware versions not starting with "5", the longitude sign is flipped both
                 // when read and when written, so options.longitude keeps one sign convention.
                 if (version.Substring(0, 1) != "5")
@@ -808,11 +822,11 @@ namespace RENLALIO.Telescope.Drivers
             {
                 // Hour Offset
                 int offset = -(int)TimeZone.CurrentTimeZone.GetUtcOffset(DateTime.Now).TotalHours;
-                Command(":SG" + (offset < 0 ? "-" : "+") + offset.ToString() + "#");
+                Command(":SG" + (offset < 0 ? "-" : "+") + Math.Abs(offset).ToString() + "#");
 
                 // Date & time
-                Command(":SC" + DateTime.Now.ToString("MM/dd/yy"));
-                Command(":SL" + DateTime.Now.ToString("HH:mm:ss"));
+                Command(":SC" + DateTime.Now.ToString("MM/dd/yy", CultureInfo.InvariantCulture));
+                Command(":SL" + DateTime.Now.ToString("HH:mm:ss", CultureInfo.InvariantCulture));
             }
 
             // Alignment
@@ -843,11 +857,11 @@ namespace RENLALIO.Telescope.Drivers
             {
                 // Hour Offset
                 int offset = -(int)TimeZone.CurrentTimeZone.GetUtcOffset(DateTime.Now).TotalHours;
-                Command(":SG" + (offset < 0 ? "-" : "+") + offset.ToString() + "#");
+                Command(":SG" + (offset < 0 ? "-" : "+") + Math.Abs(offset).ToString() + "#");
 
                 // Date & time
-                Command(":SC" + DateTime.Now.ToString("MM/dd/yy"));
-                Command(":SL" + DateTime.Now.ToString("HH:mm:ss"));
+                Command(":SC" + DateTime.Now.ToString("MM/dd/yy", CultureInfo.InvariantCulture));
+                Command(":SL" + DateTime.Now.ToString("HH:mm:ss", CultureInfo.InvariantCulture));
             }
         }
 
@@ -870,11 +884,11 @@ namespace RENLALIO.Telescope.Drivers
                     case eGeminiAction.SetDateTime:
                     {
                         int offset = -(int)TimeZone.CurrentTimeZone.GetUtcOffset(DateTime.Now).TotalHours;
-                        Command(":SG" + (offset < 0 ? "-" : "+") + offset.ToString() + "#");
+                        Command(":SG" + (offset < 0 ? "-" : "+") + Math.Abs(offset).ToString() + "#");
 
                         // Date and time
-                        Command(":SC" + DateTime.Now.ToString("MM/dd/yy"));
-                        Command(":SL" + DateTime.Now.ToString("HH:mm:ss"));
+                        Command(":SC" + DateTime.Now.ToString("MM/dd/yy", CultureInfo.InvariantCulture));
+                        Command(":SL" + DateTime.Now.ToString("HH:mm:ss", CultureInfo.InvariantCulture));
                     }
                     break;
 
@@ -913,9 +927,9 @@ namespace RENLALIO.Telescope.Drivers
             {
                 Command(":h?#");
             }
-            while (response.Substring(0, 1) == "2");
+            while (response.StartsWith("2"));
 
-            if (response.Substring(0, 1) == "1") 
+            if (response.StartsWith("1")) 
                 Command(":hN#");
         }
     }
