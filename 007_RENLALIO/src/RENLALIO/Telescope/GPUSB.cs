@@ -104,6 +104,8 @@ namespace RENLALIO.Telescope
 
         private ePulseDir currentPulse;
 
+        private readonly object pulseLock = new object();
+
         public bool IsConnected { get { return isConnected; } }
 
         public bool IsGuiding { get { return isGuiding; } }
@@ -353,28 +355,32 @@ namespace RENLALIO.Telescope
         /// </summary>
         private void PulseThread(System.Object args)
         {
-            // Connection is checked again because Disconnect may run between queuing and
-            // execution.
-            if (!isConnected) return;
-
-            // isGuiding stays true for the whole list; Move may overwrite it with each assert
-            // result, and it is cleared only after the last pulse.
-            this.isGuiding = true;
-
-            // Move asserts without releasing, so any direction still asserted is cleared before
-            // the first pulse.
-            ReleaseMove();
-
-            List<GuidePulse> pulses = (List<GuidePulse>)args;
-            foreach (GuidePulse p in pulses)
+            // Pulse lists run one at a time; a later list waits until the earlier one ends.
+            lock (pulseLock)
             {
-                this.currentPulse = p.direction;
-                Move(p.direction);
-                Thread.Sleep(p.duration);
-                ReleaseMove();
-            }
+                // Connection is checked again because Disconnect may run between queuing and
+                // execution.
+                if (!isConnected) return;
 
-            this.isGuiding = false;
+                // isGuiding stays true for the whole list; Move may overwrite it with each assert
+                // result, and it is cleared only after the last pulse.
+                this.isGuiding = true;
+
+                // Move asserts without releasing, so any direction still asserted is cleared before
+                // the first pulse.
+                ReleaseMove();
+
+                List<GuidePulse> pulses = (List<GuidePulse>)args;
+                foreach (GuidePulse p in pulses)
+                {
+                    this.currentPulse = p.direction;
+                    Move(p.direction);
+                    Thread.Sleep(p.duration);
+                    ReleaseMove();
+                }
+
+                this.isGuiding = false;
+            }
         }
     }
 }

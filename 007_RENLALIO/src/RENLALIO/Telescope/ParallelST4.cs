@@ -12,6 +12,7 @@ namespace RENLALIO.Telescope
 		bool			isConnected;
 		bool			isGuiding;
 		ePulseDir	currentPulse;
+		readonly object	pulseLock = new object();
 
 		int			goEast;
 		int			goWest;
@@ -222,6 +223,7 @@ namespace RENLALIO.Telescope
 		/// </summary>
 		private void PulseThread(object args)
 		{
+			lock (pulseLock)
 			if (isConnected)
 			{
 				isGuiding = true;

@@ -33,6 +33,7 @@ namespace RENLALIO.Telescope
         private bool isConnected;
         private bool isGuiding;
         private ePulseDir currentPulse;
+        private readonly object pulseLock = new object();
 
         private FTDI ftdi;
         private IntPtr handle;
@@ -294,6 +295,7 @@ namespace RENLALIO.Telescope
 
         private void PulseThread(object args)
         {
+            lock (pulseLock)
             if (isConnected)
             {
                 DateTime time = DateTime.Now;

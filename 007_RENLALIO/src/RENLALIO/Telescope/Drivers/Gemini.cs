@@ -96,6 +96,8 @@ namespace RENLALIO.Telescope.Drivers
 
         private ePulseDir currentPulse;
 
+        private readonly object pulseLock = new object();
+
         public ePulseDir CurrentPulse
         {
             get { return currentPulse; }
@@ -375,6 +377,7 @@ namespace RENLALIO.Telescope.Drivers
 
         private void PulseThread(object args)
         {
+            lock (pulseLock)
             if (IsConnected)
             {
                 System.DateTime initTime = DateTime.Now;

@@ -50,6 +50,7 @@ namespace RENLALIO.Telescope.Drivers
         private bool isConnected;
         private bool isGuiding;
         private ePulseDir currentPulse;
+        private readonly object pulseLock = new object();
 
         public string Description
         {
@@ -450,33 +451,36 @@ namespace RENLALIO.Telescope.Drivers
 
         private void PulseThread(object args)
         {
-            // The connection is checked again because the work item may start after a disconnect.
-            if (!isConnected)
+            lock (pulseLock)
             {
-                return;
+                // The connection is checked again because the work item may start after a disconnect.
+                if (!isConnected)
+                {
+                    return;
+                }
+
+                DateTime origtime = DateTime.Now;
+                isGuiding = true;
+
+                // prepare for guiding
+                ReleaseMove();
+
+                List<GuidePulse> pulses = (List<GuidePulse>)args;
+
+                // Pulses run one after another in list order, with no pause between them.
+                foreach (GuidePulse gp in pulses)
+                {
+                    currentPulse = gp.direction;
+                    Guide(gp.direction, gp.duration);
+                }
+
+                currentPulse = ePulseDir.None;
+
+                TimeSpan elapse = DateTime.Now.Subtract(origtime);
+                Console.WriteLine("End guiding: " + elapse.TotalMilliseconds.ToString());
+
+                isGuiding = false;
             }
-
-            DateTime origtime = DateTime.Now;
-            isGuiding = true;
-
-            // prepare for guiding
-            ReleaseMove();
-
-            List<GuidePulse> pulses = (List<GuidePulse>)args;
-
-            // Pulses run one after another in list order, with no pause between them.
-            foreach (GuidePulse gp in pulses)
-            {
-                currentPulse = gp.direction;
-                Guide(gp.direction, gp.duration);
-            }
-
-            currentPulse = ePulseDir.None;
-
-            TimeSpan elapse = DateTime.Now.Subtract(origtime);
-            Console.WriteLine("End guiding: " + elapse.TotalMilliseconds.ToString());
-
-            isGuiding = false;
         }
 
         /// <summary>

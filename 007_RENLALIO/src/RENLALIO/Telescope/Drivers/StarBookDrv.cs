@@ -19,6 +19,7 @@ namespace RENLALIO.Telescope.Drivers
         private bool isConnected;
         private bool isGuiding;
         private ePulseDir currentPulse = ePulseDir.None;
+        private readonly object pulseLock = new object();
 
         public EquatorialCoords Target
         {
@@ -160,16 +161,19 @@ namespace RENLALIO.Telescope.Drivers
 
         private void PulseThread(object args)
         {
-            isGuiding = true;
-            foreach (GuidePulse p in (List<GuidePulse>)args)
+            lock (pulseLock)
             {
-                currentPulse = p.direction;
-                Go(p.direction);
-                Thread.Sleep(p.duration);
+                isGuiding = true;
+                foreach (GuidePulse p in (List<GuidePulse>)args)
+                {
+                    currentPulse = p.direction;
+                    Go(p.direction);
+                    Thread.Sleep(p.duration);
+                }
+                Go(ePulseDir.None);
+                currentPulse = ePulseDir.None;
+                isGuiding = false;
             }
-            Go(ePulseDir.None);
-            currentPulse = ePulseDir.None;
-            isGuiding = false;
         }
     }
 }
