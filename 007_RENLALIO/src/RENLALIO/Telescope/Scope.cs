@@ -292,9 +292,15 @@ namespace RENLALIO.Telescope
         /// </summary>
         public void Disconnect()
         {
-            if (IsConnected)
+            if (scope != null)
             {
-                scope.Disconnect();
+                try
+                {
+                    scope.Disconnect();
+                }
+                catch
+                {
+                }
                 scope = null;
             }
         }
