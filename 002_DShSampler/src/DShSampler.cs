@@ -79,7 +79,7 @@ namespace DShSampler
 		public static extern void pOutput(int adress, int value);
 
 		[DllImport("inpout32.dll", EntryPoint = "Inp32")]
-		public static extern void pInput(int adress);
+		public static extern short pInput(int adress);
 	}
 
 	internal sealed class WebCamLX
