@@ -787,10 +787,9 @@ namespace MisaLix
                                 timeInit = System.DateTime.Now;
                             }
                             sw.WriteLine("Start time;" + timeInit.ToString());
-                            // This assumes at least one measure. With a Count of 0 the index is -1
-                            // and the List indexer throws ArgumentOutOfRangeException. The last dT
+                            // With no measures the duration is written as 0. The last dT
                             // is in seconds and divided by 60, so 930 gives "15.50".
-                            sw.WriteLine("Duration (minutes);" + (((System.Collections.Generic.List<double>)mediciones.dT)[mediciones.Count - 1] / 60).ToString("F2"));
+                            sw.WriteLine("Duration (minutes);" + (mediciones.Count > 0 ? ((System.Collections.Generic.List<double>)mediciones.dT)[mediciones.Count - 1] / 60 : 0.0).ToString("F2"));
                             if (status == StatusEnum.AltMissAlignMeasured || status == StatusEnum.AzmtMissAlignMeasured)
                             {
                                 sw.WriteLine("Correction;" + dAltAzmt.ToString("F"));
