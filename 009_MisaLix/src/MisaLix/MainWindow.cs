@@ -621,10 +621,16 @@ namespace MisaLix
                 swlog.WriteLine("\r\nTrace: ");
                 swlog.WriteLine(exc.StackTrace);
                 swlog.Close();
+                // Without the options and the version nothing after this can run.
+                if (version == null)
+                {
+                    Close();
+                    return;
+                }
             }
 
-            // Reached after a normal load and after a caught exception. It is not reached after
-            // the database early return.
+            // Reached after a normal load and after a caught exception once the version exists.
+            // It is not reached after the database early return.
             initFlag = false;
             ucProjection.Start();
 
