@@ -927,25 +927,33 @@ namespace MisaLix
 			}
 			if(isOk == true)
 			{
-				// Epoch and both sizes must be integer text, and distance and magnitudes must
-				// parse as floats in the current culture. Otherwise Parse throws before the
-				// database is called.
-				if(databaseUTO.setUserObjectInfo(comboBoxObjectList.Text, queryCommonName.Text, 
-					setCoord((double)ARh.Value, (double)ARm.Value, (double)ARs.Value), 
-					setCoord((double)DCg.Value, (double)DCm.Value, (double)DCs.Value), 
-					int.Parse(textBoxEpoch.Text), int.Parse(querySizeX.Text), int.Parse(querySizeY.Text), 
-					(double)float.Parse(queryDistance.Text), 
-					queryAditionalInfo.Text, (double)float.Parse(queryMagnitudeA.Text), 
-					(double)float.Parse(queryMagnitudeB.Enabled ? queryMagnitudeB.Text : queryMagnitudeA.Text), comboBoxObjectType.Text, 
-					comboBoxContellations.Text) == eStatusDB.Success)
+				try
 				{
-					MessageBox.Show("Objeto insertado correctamente", "MisaLix", MessageBoxButtons.OK, 
-					MessageBoxIcon.Information);
-					return;
+					// Epoch and both sizes must be integer text, and distance and magnitudes must
+					// parse as floats in the current culture. Otherwise Parse throws before the
+					// database is called.
+					if(databaseUTO.setUserObjectInfo(comboBoxObjectList.Text, queryCommonName.Text, 
+						setCoord((double)ARh.Value, (double)ARm.Value, (double)ARs.Value), 
+						setCoord((double)DCg.Value, (double)DCm.Value, (double)DCs.Value), 
+						int.Parse(textBoxEpoch.Text), int.Parse(querySizeX.Text), int.Parse(querySizeY.Text), 
+						(double)float.Parse(queryDistance.Text), 
+						queryAditionalInfo.Text, (double)float.Parse(queryMagnitudeA.Text), 
+						(double)float.Parse(queryMagnitudeB.Enabled ? queryMagnitudeB.Text : queryMagnitudeA.Text), comboBoxObjectType.Text, 
+						comboBoxContellations.Text) == eStatusDB.Success)
+					{
+						MessageBox.Show("Objeto insertado correctamente", "MisaLix", MessageBoxButtons.OK, 
+						MessageBoxIcon.Information);
+						return;
+					}
+					else
+					{
+						MessageBox.Show("No se ha podido insertar el objeto", "MisaLix", 
+						MessageBoxButtons.OK, MessageBoxIcon.Error);
+					}
 				}
-				else
+				catch(FormatException)
 				{
-					MessageBox.Show("No se ha podido insertar el objeto", "MisaLix", 
+					MessageBox.Show("Algún valor numérico no es correcto", "MisaLix", 
 					MessageBoxButtons.OK, MessageBoxIcon.Error);
 				}
 			}
