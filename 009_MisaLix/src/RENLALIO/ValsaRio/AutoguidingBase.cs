@@ -321,7 +321,7 @@ namespace RENLALIO.ValsaRio
                     {
                         double ct = rawEstimatedPE.dT[i];
                         fitm = rawEstimatedPE.GetLeastSquareLinearFitX(ct);
-                        estimatedPE.Add(rawEstimatedPE.dX[i] -= fitm, rawEstimatedPE.dY[i], ct);
+                        estimatedPE.Add(rawEstimatedPE.dX[i] - fitm, rawEstimatedPE.dY[i], ct);
                     }
 
                     correctedPE = true;
