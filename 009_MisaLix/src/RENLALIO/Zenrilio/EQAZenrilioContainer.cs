@@ -137,6 +137,7 @@ namespace RENLALIO.Zenrilio {
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
 			this.Text = "MisaLix 2: First Time Wizard";
 			this.Load += new System.EventHandler(this.EQAZenrilioContainer_Load);
+			this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.EQAZenrilioContainer_FormClosing);
 			this.mainContainer.Panel2.ResumeLayout(false);
 			this.mainContainer.ResumeLayout(false);
 			((System.ComponentModel.ISupportInitialize)(this.pictureBox1)).EndInit();
@@ -286,6 +287,15 @@ namespace RENLALIO.Zenrilio {
 			configoptions.FromProgramOptions(originaloptions);
             this.DialogResult = System.Windows.Forms.DialogResult.Cancel;
 			this.Close();
+		}
+
+		private void EQAZenrilioContainer_FormClosing(object sender, System.Windows.Forms.FormClosingEventArgs e)
+		{
+			// Any close that does not finish the wizard restores the original settings.
+			if (this.DialogResult != System.Windows.Forms.DialogResult.OK && originaloptions != null)
+			{
+				configoptions.FromProgramOptions(originaloptions);
+			}
 		}
 
         public void SetUILanguage()
