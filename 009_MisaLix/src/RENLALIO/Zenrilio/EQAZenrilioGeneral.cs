@@ -149,11 +149,13 @@ namespace RENLALIO.Zenrilio
             if (cLng.Text.Equals("E"))
                 lng *= -1;
 
-            // int.Parse throws on empty or non-numeric text, and this happens before any database
-            // call.
-            int temp = int.Parse(TTemp.Text);
-            int alt = int.Parse(TAlt.Text);
-            int press = int.Parse(TPreassure.Text);
+            // Empty or non-numeric text stops the write here, before any database call.
+            int temp, alt, press;
+            if (!int.TryParse(TTemp.Text, out temp) || !int.TryParse(TAlt.Text, out alt) || !int.TryParse(TPreassure.Text, out press))
+            {
+                MessageBox.Show("La temperatura, la altitud y la presión deben ser valores numéricos", "MisaLix", MessageBoxButtons.OK, MessageBoxIcon.Stop);
+                return;
+            }
             if(insert)
             {
                 // The site is identified only by the text in comboBoxNombre, whether it was typed

@@ -204,9 +204,15 @@ namespace RENLALIO.Zenrilio
 		}
 		void buttonAddScope_Click(object sender, System.EventArgs e)
 		{
-			// Both boxes must hold integers. int.Parse throws FormatException on empty or
-			// non-numeric text.
-			if(db.addScope(TScopeName.Text,int.Parse(TScopeDiameter.Text), int.Parse(TScopeFocalLenght.Text),"")==RENLALIO.Database.Interfaces.eStatusDB.Success)
+			// Both boxes must hold integers. Empty or non-numeric text stops the write here,
+			// before any database call.
+			int diameter, focal;
+			if(!int.TryParse(TScopeDiameter.Text, out diameter) || !int.TryParse(TScopeFocalLenght.Text, out focal))
+			{
+				MessageBox.Show("El diámetro y la focal deben ser valores numéricos","MisaLix",MessageBoxButtons.OK,MessageBoxIcon.Stop);
+				return;
+			}
+			if(db.addScope(TScopeName.Text,diameter,focal,"")==RENLALIO.Database.Interfaces.eStatusDB.Success)
 			{
 				setDatasourceScopes();
 				MessageBox.Show("El telescopio ha sido añadido correctamente","MisaLix",MessageBoxButtons.OK, MessageBoxIcon.Asterisk);	
