@@ -443,7 +443,6 @@ namespace AForge.Fourier
 					for (int col = 0; col < workwidth; col++)
 					{
 						  this.data[row, col].Re -= N;
-						  this.data[row, col].Im -= N;
 					}
 			  }
 			}
