@@ -623,7 +623,7 @@ namespace RENLALIO.Imaging
             float[] c = new float[3];
             int[] id = new int[3] { 0, 2, 1 };
             int l1 = 0, l2 = 0;
-            int l3 = 0, k = 1;
+            int l3 = 0, k = width * 3;
 
             float[] d = new float[width * height * 3];
 
@@ -684,7 +684,7 @@ namespace RENLALIO.Imaging
         public void BayerToRGB()
         {
             int l1 = 0, l2 = 0;
-            int l3 = 0, k = 1;
+            int l3 = 0, k = width * 3;
             float[] d = new float[width * height * 3];
             for (int j = 1; j < (height - 1); j++)
             {
@@ -1351,13 +1351,14 @@ namespace RENLALIO.Imaging
                     }
                 }
             }
+            int pixels = width * height;
             for (int up = 0; up < colorplanes; up++)
             {
-                mean[up] = sum[up] / count;
+                mean[up] = sum[up] / pixels;
                 // The variance is E[x^2] - mean^2; Abs keeps float rounding from producing a small
                 // negative value before the square root. For example, 0.2 and 0.4 give 0.1 - 0.09
                 // = 0.01, so sigma is 0.1.
-                acc[up] = Math.Abs(acc[up] / count - mean[up] * mean[up]);
+                acc[up] = Math.Abs(acc[up] / pixels - mean[up] * mean[up]);
                 stddev[up] = (float)Math.Sqrt(acc[up]);
             }
         }
