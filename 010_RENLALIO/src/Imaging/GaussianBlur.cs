@@ -181,6 +181,8 @@ namespace RENLALIO.Imaging
 				radius = len / 2;
 			}
 
+			uint shift = (uint)(m_Dim / 2) - radius;
+
 			src_offset = 0;
 			dst_offset = 0;
 
@@ -197,11 +199,11 @@ namespace RENLALIO.Imaging
 					float sum;
 					float sumg;
 
-					// Left edge: the kernel is cut off on the left, so it starts at tap radius-x
-					// and is renormalised by the sum of the taps used.
+					// Left edge: the kernel is cut off on the left, so it starts at tap
+					// m_Dim/2 - x and is renormalised by the sum of the taps used.
 					for (x = 0, doffset = dline_offset; x < radius; x++, doffset += dst_step)
 					{
-						uint k = radius - x;
+						uint k = radius - x + shift;
 
 						Int32 L;
 						float sum1;
@@ -223,7 +225,7 @@ namespace RENLALIO.Imaging
 						dst.Data[doffset] = sum1;
 					}
 
-					// Interior: the full kernel fits, so the precomputed denominator replaces a
+					// Interior: when the full kernel fits, the precomputed denominator replaces a
 					// per-pixel weight sum.
 					for (x = radius; x < len - radius; x++, doffset += dst_step)
 					{
@@ -232,26 +234,27 @@ namespace RENLALIO.Imaging
 						first = (x - radius) * src_step + line_offset;
 
 						sumg = 0;
-						k = 0;
+						k = shift;
 						for (Int32 L = (int)(x - radius); L <= (x + radius); L++, first += src_step, k++)
 						{
+							sum += m_FilterVector[k];
 							sumg += ((float)m_FilterVector[k]) * ((float)src.Data[first]);
 						}
 
-						sumg /= (float)m_Denominator;
+						sumg /= (shift == 0) ? (float)m_Denominator : sum;
 
 						dst.Data[doffset] = sumg;
 					}
 
-					// Right edge: the kernel is cut off on the right, so taps start at 0 and stop
-					// at the end of the line.
+					// Right edge: the kernel is cut off on the right, so taps start at
+					// m_Dim/2 - radius and stop at the end of the line.
 					for (x = len - radius; x < len; x++, doffset += dst_step)
 					{
 						Int32 L;
 						Int32 begin;
 						float sum1;
 
-						Int32 k = 0;
+						Int32 k = (Int32)shift;
                         sum = 0;
                         sum1 = 0;
 
