@@ -68,12 +68,15 @@ namespace MisaLix
                             this.guidercam.ApplyMasterDark = true;
                             this.ucImageControl.ApplyMDark = true; ;
 
+                            // The stack is done and applied before the file is written, so a failed
+                            // save does not hide this message.
+                            ShowMessage("_StopGetDarkFrames", MessageBoxIcon.Asterisk);
+
                             // Export Master Dark to a file
                             string filename = Path.GetDirectoryName(Application.ExecutablePath) + "\\MDark.TIF";
                             // The averaged dark is written next to the executable on every
                             // completed stack, overwriting any earlier MDark.TIF.
                             RENLALIO.Imaging.ImageIO.Save(filename, this.IMDarkStack);
-                            ShowMessage("_StopGetDarkFrames", MessageBoxIcon.Asterisk);
                         }
                     }
                     // Normal

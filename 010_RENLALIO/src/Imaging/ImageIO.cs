@@ -50,7 +50,8 @@ namespace RENLALIO.Imaging
                 case ".FIT":
                     ImageFIT fit = new ImageFIT();
                     fit.image = image;
-                    fit.Save(path);
+                    if (!fit.Save(path))
+                        throw new IOException("Could not save image to " + path);
                     break;
                 default:
                     FreeImageSave(path, image);
@@ -296,15 +297,20 @@ namespace RENLALIO.Imaging
                         }
                     }
                 }
-                FreeImage.Save(fif, dib, path, flags);
+                if (!FreeImage.Save(fif, dib, path, flags))
+                    throw new IOException("Could not save image to " + path);
             }
             catch (Exception ex)
             {
                 Console.WriteLine("{0} Exception caught.", ex);
+                throw;
             }
-            // Runs after the catch as well, so the bitmap is always freed even when writing the
-            // pixels or saving fails.
-            FreeImage.Unload(dib);
+            finally
+            {
+                // Runs after the catch as well, so the bitmap is always freed even when writing the
+                // pixels or saving fails.
+                FreeImage.Unload(dib);
+            }
         }
     }
 }
