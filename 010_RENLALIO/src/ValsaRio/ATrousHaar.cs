@@ -272,7 +272,7 @@ namespace RENLALIO.ValsaRio
                             int vpos = num - shift * k - 1; // v_n
                             if (n - shift * k - 1 < 0)
                                 break;
-                            double dvalue = W[n - shift * k - 1, j, i] * amount[i];
+                            double dvalue = W[n - shift * k - 1, j, i] * weight[i];
                             s2.Add(vpos, dvalue); // T Vs. W
                             k += 2;
                             pts++;
@@ -289,7 +289,7 @@ namespace RENLALIO.ValsaRio
                         if (n - shift2 * k2 - 1 < 0)
                             break;
                         int vpos = num - shift2 * k2 - 1; // v_n
-                        double dvalue = C[n - shift2 * k2 - 1, j, scale - 1] * amount[scale];
+                        double dvalue = C[n - shift2 * k2 - 1, j, scale - 1] * weight[scale];
                         s2.Add(vpos, dvalue); // T Vs. C
                         k2 += 2;
                         pts2++;
