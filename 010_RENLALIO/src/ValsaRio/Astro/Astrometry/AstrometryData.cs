@@ -76,6 +76,8 @@ namespace RENLALIO.ValsaRio.Astro.Astrometry
         {
             double dtr = Math.PI / 180;
             int nStars = _KnownStarsData.Rows.Count;
+            if (nStars < 3)
+                throw new InvalidOperationException(MSG_NOTENOUGHTSTARS);
             //------  apodos
             double[] x = new double[nStars];
             double[] row = new double[nStars];
@@ -146,6 +148,8 @@ namespace RENLALIO.ValsaRio.Astro.Astrometry
             }
             // calculo del wdeterminante||
             double W = A0 * (A1 * nStars - Y * Y) - A2 * (A2 * nStars - X * Y) + X * (A2 * Y - X * A1);
+            if (W == 0 || double.IsNaN(W))
+                throw new ArithmeticException(MSG_CERODETERMINANT);
             // calculo de las coordenadas normales x conv. c las coordenadas normales y
             double Wco2 = A7 * (A1 * nStars - Y * Y) - A2 * (A8 * nStars - A6 * Y) + X * (A8 * Y - A6 * A1);
             double Wco3 = A0 * (A8 * nStars - A6 * Y) - A7 * (A2 * nStars - X * Y) + X * (A2 * A6 - X * A8);
