@@ -412,7 +412,7 @@ namespace RENLALIO.ValsaRio.Astro
         {
             r = Math.Sqrt(X * X + Y * Y + Z * Z);
             // RA in hours. For example, Atan2 of -90 degrees becomes 270 degrees, which is 18 h.
-            RA = Range360(degs * Math.Atan2(Y, X)) / 15.0;
+            RA = rmod(degs * Math.Atan2(Y, X), 360.0) / 15.0;
             DC = degs * Math.Atan2(Z, Math.Sqrt(X * X + Y * Y));
         }
 
@@ -577,8 +577,9 @@ namespace RENLALIO.ValsaRio.Astro
 
         public void Screen2xy(double xScreen, double yScreen, ref double x, ref double y)
         {
-            // Rotates by the camera angle and scales by arc seconds per pixel. xy2Screen is the
-            // inverse of this mapping.
+            // Rotates by the camera angle and scales by arc seconds per pixel. The result is in
+            // Screen2Eq's frame, whose y is the negative of Eq2xy's, so Screen2Eq and Eq2xy
+            // followed by xy2Screen are the inverse pair.
             x = -xScreen * cosang * arcSecPerPixelX - yScreen * sinang * arcSecPerPixelY * invertDCAxis;
             y = -xScreen * sinang * arcSecPerPixelX + yScreen * cosang * arcSecPerPixelY * invertDCAxis;
 
@@ -586,7 +587,8 @@ namespace RENLALIO.ValsaRio.Astro
 
         public void xy2Screen(double x, double y, ref double xScreen, ref double yScreen)
         {
-            // Inverse of Screen2xy. It is exact only when invertDCAxis is +1 or -1.
+            // Takes Eq2xy's offsets, whose y is opposite to Screen2xy's. It is exact only when
+            // invertDCAxis is +1 or -1.
             xScreen = -((x * cosang - y * sinang) / arcSecPerPixelX);
             yScreen = -((x * sinang + y * cosang) * invertDCAxis) / arcSecPerPixelY;
 
@@ -1288,8 +1290,8 @@ namespace RENLALIO.ValsaRio.Astro
             dalfa = -abek * ((cos_ar * cos_sunl * cos_om) + (sin_ar * sin_sunl)) / cos_dc +
                                    (abe * abek * ((cos_ar * cos_abp * cos_om) + (sin_ar * sin_abp))) / cos_dc;
 
-            ddelta = -abek * ((cos_sunl * cos_om) * (tg * cos_dc - sin_ar * sin_dc) + (cos_ar * cos_dc * sin_sunl))
-                    + (abe * abek * (cos_abp * cos_om * (tg * cos_dc - sin_ar * sin_dc) + cos_ar * cos_dc * sin_abp));
+            ddelta = -abek * ((cos_sunl * cos_om) * (tg * cos_dc - sin_ar * sin_dc) + (cos_ar * sin_dc * sin_sunl))
+                    + (abe * abek * (cos_abp * cos_om * (tg * cos_dc - sin_ar * sin_dc) + cos_ar * sin_dc * sin_abp));
 
             ra += (dalfa * degs) / 15.0;
             dc += (ddelta * degs);
