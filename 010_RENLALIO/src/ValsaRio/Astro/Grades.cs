@@ -126,7 +126,7 @@ namespace RENLALIO.ValsaRio.Astro
         /// <returns>true if string is a numeric value.</returns>
         public static bool IsNumeric(string s)
         {
-            bool val = true;
+            bool val = s.Length > 0;
             for (int i = 0; i < s.Length; i++)
                 val &= char.IsNumber(s, i);
             return val;
@@ -145,6 +145,7 @@ namespace RENLALIO.ValsaRio.Astro
             angle = double.Parse(str.Substring(0, 2));
             angle += double.Parse(str.Substring(3, 2)) / 60.0;
             str = str.Substring(6);
+            while (str.Length > 0 && !char.IsDigit(str[str.Length - 1])) str = str.Substring(0, str.Length - 1);
             // Swaps '.' for the current culture's currency decimal separator so that double.Parse
             // accepts it. This assumes the currency separator matches the number separator.
             str = str.Replace(".", System.Globalization.NumberFormatInfo.CurrentInfo.CurrencyDecimalSeparator).Trim();

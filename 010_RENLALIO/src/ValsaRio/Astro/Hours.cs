@@ -84,8 +84,8 @@ namespace RENLALIO.ValsaRio.Astro
 
 		/// <summary>
 		/// Expects a fixed layout: hours at 0-1, minutes at 3-4 and seconds from index 6. Any
-		/// separator chars work, so "05:30:15.5" gives 5 + 0.5 + 15.5/3600 ≈ 5.50431. A trailing
-		/// "s" makes double.Parse throw FormatException.
+		/// separator chars work, so "05:30:15.5" gives 5 + 0.5 + 15.5/3600 ≈ 5.50431. Trailing
+		/// delimiters such as "s" are dropped.
 		/// </summary>
 		public static double Value(string str)
 		{
@@ -95,6 +95,7 @@ namespace RENLALIO.ValsaRio.Astro
 			tmp=double.Parse(str.Substring(3, 2));
 			r += tmp/60.0;
 			str = str.Substring(6);
+			while (str.Length > 0 && !char.IsDigit(str[str.Length - 1])) str = str.Substring(0, str.Length - 1);
 			str = str.Replace(".", System.Globalization.NumberFormatInfo.CurrentInfo.CurrencyDecimalSeparator);
 			str = str.Trim();
 			tmp = double.Parse(str, System.Globalization.NumberStyles.AllowLeadingSign | System.Globalization.NumberStyles.AllowDecimalPoint | System.Globalization.NumberStyles.AllowExponent);
