@@ -13,10 +13,11 @@ namespace RENLALIO.ValsaRio
         {
                 prj.Screen2Cam(dXi, dYi, ref dX, ref dY);
                 prj.Screen2Eq(dXi, dYi, scopeTarget.RightAscension, scopeTarget.Declination, ref dAR, ref dDC);
-                // RA differences above 12 h are taken as negative, so 23.9 h becomes -0.1 h, which
-                // is -5400 arcseconds at 15 × 3600 per hour.
+                // RA differences are wrapped into -12..12 h, so 23.9 h becomes -0.1 h, which is
+                // -5400 arcseconds at 15 × 3600 per hour, and -23.9 h becomes 0.1 h.
                 dAR = dAR - scopeTarget.RightAscension;
             if (dAR > 12) dAR -= 24;
+            if (dAR < -12) dAR += 24;
             dAR *= 3600D * 15D;
                 dDC = dDC - scopeTarget.Declination;
                 dDC *= 3600;
