@@ -350,7 +350,7 @@ namespace RENLALIO.ValsaRio
                 {
                     idxbase++;
                 }
-                for (int i = Math.Max(0, idxbase - 3); i < Math.Min(Count - 1, idxbase + 3); i++)
+                for (int i = Math.Max(0, idxbase - 3); i < Math.Min(Count, idxbase + 3); i++)
                 {
                     fitter.Stats(dT[i], dX[i]);    
                 }
@@ -370,7 +370,7 @@ namespace RENLALIO.ValsaRio
 
         /// <summary>
         /// An 11-point moving average, shorter at the ends. It works in place, so later points
-        /// average values already smoothed, and the running sums are not updated.
+        /// average values already smoothed, and the running sums are rebuilt afterwards.
         /// </summary>
         public void SmoothCurves()
         {
@@ -389,6 +389,7 @@ namespace RENLALIO.ValsaRio
                 dx /= cont;
                 dX[i] = dx;
             }
+            ResetStatistics();
         }
 
         /// <summary>
@@ -408,7 +409,7 @@ namespace RENLALIO.ValsaRio
             {
                 ang = LinearRegression(0);
                 ang = TrendAngle;
-                yo = Root();
+                if (ang != 0) yo = Root();
                 // With no rotation, magnitude 1 and angle 0 leave X unchanged.
                 magnitude = Math.Cos(ang);
                 angle = Math.Sin(ang);
@@ -522,7 +523,7 @@ namespace RENLALIO.ValsaRio
             {
                 ang = LinearRegression(0);
                 ang = -Math.Atan(slope);
-                yo = -(intercept / Math.Sin(ang)) * Math.Cos(ang);
+                if (ang != 0) yo = -(intercept / Math.Sin(ang)) * Math.Cos(ang);
                 mag = Math.Cos(ang);
                 axn = Math.Sin(ang);
             }
@@ -714,7 +715,7 @@ namespace RENLALIO.ValsaRio
         public double MeanFirst(int num)
         {
             double ret = 0;
-            int end_pos = Count < num ? Count : num - 1;
+            int end_pos = Count < num ? Count : num;
             for (int i = 0; i < end_pos; i++)
                 ret += this[i];
             ret /= end_pos;
