@@ -41,6 +41,7 @@ namespace RENLALIO.ValsaRio.Fitting
                 dTSum = sampler.SumT;
                 dVCount = sampler.dV.Count;
                 dVSum = sampler.SumV;
+                Reset();
                 for (i = 0; i < sampler.dT.Count; i++)
                 {
 

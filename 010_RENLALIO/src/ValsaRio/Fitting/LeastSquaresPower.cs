@@ -40,6 +40,7 @@ namespace RENLALIO.ValsaRio.Fitting
                 dTSum = sampler.SumT;
                 dVCount = sampler.dV.Count;
                 dVSum = sampler.SumV;
+                Reset();
                 for (i = 0; i < sampler.dT.Count; i++)
                 {
                     // Absolute values keep Math.Log defined for negative samples. Zeros become
