@@ -202,11 +202,11 @@ namespace RENLALIO.ValsaRio.Fitting
 		/// <returns>The result</returns>
 		public bool Solve()
 		{
-			// This returns true even when the regression fails. In that case Statistics is skipped
+			// This returns false when the regression fails. In that case Statistics is skipped
 			// and the statistics keep their previous values.
-			bool result = true;
+			bool result = Regression();
 
-			if (Regression())
+			if (result)
 			{
 				Statistics();
 			}
@@ -316,8 +316,8 @@ namespace RENLALIO.ValsaRio.Fitting
 		{
 			int i, j;
 			int N = values.Count;
-			// p ignores VariablesConsidered, so predictions use every coefficient up to p.
-			int p = Math.Min(independientVariables, values.Count);
+			// p matches the columns used by Regression, so predictions use every coefficient up to p.
+			int p = Math.Min(Math.Min(independientVariables, values.Count), variablesConsidered);
 			double SUM1 = 0;
 			double SUM2 = 0;
 			double AUX1;
