@@ -370,9 +370,10 @@ namespace RENLALIO.ValsaRio
 
 			float PX=0, PY=0;
 			AForge.Fourier.ComplexImage cImg1=new AForge.Fourier.ComplexImage();
-			cImg1=cImg1.FromBitmap((Bitmap)(FI.Clone()));
+			cImg1=cImg1.FromBitmap(FI);
 			cImg1.Correlation(bimgC,ref PX,ref PY);
 			cImg1.Dispose();
+			bimgC.Dispose();
 
 			// The correlation peak wraps around the window, so a peak at or past half is a
 			// negative shift: PX=126 means -2.
