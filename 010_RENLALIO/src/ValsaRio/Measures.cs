@@ -418,6 +418,7 @@ namespace RENLALIO.ValsaRio
             // This equals interceptX/slopeX, which is minus the time where the X trend crosses
             // zero. For example, an intercept of 2 and a slope of 0.5 give 4. Adding it to T moves
             // the time origin to that crossing.
+            if (angle == 0) return 0;
             return -(interceptX/Math.Sin(angle))*Math.Cos(angle);
         }
         //
@@ -431,6 +432,7 @@ namespace RENLALIO.ValsaRio
             double angle = 0;
             angle = GetLeastSquareLinearFitY(0);
             angle = -Math.Atan(slopeY);
+            if (angle == 0) return 0;
             return -(interceptY/Math.Sin(angle))*Math.Cos(angle);
         }
 
@@ -659,7 +661,7 @@ namespace RENLALIO.ValsaRio
                 {
                     trendangle = GetLeastSquareLinearFitX(0);
                     trendangle = -Math.Atan(slopeX);
-                    crosspoint = -(interceptX / Math.Sin(trendangle)) * Math.Cos(trendangle);
+                    if (trendangle != 0) crosspoint = -(interceptX / Math.Sin(trendangle)) * Math.Cos(trendangle);
                     cosinus = Math.Cos(trendangle);
                     sinus = Math.Sin(trendangle);
                 }
@@ -670,13 +672,14 @@ namespace RENLALIO.ValsaRio
             double  trendytimecos = 1;
             double  trendyvaluesin = 0;
             double  prevtimey = firstValue - time2scroll;
+            double  prevTrendYValue = 0;
             if (removeytrend)
             {
                 if (dT.Count > 50)
                 {
                     prevtrendytime = GetLeastSquareLinearFitY(0);
                     prevtrendytime = -Math.Atan(slopeY);
-                    prevtrendyvalue = -(interceptY / Math.Sin(prevtrendytime)) * Math.Cos(prevtrendytime);
+                    if (prevtrendytime != 0) prevtrendyvalue = -(interceptY / Math.Sin(prevtrendytime)) * Math.Cos(prevtrendytime);
                     trendytimecos = Math.Cos(prevtrendytime);
                     trendyvaluesin = Math.Sin(prevtrendytime);
                 }
@@ -797,11 +800,14 @@ namespace RENLALIO.ValsaRio
                         {
                             double  ttmp = T(j) + prevtrendyvalue;
                             // Rotation.
-                            double  vvtmp = ttmp * trendytimecos - value * trendyvaluesin - prevtrendyvalue - prevTrendValue;
-                            // The Y curve reuses the offset taken from the X curve; only its first
-                            // point is forced to 0.
+                            double  vvtmp = ttmp * trendytimecos - value * trendyvaluesin - prevtrendyvalue - prevTrendYValue;
+                            // The first drawn point sets the Y curve's own horizontal offset, so it
+                            // also starts at x = 0.
                             if (j == firstindex)
+                            {
+                                prevTrendYValue = vvtmp;
                                 vvtmp = 0;
+                            }
                             vvtmp *= Xfactor;
                             double  tmpvalue = center - (ttmp * trendyvaluesin + value * trendytimecos) * (double)Yfactor;
                             value = (float)tmpvalue;
@@ -920,7 +926,7 @@ namespace RENLALIO.ValsaRio
             // Only the first half of the bins is searched, because the input is real and the upper
             // half mirrors the lower half.
             int     n2 = nSamples >> 1;
-            for (i = 0; i < n2; i++)
+            for (i = 1; i < n2; i++)
             {
                 if (data[i].Magnitude > maxvalue)
                 {
@@ -988,8 +994,8 @@ namespace RENLALIO.ValsaRio
 
         /// <summary>
         /// Returns the smallest power of two that is at least len, for the FFT buffer. For example,
-        /// 100 gives 128 and 128 gives 128. Only lengths up to 1&lt;&lt;17 are covered, and a len
-        /// of 0 or 1 gives 0.
+        /// 100 gives 128 and 128 gives 128. Only lengths up to 1&lt;&lt;17 are covered, a len
+        /// of 1 gives 2 so that the buffer can hold the sample, and a len of 0 gives 0.
         /// </summary>
         private static int NSamplesNeeded(int len)
         {
@@ -998,7 +1004,7 @@ namespace RENLALIO.ValsaRio
                 if (1 << n < len)
                     return 1 << (n + 1);
             }
-            return 0;
+            return len == 1 ? 2 : 0;
         }
         //
         // Draw the Polar error covariance
@@ -1022,7 +1028,7 @@ namespace RENLALIO.ValsaRio
             {
                 trendangle = GetLeastSquareLinearFitX(0);
                 trendangle = -Math.Atan(slopeX);
-                crosspoint = -(interceptX / Math.Sin(trendangle)) * Math.Cos(trendangle);
+                if (trendangle != 0) crosspoint = -(interceptX / Math.Sin(trendangle)) * Math.Cos(trendangle);
                 cosinus = Math.Cos(trendangle);
                 sinus = Math.Sin(trendangle);
             }
@@ -1101,7 +1107,7 @@ namespace RENLALIO.ValsaRio
             while (currtimesample <= finaltime)
             {
                 while ((int)T(k) < currtimesample && k < this.Count) k++; // discard the jump
-                for (int l = Math.Max(0, k - 3); l < Math.Min(this.Count - 1, k + 3); l++)
+                for (int l = Math.Max(0, k - 3); l < Math.Min(this.Count, k + 3); l++)
                 {
                     squareX.Stats(dT[l], dX[l]);
                     squareY.Stats(dT[l], dY[l]);
@@ -1235,8 +1241,7 @@ namespace RENLALIO.ValsaRio
             }
 
             // The Y sums are cleared only after the angle has been fitted, because the fit reads
-            // them. They are then rebuilt from the new values. The bounds are cleared but not
-            // filled again.
+            // them. They are then rebuilt from the new values, and so are the bounds.
             SumY = 0;
             SumYY = 0;
             SumTY = 0;
@@ -1252,6 +1257,8 @@ namespace RENLALIO.ValsaRio
                 SumY += newXvalue;
                 SumYY += newXvalue * newXvalue;
                 SumTY += newXvalue * T(i);
+                maxY = Math.Max(maxY, newXvalue);
+                minY = Math.Min(minY, newXvalue);
 
             }
         }
