@@ -30,6 +30,7 @@ namespace RENLALIO.ValsaRio
 
         public PEAnalysis(int n)
         {
+            samples = new ArrayList();
             if (samples.Count > 0) Reset();
             idxBase = 0;
             showMeanCurves = false;
@@ -228,8 +229,8 @@ namespace RENLALIO.ValsaRio
                 DiscreteSamples newsample = new DiscreteSamples();
                 for (int i = 0; i < sample.Count && i < sampleb.Count; i++)
                 {
-                    if (i < (int)tdelay[n]) newsample.Add(0, sampleb.dT[i]);
-                    if (i > (int)tdelay[n] && i < sample.Count)
+                    if (i < (int)tdelay[n] || i - (int)tdelay[n] >= sample.Count) newsample.Add(0, sampleb.dT[i]);
+                    if (i >= (int)tdelay[n] && i - (int)tdelay[n] < sample.Count)
                     {
                         newsample.Add(sample.dX[i - (int)tdelay[n]], sampleb.dT[i]);
                     }
