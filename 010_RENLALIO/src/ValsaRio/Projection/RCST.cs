@@ -334,7 +334,7 @@ namespace RENLALIO.ValsaRio.Projection
 
             double dt = rads * DecCenter;
             // RA offset in radians at the centre's declination; a positive scX increases RA.
-            double dp = Math.Atan2(Math.Cos(angle) * Math.Sin(n), Math.Cos(dt) * Math.Sin(angle) +
+            double dp = Math.Atan2(Math.Cos(angle) * Math.Sin(n), Math.Cos(dt) * Math.Sin(angle) -
                 Math.Sin(dt) * Math.Cos(angle) * Math.Cos(n));
             double dra = rads * RaCenter * 15 + dp + 1e-9;
             RaScreen = degs * dra / 15.0;
@@ -343,7 +343,7 @@ namespace RENLALIO.ValsaRio.Projection
             DecScreen = DecCenter - degs * resdec;
             // Folds declination back past a pole: 91 becomes 89, -91 becomes -89.
             if (DecScreen > 90) DecScreen = 180 - DecScreen;
-            if (DecScreen < -90) DecScreen = DecScreen + 180;
+            if (DecScreen < -90) DecScreen = -180 - DecScreen;
         }
         /// <summary>
         /// Eq Coordinates to Camera
