@@ -299,8 +299,8 @@ namespace RENLALIO.ValsaRio
 			//  Relative strength
 			if (avgM == 0)
 			{
-				// With no falling differences RSI is 0, not 100.
-				return 0;
+				// With no falling differences RSI is 100.
+				return 100;
 			}
 			else
 			{
