@@ -425,8 +425,8 @@ namespace CommUSBPLXC
 
             if (bCopyAll == 1)
             { //16bits
-                pRow = pRaw;
-                pData = pRaw;
+                pRow = pRaw + m_CropStartY * width * 2;
+                pData = pRow;
 
                 // The guards before each do/while keep a zero or negative size from running the
                 // loop body once.
