@@ -187,8 +187,17 @@ namespace Garnenor
             Status Stat;
             // The spinners allow day 31 in any month and hour 24. DateTime rejects such
             // combinations with ArgumentOutOfRangeException.
-            DateTime d = new DateTime((int)TYear.Value, (int)TMonth.Value, (int)TDay.Value,
-                (int)TH.Value, (int)TM.Value, (int)TS.Value);
+            DateTime d;
+            try
+            {
+                d = new DateTime((int)TYear.Value, (int)TMonth.Value, (int)TDay.Value,
+                    (int)TH.Value, (int)TM.Value, (int)TS.Value);
+            }
+            catch (ArgumentOutOfRangeException)
+            {
+                MessageBox.Show("Invalid date or time");
+                return;
+            }
 
             Stat = StarBook.SetTime(d);
             if (Stat == Status.Ok)
