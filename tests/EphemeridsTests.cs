@@ -73,6 +73,20 @@ namespace MisaLix.Tests
             var c = new TCometData();
             new Ephemerids.Ephemerids().CalcComet(2448170.5, orbit, ref c, true);
             Assert.Less(Sep(c.alphaJ2000, c.deltaJ2000, 158.558965 / 15.0, 19.158496), 1.0);
+            // The light time moves the comet back, not the observer's clock.
+            Assert.AreEqual(new CoordsTime().HourAngle(2448170.5, c.alpha), c.hourangle, 1e-6);
+        }
+
+        [Test]
+        public void MoonParallaxIsAppliedOnce()
+        {
+            // Seen from the default site the Moon moves by its horizontal parallax times the
+            // sine of its zenith distance.
+            TPlanetData geo = null, topo = null;
+            new Ephemerids.Ephemerids().Moon(2448724.5, ref geo);
+            new Ephemerids.Ephemerids { Paralax = true }.Moon(2448724.5, ref topo);
+            double hp = Math.Asin(6378.14 / geo.distanceKm) * 180 / Math.PI * 60;
+            Assert.AreEqual(hp * Math.Sin((90 - geo.altitude) * Math.PI / 180), Sep(geo.alpha, geo.delta, topo.alpha, topo.delta), 1.0);
         }
 
         [Test]

@@ -54,5 +54,26 @@ namespace MisaLix.Tests
         {
             Assert.AreEqual(300, NorthPulse("GPUSB", "GPUSB DecPAssert"), 30);
         }
+
+        [Test]
+        public void GPUSBSecondPulseWaitsForTheFirst()
+        {
+            var devices = new Devices();
+            string id = "GPUSB", port = "";
+            GuiderInterface guider = null;
+            try
+            {
+                Assert.AreEqual(DevStatus.Ok, devices.GetGuider(ref id, ref port, ref guider));
+                File.Delete(log);
+                guider.PulseGuide(ePulseDir.North, 300);
+                guider.PulseGuide(ePulseDir.East, 100);
+                Thread.Sleep(800);
+                Assert.IsFalse(guider.IsGuiding);
+            }
+            finally { devices.Dispose(); }
+            string[] lines = File.ReadAllLines(log);
+            int i = Array.FindIndex(lines, l => l.EndsWith("GPUSB DecPAssert"));
+            Assert.AreEqual(300, long.Parse(lines[i + 1].Split(' ')[0]) - long.Parse(lines[i].Split(' ')[0]), 30);
+        }
     }
 }

@@ -10,6 +10,7 @@ using RENLALIO.Devices;
 using RENLALIO.Telescope;
 using RENLALIO.Telescope.Interfaces;
 using RENLALIO.ValsaRio;
+using RENLALIO.ValsaRio.Astro;
 using RENLALIO.ValsaRio.Projection;
 
 namespace MisaLix.Tests
@@ -194,6 +195,15 @@ namespace MisaLix.Tests
             Assert.AreEqual(ePulseDir.West | ePulseDir.North, pid.Autoguide(10 / 60.0, true, -1.0, true, 1.0));
             Assert.AreEqual((ePulseDir.West | ePulseDir.North, 50, 70), port.Pulses[3]);
             Assert.IsTrue((bool)typeof(PIDAutoguiding).GetField("backlashDC", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(pid));
+        }
+
+        [Test]
+        public void DriftAcrossZeroHoursIsSmall()
+        {
+            // The target just before 0 h, the star 100 px from it just past 0 h: 100", not -24 h.
+            double dX = 0, dY = 0, dAR = 0, dDC = 0;
+            Calc.CalcDeltaARDC(new RCST(), new EquatorialCoords(23.9999, 0), -100, 0, ref dX, ref dY, ref dAR, ref dDC);
+            Assert.AreEqual(100.0, dAR, 0.01);
         }
     }
 }

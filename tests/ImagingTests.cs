@@ -71,6 +71,32 @@ namespace MisaLix.Tests
         }
 
         [Test]
+        public void PeGraphOfShortAndFlatRecords()
+        {
+            // Two measures 0.3 s apart resample to one point.
+            Measures m = new Measures();
+            m.Add(1, 0, 0); m.Add(2, 0, 0.3);
+            int h = 100;
+            Assert.IsNotNull(m.DrawPE(100, ref h, 1));
+            // A flat R.A. record of more than 50 points has a trend angle of 0.
+            m = new Measures();
+            for (int i = 0; i < 60; i++) m.Add(0, 0.1 * i, i);
+            Assert.DoesNotThrow(() => m.DrawPE(100, ref h, 1));
+        }
+
+        [TestCase(true), TestCase(false)]
+        public void BayerToRGBStartsAtRowOne(bool withOffsets)
+        {
+            // A flat 4x4 mosaic: rows 1 and 2 become RGB, rows 0 and 3 stay 0.
+            FloatImage img = new FloatImage(4, 4, 1);
+            for (int i = 0; i < 16; i++) img.Data[i] = 0.5f;
+            if (withOffsets) img.BayerToRGB(0, 0); else img.BayerToRGB();
+            Assert.AreEqual(0f, img.Data[1], "row 0");
+            Assert.AreEqual(0.5f, img.Data[4 * 3], 1e-6, "row 1, first sample");
+            Assert.AreEqual(0.5f, img.Data[3 * 4 * 3 - 1], 1e-6, "row 2, last sample");
+        }
+
+        [Test]
         public void CorrelationFollowsStar()
         {
             ImgComparer cmp = new ImgComparer();

@@ -264,6 +264,28 @@ namespace MisaLix.Tests
         }
 
         [Test]
+        public void GeminiGuidePulseOverHttpReachesTheMount()
+        {
+            string cfg = ExeDir + "\\Gemini.cfg";
+            File.WriteAllText(cfg, "[Settings]\nPort=ethernet\nIP=127.0.0.1:" + geminiPort + "\nSetSiteOnStartUp=False\nSetTimeOnStartUp=False\n");
+            try
+            {
+                Scope s = Connect(eDriverType.Gemini, "ethernet");
+                s.PulseGuide(ePulseDir.North, 300);
+                string line = null;
+                for (int n = 0; n < 30 && line == null; n++, Thread.Sleep(100))
+                    line = File.ReadAllLines(log).FirstOrDefault(l => l.Contains(" gemini-http N "));
+                s.Disconnect();
+                Assert.IsNotNull(line, "no pulse logged");
+                Assert.That(int.Parse(line.Split(' ')[3]), Is.InRange(280, 450));
+            }
+            finally
+            {
+                File.Delete(cfg);
+            }
+        }
+
+        [Test]
         public void StarBookGoToSlewsTheMount()
         {
             using (RegistryKey k = Registry.LocalMachine.CreateSubKey("Software\\StarBook.NET"))

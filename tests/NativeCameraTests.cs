@@ -42,5 +42,23 @@ namespace MisaLix.Tests
             CollectionAssert.DoesNotContain(guides, "Guide ra=0 dec=100");
             Assert.AreEqual("Guide ra=0 dec=0", guides.Last());
         }
+
+        /// <summary>
+        /// LastStartTime gives the exposure's start, and an abort ends StartExposure, which
+        /// otherwise polls the library for an image forever.
+        /// </summary>
+        [Test]
+        public void AtikAbortEndsExposure()
+        {
+            var cam = new Atik();
+            cam.Connect();
+            var t = new Thread(() => cam.StartExposure(1000, true)) { IsBackground = true };
+            t.Start();
+            Thread.Sleep(300);
+            Assert.Greater((DateTime.Now - cam.LastStartTime).TotalMilliseconds, 200);
+            cam.AbortExposure();
+            Assert.IsTrue(t.Join(3000), "StartExposure still waiting");
+            cam.Disconnect();
+        }
     }
 }

@@ -106,6 +106,22 @@ namespace MisaLix.Tests
         }
 
         [Test]
+        public void RouteWithAnEmptyObjectCommentSurvivesExportAndImport()
+        {
+            Assert.AreEqual(eStatusDB.Success, db.addRoute("Vuelta", "yo", ""));
+            db.addObjectToRoute("Vuelta", "HR5054", "");
+            db.addObjectToRoute("Vuelta", "HR7417", "amarilla");
+            string file = Path.Combine(dir, "vuelta.exr");
+            var dlg = new loadRoutes(ref db);
+            DataDialogsTests.Call(dlg, "exportRouteTo", "Vuelta", file);
+            db.delRoute("Vuelta");
+            DataDialogsTests.Call(dlg, "importRouteFrom", file, "");
+            IList objects = new ArrayList();
+            db.getObjectListFromRoute("Vuelta", ref objects);
+            CollectionAssert.AreEquivalent(new[] { "HR5054", "HR7417" }, objects);
+        }
+
+        [Test]
         public void EachAlignmentZoneShowsItsChart()
         {
             var zones = new[] { eStarRegion.East, eStarRegion.West, eStarRegion.Meridian, eStarRegion.Pole, eStarRegion.None };
@@ -128,6 +144,16 @@ namespace MisaLix.Tests
             var panel = new UCProjection { SkyChart = new Projection { Observatory = site, Database = db } };
             panel.LoadData(new DateTime(1987, 4, 10, 19, 21, 0, DateTimeKind.Utc));
             Assert.AreEqual("09h34m", DataDialogsTests.Field<System.Windows.Forms.Label>(panel, "lHS").Text);
+        }
+
+        [Test]
+        public void AFutureChartDateSurvivesTheClockTick()
+        {
+            var panel = new UCProjection { SkyChart = new Projection { Observatory = new ObservatoryLocation(), Database = db } };
+            DateTime later = DateTime.UtcNow.AddDays(3);
+            panel.LoadData(later);
+            DataDialogsTests.Call(panel, "timer1_Tick", null, EventArgs.Empty);
+            Assert.AreEqual(later, panel.dateChart);
         }
 
         // An object added to a plan by its common name shows its plan comment when the GoTo tab,

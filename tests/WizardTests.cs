@@ -86,5 +86,18 @@ namespace MisaLix.Tests
             Assert.AreEqual(DialogResult.Cancel, wizard.DialogResult);
             Assert.AreEqual(before, new object[] { options.Language, options.ScopeDriver, options.GuideMode, options.ScopeAutoConnect });
         }
+
+        [Test]
+        public void ClosingWithoutFinishingPutsBackTheOptions()
+        {
+            var options = new ProgramOptions(ref db);
+            object[] before = { options.Language, options.ScopeDriver, options.GuideMode };
+            EQAZenrilioTelescopeRelated telescope;
+            var wizard = OpenAtTelescopePage(options, out telescope);
+            telescope.comboControler.SelectedIndex = 2;
+            telescope.comboGuideType.SelectedItem = "GPINT-PT";
+            wizard.Close();   // the title bar's close box
+            Assert.AreEqual(before, new object[] { options.Language, options.ScopeDriver, options.GuideMode });
+        }
     }
 }
