@@ -92,6 +92,7 @@ namespace RENLALIO.Camera.Drivers
         int width;
 
         ePulseDir pulsedirection;
+        private readonly object pulseLock = new object();
 
         #endregion
 
@@ -546,9 +547,9 @@ namespace RENLALIO.Camera.Drivers
                 int success = openUSB(camid);
                 if (success == 1)
                 {
-                    // Clears the staged 16-bit choice. StartExposure switches the buffer mode
-                    // before the next exposure whenever this differs from ReadOut16.
-                    selectedReadOut16 = false;
+                    // The staged choice matches the current mode. StartExposure switches the buffer
+                    // mode before the next exposure whenever this differs from ReadOut16.
+                    selectedReadOut16 = ReadOut16;
                     // Buffer mode 0 pairs with getbufptr16/ReadBuffer16 and mode 2 with
                     // getbufptr/ReadBuffer8. These must stay in step with ReadOut16 or the reader
                     // walks the wrong buffer.
@@ -671,7 +672,10 @@ namespace RENLALIO.Camera.Drivers
                 ProgramCamera((int)Duration, width - subframeRegion.X - subframeRegion.Width, height - subframeRegion.Y - subframeRegion.Height, subframeRegion.Width, subframeRegion.Height, g, g, g, g);
             }
             else
+            {
+                subframeRegion = new Rectangle(0, 0, width, height);
                 ProgramCamera((int)Duration, 0, 0, width, height, g, g, g, g);
+            }
 
 
 
@@ -821,6 +825,7 @@ namespace RENLALIO.Camera.Drivers
         /// </summary>
         private void PulseThread(object args)
         {
+            lock (pulseLock)
             if (isConnected)
             {
                 DateTime start = DateTime.Now;
