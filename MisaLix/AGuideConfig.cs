@@ -1109,8 +1109,8 @@ namespace MisaLix
 				TDZAR.Value = Math.Min(TDZAR.Maximum, Math.Max (TDZAR.Minimum, (decimal) configoptions.GuideARL));
 				TDZDCPlus.Value = Math.Min(TDZDCPlus.Maximum, Math.Max (TDZDCPlus.Minimum, (decimal) configoptions.GuideDCLPlus));
 				TDZDCMinus.Value = Math.Min(TDZDCMinus.Maximum, Math.Max (TDZDCMinus.Minimum, (decimal) configoptions.GuideDCLMinus));
-				TVecCount.Value = Math.Min(TVecCount.Maximum, Math.Max (TVecCount.Minimum, (decimal) configoptions.GuideARVEPCount));
-				TDecBacklash.Value = Math.Min (TDecBacklash.Maximum, Math.Max (TDecBacklash.Minimum, (decimal) configoptions.GuideBacklashDCValue));
+				TVecCount.Value = Math.Min(TVecCount.Maximum, Math.Max (TVecCount.Minimum, configoptions.GuideARVEPCount));
+				TDecBacklash.Value = Math.Min (TDecBacklash.Maximum, Math.Max (TDecBacklash.Minimum, configoptions.GuideBacklashDCValue));
 
 				chkDecMarginPlus.Checked = configoptions.GuideDCPAxis;
 				chkDecMarginMinus.Checked = configoptions.GuideDCMAxis;
@@ -1122,12 +1122,12 @@ namespace MisaLix
 				if(configoptions.GuideCalibPulseDec<500)configoptions.GuideCalibPulseDec = 500;
 				TPulseTRA.Value = (decimal) configoptions.GuideCalibPulseRA;
 				TPulseTDec.Value = (decimal) configoptions.GuideCalibPulseDec;
-				TRACalibCicles.Value = Math.Min(TRACalibCicles.Maximum, Math.Max(TRACalibCicles.Minimum,(decimal) configoptions.GuideRACalibCicles));
-				TDecCalibCicles.Value = Math.Min(TDecCalibCicles.Maximum, Math.Max(TDecCalibCicles.Minimum, (decimal) configoptions.GuideDecCalibCicles));
+				TRACalibCicles.Value = Math.Min(TRACalibCicles.Maximum, Math.Max(TRACalibCicles.Minimum, configoptions.GuideRACalibCicles));
+				TDecCalibCicles.Value = Math.Min(TDecCalibCicles.Maximum, Math.Max(TDecCalibCicles.Minimum, configoptions.GuideDecCalibCicles));
 				chkDecBacklash.Checked = configoptions.GuideCalibBacklash;
 				chkDualAxisCalib.Checked = configoptions.GuideDualAxis;
 				// The track bar accepts only 0..20.
-				TDecResist.Value = (int) configoptions.GuideDecResist;
+				TDecResist.Value = configoptions.GuideDecResist;
 
 				this.cReadOutMode.Items.Add (SelectedLanguage.getString("_cfgGd_RdActual"));
 				this.cReadOutMode.Items.Add (SelectedLanguage.getString("_cfgGd_RdMean"));
@@ -1292,11 +1292,11 @@ namespace MisaLix
 		}
 		private void TDecResist_ValueChanged(object sender, System.EventArgs e)
 		{
-			configoptions.GuideDecResist = (int) TDecResist.Value;
+			configoptions.GuideDecResist = TDecResist.Value;
 		}
 		private void TDecResist_MouseUp(object sender, System.Windows.Forms.MouseEventArgs e)
 		{
-			configoptions.GuideDecResist = (int) TDecResist.Value;
+			configoptions.GuideDecResist = TDecResist.Value;
 		}
 		#region botones inferiores
 		private void cmdCancel_Click(object sender, System.EventArgs e)

@@ -94,7 +94,7 @@ namespace MisaLix
             if (a == null)
             {
                 a = new userObjects(ref database);
-                a.Owner = (Form)this;
+                a.Owner = this;
             }
             a.Show();
         }
@@ -114,7 +114,7 @@ namespace MisaLix
                 a.SetUILanguage();
                 a.Database = database;
                 a.UserTargetChanged += TargetTaked;
-                a.Owner = (Form)this;
+                a.Owner = this;
             }
             a.Show();
         }
@@ -503,11 +503,11 @@ namespace MisaLix
                     // separate guider, then the simulated camera. If none is available the command
                     // is ignored.
                     if (scope.IsConnected)
-                        guider = (Interfaces.GuiderInterface)scope;
+                        guider = scope;
                     else if (this.guider != null && this.guider.IsConnected)
                         guider = this.guider;
                     else if (guidercam != null && guidercam.Description == "Sim")
-                        guider = (Interfaces.GuiderInterface)guidercam;
+                        guider = guidercam;
                     else return;
                     // Rate 0 to 3 is the pad's list: Guide, Center, Move and Slew. Any other value
                     // is ignored.
@@ -638,7 +638,7 @@ namespace MisaLix
             // The simulated camera always receives the move as well, so its image follows the pad.
             if (guidercam.Description == "Sim")
             {
-                driver = (Interfaces.GuiderInterface)guidercam;
+                driver = guidercam;
 
                 if (direction != Interfaces.ePulseDir.Stop && direction != Interfaces.ePulseDir.None)
                     driver.Move(direction);
@@ -681,7 +681,7 @@ namespace MisaLix
         {
             if (guidercam.IsConnected)
             {
-                guidercam.ExposureTime = (double)ucImageControl.ExposureTime;
+                guidercam.ExposureTime = ucImageControl.ExposureTime;
 
                 guidercam.ApplyMasterDark = ucImageControl.ApplyMDark;
 

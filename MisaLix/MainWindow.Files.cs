@@ -791,7 +791,7 @@ namespace MisaLix
             {
                 //Comprobar que no se intenta seleccionar la camara actual
                 if (this.guidercam != null && 
-                    (string)((object[])this.guidercam.CamInfo)[1] == (string)this.caminfo[1])
+                    (string)this.guidercam.CamInfo[1] == (string)this.caminfo[1])
                     return;
                 //Desconectar la anterior camara
                 if (this.guidercam != null)
@@ -839,7 +839,7 @@ namespace MisaLix
 						this.ucImageControl.ExposureTime = 1000;
                     this.guidercam.ImgReadyEvent += 
                         new RENLALIO.Camera.Camera.ImageReadyEvent(this.ImageReady);
-                    this.guidercam.StartExposure((double)this.ucImageControl.ExposureTime, true);
+                    this.guidercam.StartExposure(this.ucImageControl.ExposureTime, true);
 					//Present en la memoria del guiding data
                     if (this.guidercam.CanPulseGuide)
 					{
@@ -988,7 +988,7 @@ namespace MisaLix
             double deltax = 0.0;
             double deltay = 0.0;
          
-            RENLALIO.ValsaRio.Calc.CalcPixelXYFactor((double)this.options.ScopeFocalLenght,
+            RENLALIO.ValsaRio.Calc.CalcPixelXYFactor(this.options.ScopeFocalLenght,
                 PsizeX, PsizeY,
                 ref prjx, ref prjy,
                 ref deltax, ref deltay);

@@ -61,7 +61,7 @@ namespace MisaLix
                             this.nMasterDark = 9;
 
                             // The master Dark
-                            this.IMDarkStack.Divide((float)this.nMasterDark);
+                            this.IMDarkStack.Divide(this.nMasterDark);
 
                             // Put Master dark in camera
                             this.guidercam.MasterDark = this.IMDarkStack;
@@ -1022,7 +1022,7 @@ namespace MisaLix
                 // The latitude is shifted by the sensor width in degrees. Example: 640 px at 2
                 // arcsec per pixel adds 1280 / 3600 = 0.356 degrees. The converted Alt/Azmt from
                 // this shifted site then define the altitude axis on the screen.
-                cTmp.Observatory.ObsLatitude = options.observatoryLocation.ObsLatitude + ((double)(guidercam.Width) * ArcSecPerPixelX / 3600);
+                cTmp.Observatory.ObsLatitude = options.observatoryLocation.ObsLatitude + (guidercam.Width * ArcSecPerPixelX / 3600);
                 cTmp.Observatory.ObsLongitude = options.observatoryLocation.ObsLongitude;
                 cTmp.Observatory.ObsPressure = options.observatoryLocation.ObsPressure;
                 cTmp.Observatory.ObsTemperature = options.observatoryLocation.ObsTemperature;

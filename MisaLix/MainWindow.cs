@@ -895,7 +895,7 @@ namespace MisaLix
                             ImageFIT img2 = new ImageFIT();
                             img2.RightAscention = scope.Target.RightAscension;
                             img2.Declination = scope.Target.Declination;
-                            img2.FocalLenght = (double)options.ScopeFocalLenght;
+                            img2.FocalLenght = options.ScopeFocalLenght;
                             img2.BinningX = 1;
                             img2.BinningY = 1;
                             img2.PixelSizeX = options.CameraPixelSizeX;

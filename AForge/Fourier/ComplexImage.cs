@@ -460,7 +460,7 @@ namespace AForge.Fourier
 			  float sum = 0;
 			  // Statistics cover only the unpadded width x height cells, while Divide and
 			  // Substract act on the full padded array.
-			  float N = (float)height * (float)width;
+			  float N = height * (float)width;
 			  for (int row = 0; row < height; row++)
 			  {
 					for (int col = 0; col < width; col++)

@@ -46,7 +46,7 @@ namespace MelriTo.dialogs
                 if (_prop.Binary)
                 {
                     CheckBox chk = new CheckBox();
-                    chk.Font = new System.Drawing.Font("Microsoft Sans Serif", 11.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+                    chk.Font = new System.Drawing.Font("Microsoft Sans Serif", 11.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, 0);
                     chk.AutoSize = true;
                     chk.Location = new System.Drawing.Point(5, y);
                     chk.Size = new System.Drawing.Size(98, 21);
@@ -60,7 +60,7 @@ namespace MelriTo.dialogs
                 {
                     var lbl = new Label();
                     lbl.AutoSize = true;
-                    lbl.Font = new System.Drawing.Font("Microsoft Sans Serif", 11.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+                    lbl.Font = new System.Drawing.Font("Microsoft Sans Serif", 11.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, 0);
                     lbl.Location = new System.Drawing.Point(5, y);
                     lbl.Margin = new System.Windows.Forms.Padding(4, 0, 4, 0);
                     lbl.Size = new System.Drawing.Size(59, 24);
@@ -138,7 +138,7 @@ namespace MelriTo.dialogs
             var _cc = ((propInfo)(((TrackBar)sender).Tag)).controlProperty;
             var _trkb = ((propInfo)(((TrackBar)sender).Tag)).controlTrack;
             var _nud = ((propInfo)(((TrackBar)sender).Tag)).controlNum;
-            double _val = Math.Min((double)_trkb.Maximum, Math.Max((double)_trkb.Value, (double)_trkb.Minimum));
+            double _val = Math.Min(_trkb.Maximum, Math.Max(_trkb.Value, (double)_trkb.Minimum));
             // Undoes the ×100 scaling of fractional settings, e.g. track position 250 becomes 2.5.
             _val /= _cc.Fractionary ? 100.0 : 1.0;
             if (configEvent != null)

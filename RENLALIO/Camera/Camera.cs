@@ -517,7 +517,7 @@ namespace RENLALIO.Camera
 				    break;
                 case eCameraAccessType.iNova:
                     // iNovaPL lists its camera as device 0; iNovaGAC numbers its devices from 1.
-                    cam = (idDevice == 0) ? (CameraInterface)new iNovaPL() : new iNovaGAC();
+                    cam = (idDevice == 0) ? new iNovaPL() : new iNovaGAC();
                     // The test is > 0, so device 0 uses the parameterless Connect.
                     if (idDevice > 0)
                         cam.Connect(idDevice);
@@ -709,9 +709,9 @@ namespace RENLALIO.Camera
 		public double GetRemaindingTime()
 		{
 			var timeexposure = DateTime.Now.Subtract(exposureInitT);
-			var ret = (double)exposureTime - timeexposure.TotalMilliseconds;
+			var ret = exposureTime - timeexposure.TotalMilliseconds;
 			if (ret > 0) 
-				ret = (ret * 100) / (double)exposureTime;
+				ret = (ret * 100) / exposureTime;
 			else ret = 0;
 			return ret;
 		}
@@ -968,7 +968,7 @@ namespace RENLALIO.Camera
 											if (stackmode == eCameraStackMode.StackMean)
 											{
 												//realizamos la media
-												imgstack.Divide((float)num);
+												imgstack.Divide(num);
 												//cpiamos en imgfinal
 											}
 											if ((img == null) || (img.Width != imgCam.Width) || (img.Height != imgCam.Height) || (img.ColorPlanes != imgCam.ColorPlanes))

@@ -867,7 +867,7 @@ namespace RENLALIO
                 int       D_y = DateTime.Now.Year;
                 int       D_m = DateTime.Now.Month;
                 int       D_d = DateTime.Now.Day;
-                rize.HourFromST(D_d, D_m, (int) D_y, C_lat);
+                rize.HourFromST(D_d, D_m, D_y, C_lat);
                 double    Rise = 0;
                 double    Culmination = 0;
                 double    Set = 0;
@@ -876,11 +876,11 @@ namespace RENLALIO
                 // RiseCulminationSet, so it shows the sky at culmination, not at the present
                 // moment.
                 double    Hour_UTC = Culmination;
-                double    JDSky = rize.JulianDay(D_d, D_m, (int) D_y, Hour_UTC);
+                double    JDSky = rize.JulianDay(D_d, D_m, D_y, Hour_UTC);
 
                 // Width and height both come from objectImage.Height, so the bitmap is always
                 // square. At the designer size of 278x258 it is 258x258.
-                Bitmap    bmp = this.SkyChart.getGraph(JDSky, (int)this.objectImage.Height, (int)this.objectImage.Height, this.zoom);
+                Bitmap    bmp = this.SkyChart.getGraph(JDSky, this.objectImage.Height, this.objectImage.Height, this.zoom);
 
                 // PictureBox does not dispose an image it is replacing, so the old bitmap is
                 // released here before the new one is assigned.

@@ -188,7 +188,7 @@ namespace RENLALIO.Controls
 			switch (curvetype)
 			{
 				case graphType.realtime:
-					xfactor=(float)XFactor.Value;
+					xfactor=XFactor.Value;
 					if (xfactor<3)
 					{
 						// Slider 1 gives 0.5, 2 gives 1, 3 gives 2, and from there Value-1.
@@ -199,7 +199,7 @@ namespace RENLALIO.Controls
 						xfactor=xfactor-1;
 					}
 
-					yfactor=(float)YFactor.Value;
+					yfactor=YFactor.Value;
 					if(yfactor<4)
 					{
 						// Slider 1 gives 1/3, 2 gives 1/2, 3 gives 1, 4 gives 2, and 20 gives 18.
@@ -228,25 +228,25 @@ namespace RENLALIO.Controls
 
 				case graphType.curve:
 					xfactor=(XFactor.Value==1)?0.5f:XFactor.Value-1;
-					yfactor=(float)YFactor.Value;
+					yfactor=YFactor.Value;
 					graph=Graph(this.mediciones,ref xfactor,ref yfactor,false,true);
 					break;
 
 				case graphType.FFT:
 					xfactor=1f;
-					yfactor=(float)YFactor.Value;
+					yfactor=YFactor.Value;
 					graph=Graph(mediciones,ref xfactor,ref yfactor,true,true);
 					break;
 
 				case graphType.statediff:
 					xfactor=(XFactor.Value==1)?0.5f:XFactor.Value-1;
-					yfactor=(float)YFactor.Value;
+					yfactor=YFactor.Value;
 					graph=GetStateDiffGraph(ref xfactor,ref yfactor);
 					break;
 				
 				case graphType.infercurve:
 					xfactor=(XFactor.Value==1)?0.5f:XFactor.Value-1;
-					yfactor=(float)YFactor.Value;
+					yfactor=YFactor.Value;
 					graph=GetInferCurveGraph(ref xfactor,ref yfactor);
 					break;
 			}
@@ -291,7 +291,7 @@ namespace RENLALIO.Controls
 
 		private void CalcPixelXYFactor()
 		{
-			Calc.CalcPixelXYFactor((double)scopeFocalLenght,cameraPixelSizeX,cameraPixelSizeY,ref PixelXPerArcMin,ref PixelYPerArcMin,ref ArcSecPerPixelX,ref ArcSecPerPixelY);
+			Calc.CalcPixelXYFactor(scopeFocalLenght,cameraPixelSizeX,cameraPixelSizeY,ref PixelXPerArcMin,ref PixelYPerArcMin,ref ArcSecPerPixelX,ref ArcSecPerPixelY);
 		}
 
 		private void DecimalSep(ref string str)

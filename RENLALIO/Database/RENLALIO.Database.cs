@@ -277,7 +277,7 @@ namespace RENLALIO.Database
 					items = items + 1;
 					if (rgoi["nombreObjeto"] != DBNull.Value)
 					{
-						name =  ((string)rgoi.GetString(0)).TrimEnd();		
+						name = rgoi.GetString(0).TrimEnd();		
 					}
 					else
 					{
@@ -285,7 +285,7 @@ namespace RENLALIO.Database
 					}
 					if (rgoi["nombreComunObjeto"] != DBNull.Value)
 					{
-						commonName =  ((string)rgoi.GetString(1)).TrimEnd();		
+						commonName = rgoi.GetString(1).TrimEnd();		
 					}
 					else
 					{
@@ -305,11 +305,11 @@ namespace RENLALIO.Database
 					}
 					if (rgoi["tamanoAparenteX"] != DBNull.Value)
 					{
-						sizeX = (int) rgoi.GetInt32(5);
+						sizeX = rgoi.GetInt32(5);
 					}
 					if (rgoi["tamanoAparenteY"] != DBNull.Value)
 					{
-						sizeY = (int) rgoi.GetInt32(6);
+						sizeY = rgoi.GetInt32(6);
 					}
 					if (rgoi["distanciaTierra"] != DBNull.Value)
 					{
@@ -317,11 +317,11 @@ namespace RENLALIO.Database
 					}
 					if (rgoi["nVisitas"] != DBNull.Value)
 					{
-						nVisit = (int) rgoi.GetInt32(8);
+						nVisit = rgoi.GetInt32(8);
 					}
 					if (rgoi["informacionAdicional"] != DBNull.Value)
 					{
-						aditionalInfo =  (string) rgoi.GetString(9);
+						aditionalInfo = rgoi.GetString(9);
 					}
 					else
 					{
@@ -329,7 +329,7 @@ namespace RENLALIO.Database
 					}
 					if(rgoi["nombreConstelacion"]!=DBNull.Value)
 					{
-						constellation=((string) rgoi["nombreConstelacion"].ToString()).TrimEnd();
+						constellation=rgoi["nombreConstelacion"].ToString().TrimEnd();
 					}
 					else
 					{
@@ -351,7 +351,7 @@ namespace RENLALIO.Database
 					{
 						if(rgoi1["Magnitud"] != DBNull.Value)
 						{
-							magnitude[0] = (double) rgoi1.GetDouble(0);
+							magnitude[0] = rgoi1.GetDouble(0);
 						}
 					}
 					cgoi1.Dispose();
@@ -366,7 +366,7 @@ namespace RENLALIO.Database
 					{
 						if(rgoi2["nombreTipo"] != DBNull.Value)
 						{
-							objectType = ((string) rgoi2.GetString(0)).TrimEnd();
+							objectType = rgoi2.GetString(0).TrimEnd();
 						}
 					}
 					cgoi2.Dispose();
@@ -495,7 +495,7 @@ namespace RENLALIO.Database
 					items = items + 1;
 					if (rgoi["nombreObjeto"] != DBNull.Value)
 					{
-						name =  ((string)rgoi.GetString(0)).TrimEnd();
+						name = rgoi.GetString(0).TrimEnd();
 					}
 				}
 				cgoi.Dispose();
@@ -521,12 +521,12 @@ namespace RENLALIO.Database
                         {
                             if (rgoi2["nombreComunObjeto"] != DBNull.Value)
                             {
-                                name = ((string)rgoi2.GetString(0)).TrimEnd();
+                                name = rgoi2.GetString(0).TrimEnd();
                             }
                         }
                         else if (rgoi2["nombreObjeto"] != DBNull.Value)
                         {
-                            name = ((string)rgoi2.GetString(0)).TrimEnd();
+                            name = rgoi2.GetString(0).TrimEnd();
                         }
 					}
 					cgoi2.Dispose();
@@ -562,7 +562,7 @@ namespace RENLALIO.Database
 					items = items + 1;
 					if (rgoi["nombreObjeto"] != DBNull.Value)
 					{
-						returnList.Add (((string) rgoi.GetString(0)).TrimEnd());
+						returnList.Add (rgoi.GetString(0).TrimEnd());
 					}
 					Console.WriteLine("leyendo datos...");
 				}
@@ -579,7 +579,7 @@ namespace RENLALIO.Database
 						items = items + 1;
 						if (rgoi2["nombreComunObjeto"] != DBNull.Value)
 						{
-							returnList.Add (((string) rgoi2.GetString(0)).TrimEnd());
+							returnList.Add (rgoi2.GetString(0).TrimEnd());
 						}
 						Console.WriteLine("leyendo datos...");
 					}
@@ -617,7 +617,7 @@ namespace RENLALIO.Database
 					items = items + 1;
 					if (rgoi["nombreConstelacion"] != DBNull.Value)
 					{
-						returnList.Add (((string) rgoi.GetString(0)).TrimEnd());
+						returnList.Add (rgoi.GetString(0).TrimEnd());
 					}
 				}
 				cgoi.Dispose();
@@ -666,7 +666,7 @@ namespace RENLALIO.Database
 					items = items + 1;
 					if (rgoi["nombreCatalogo"] != DBNull.Value)
 					{
-					     returnList.Add (((string) rgoi.GetString(0)).TrimEnd());
+					     returnList.Add (rgoi.GetString(0).TrimEnd());
 					}
 				}
 				cgo.Dispose();
@@ -697,7 +697,7 @@ namespace RENLALIO.Database
 					items = items + 1;
 					if (rgoi["nombreTipo"] != DBNull.Value)
 					{
-						returnList.Add (((string) rgoi.GetString(0)).TrimEnd());
+						returnList.Add (rgoi.GetString(0).TrimEnd());
 					}
 					Console.WriteLine("leyendo datos...");
 				}
@@ -788,7 +788,7 @@ namespace RENLALIO.Database
 					items = items + 1;
 					if (rgar["nombreRecorrido"] != DBNull.Value)
 					{
-						routes.Add (((string) rgar.GetString(0)).TrimEnd());
+						routes.Add (rgar.GetString(0).TrimEnd());
 					}
 				}
 				cgar.Dispose();
@@ -892,7 +892,7 @@ namespace RENLALIO.Database
 					items = items + 1;
 					if (rgor["nombreObjeto"] != DBNull.Value)
 					{
-						objectList.Add (((string) rgor.GetString(0)).TrimEnd());
+						objectList.Add (rgor.GetString(0).TrimEnd());
 					}
 				}
 				cgor.Dispose();
@@ -976,7 +976,7 @@ namespace RENLALIO.Database
 					items = items + 1;
 					if (rdor["informacionAdicional"] != DBNull.Value)
 					{
-						aditionalInfo = ((string) rdor.GetString(0)).TrimEnd();
+						aditionalInfo = rdor.GetString(0).TrimEnd();
 					}
 				}
 
@@ -1010,7 +1010,7 @@ namespace RENLALIO.Database
 					items = items + 1;
 					if (rdor["informacionAdicional"] != DBNull.Value)
 					{
-						aditionalInfo = ((string) rdor.GetString(0)).TrimEnd();
+						aditionalInfo = rdor.GetString(0).TrimEnd();
 					}
 				}
 
@@ -1045,7 +1045,7 @@ namespace RENLALIO.Database
 					items = items + 1;
 					if (rdor["creador"] != DBNull.Value)
 					{
-						creatorName = ((string) rdor.GetString(0)).TrimEnd();
+						creatorName = rdor.GetString(0).TrimEnd();
 					}
 					if (rdor["fechaCreacion"]!= DBNull.Value)
 					{
@@ -1053,7 +1053,7 @@ namespace RENLALIO.Database
 					}
 					if (rdor["informacionAdicional"] != DBNull.Value)
 					{
-						aditionalInfo = ((string) rdor.GetString(2)).TrimEnd();
+						aditionalInfo = rdor.GetString(2).TrimEnd();
 					}
 				}
 				cdor.Dispose();
@@ -1154,7 +1154,7 @@ namespace RENLALIO.Database
 					star.DateAR = ar;
 					star.DateDC = dc;
 
-					star.Magnitud = (double)rgo.GetDouble(5);
+					star.Magnitud = rgo.GetDouble(5);
 					star.Tipo = rgo.GetString(6);
 					           
 					Stars.Add(star);
@@ -1210,7 +1210,7 @@ namespace RENLALIO.Database
 					star.DateAR = ar;
 					star.DateDC = dc;
 
-					star.Magnitud = (double)rgo.GetDouble(5);
+					star.Magnitud = rgo.GetDouble(5);
 					star.Tipo = rgo.GetString(6);
 					           
 					Stars.Add(star);
@@ -1677,7 +1677,7 @@ namespace RENLALIO.Database
 					items = items + 1;
 					if (rgcl["nombreHardware"] != DBNull.Value)
 					{
-						returnList.Add(	((string) rgcl.GetString(0)).TrimEnd());
+						returnList.Add(rgcl.GetString(0).TrimEnd());
 					}
 				}
 				cgcl.Dispose();
@@ -1791,7 +1791,7 @@ namespace RENLALIO.Database
 					items = items + 1;
 					if (rgcl["nombreHardware"] != DBNull.Value)
 					{
-						returnList.Add(	((string) rgcl.GetString(0)).TrimEnd());
+						returnList.Add(rgcl.GetString(0).TrimEnd());
 					}
 				}
 				cgcl.Dispose();
@@ -1934,7 +1934,7 @@ namespace RENLALIO.Database
 					items = items + 1;
 					if (rgsl["nombreLugar"] != DBNull.Value)
 					{
-						returnList.Add(	((string) rgsl.GetString(0)).TrimEnd());
+						returnList.Add(rgsl.GetString(0).TrimEnd());
 					}
 				}
 				cgsl.Dispose();
@@ -2170,7 +2170,7 @@ namespace RENLALIO.Database
 					items = items + 1;
 					if (rgagd[columnName] != DBNull.Value)
 					{
-						returnList.Add(	((string) rgagd.GetString(0)).TrimEnd());
+						returnList.Add(rgagd.GetString(0).TrimEnd());
 					}
 				}
 				cgagd.Dispose();

@@ -768,7 +768,7 @@ namespace RENLALIO.Imaging
 
                     // The stored value is clamped to 0..1, but the statistics below use the
                     // unclamped val.
-                    deinterlaced.data[k] = (float)Math.Max(0, Math.Min(val, 1));
+                    deinterlaced.data[k] = Math.Max(0, Math.Min(val, 1));
 
                     val2 += val * val;
 
@@ -790,7 +790,7 @@ namespace RENLALIO.Imaging
 
         public void ReRange()
         {
-            for (int i = 0; i < count; i++) data[i] = (float)Math.Max(0, Math.Min(data[i], 1));
+            for (int i = 0; i < count; i++) data[i] = Math.Max(0, Math.Min(data[i], 1));
         }
 
         /// <summary>
@@ -820,7 +820,7 @@ namespace RENLALIO.Imaging
             if (location.Y < 0)
             {
                 // A negative Y moves the start down by -Y rows in the source bitmap.
-                p -= ((int)bitmapData.Stride * (int)location.Y);
+                p -= (bitmapData.Stride * location.Y);
                 location.Y = 0;
             }
             for (int iy = location.Y; iy < my; iy++)
@@ -869,7 +869,7 @@ namespace RENLALIO.Imaging
             int ws = 0;
             if (location.Y < 0)
             {
-                ws -= (int)img.Stride * (int)location.Y;
+                ws -= img.Stride * location.Y;
                 location.Y = 0;
             }
             int offset = 2;
@@ -992,7 +992,7 @@ namespace RENLALIO.Imaging
 
         public void Multiply(float factor)
         {
-            for (int i = 0; i < count; i++) data[i] = (float)(data[i] * factor);
+            for (int i = 0; i < count; i++) data[i] = data[i] * factor;
         }
 
         public void Substract(float val)
@@ -1303,7 +1303,7 @@ namespace RENLALIO.Imaging
 
                         L.Sort();
                         // After sorting nine values, index 4 is the median.
-                        fd[ip1 + j + p] = (float)(L[4]);
+                        fd[ip1 + j + p] = L[4];
                     }
                 }
                 for (int p = 0; p < colorplanes; p++)

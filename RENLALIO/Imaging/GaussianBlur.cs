@@ -98,8 +98,8 @@ namespace RENLALIO.Imaging
 			{
 				Int32 power = -(Int32)(i * i);
 				Int32 value = (Int32) (maxv * Math.Exp( power / f ));
-				m_FilterVector[dim - i] = (Int32) value;
-				m_FilterVector[dim + i] = (Int32) value;
+				m_FilterVector[dim - i] = value;
+				m_FilterVector[dim + i] = value;
 				
 				m_Denominator += value * 2;
 			}
@@ -218,7 +218,7 @@ namespace RENLALIO.Imaging
 						for (L = 0, first = line_offset; L < end; first += src_step, L++)
 						{
 							sum += m_FilterVector[k];
-							sum1 += m_FilterVector[k++] * (float)src.Data[first];
+							sum1 += m_FilterVector[k++] * src.Data[first];
 						}
 
                         if (sum != 0) sum1 /= sum;
@@ -238,10 +238,10 @@ namespace RENLALIO.Imaging
 						for (Int32 L = (int)(x - radius); L <= (x + radius); L++, first += src_step, k++)
 						{
 							sum += m_FilterVector[k];
-							sumg += ((float)m_FilterVector[k]) * ((float)src.Data[first]);
+							sumg += m_FilterVector[k] * src.Data[first];
 						}
 
-						sumg /= (shift == 0) ? (float)m_Denominator : sum;
+						sumg /= (shift == 0) ? m_Denominator : sum;
 
 						dst.Data[doffset] = sumg;
 					}
@@ -258,13 +258,13 @@ namespace RENLALIO.Imaging
                         sum = 0;
                         sum1 = 0;
 
-						begin = (Int32)((Int32)x - (Int32)radius);
+						begin = (Int32)x - (Int32)radius;
 						if (begin < 0) begin = 0;
 						for (L = begin, first = (uint)L * src_step + line_offset; 
 											L < len; first += src_step, L++, k++)
 						{
 							sum += m_FilterVector[k];
-							sum1 += ((float)m_FilterVector[k]) * ((float)src.Data[first]);
+							sum1 += m_FilterVector[k] * src.Data[first];
 						}
 
                         if (sum != 0) sum1 /= sum;

@@ -639,8 +639,8 @@ namespace RENLALIO.Imaging
 				// GetInfo fills Min and Max for the CBLACK and CWHITE cards, which are scaled to
 				// 16-bit.
 				image.GetInfo();
-				header.Add(new FITheaderItem("CBLACK", System.Type.GetType("System.Double"), (double)(image.Min[0] * 65535.0), ""));
-				header.Add(new FITheaderItem("CWHITE", System.Type.GetType("System.Double"), (double)(image.Max[0] * 65535.0), ""));
+				header.Add(new FITheaderItem("CBLACK", System.Type.GetType("System.Double"), image.Min[0] * 65535.0, ""));
+				header.Add(new FITheaderItem("CWHITE", System.Type.GetType("System.Double"), image.Max[0] * 65535.0, ""));
 				header.Add(new FITheaderItem("DATAMIN", System.Type.GetType("System.Double"), 0.0, ""));
 				header.Add(new FITheaderItem("DATAMAX", System.Type.GetType("System.Double"), 65535.0, ""));
 			}

@@ -150,7 +150,7 @@ namespace RENLALIO.Imaging
                                 // difference. Example: 65535 maps to 1.0.
                                 for (int i = cPlane - 1; i >= 0; i--)
                                 {
-                                    image.Data[k] = (float)pTex[i] / (float)cMax;
+                                    image.Data[k] = pTex[i] / (float)cMax;
                                     k++;
                                 }
                                 pTex += cPlane;
@@ -175,7 +175,7 @@ namespace RENLALIO.Imaging
                             // path. Example: 128 maps to about 0.502.
                             for (int i = 0; i < cPlane; i++)
                             {
-                                image.Data[k] = (float)pTex[i] / (float)cMax;
+                                image.Data[k] = pTex[i] / (float)cMax;
                                 k++;
                             }
                             pTex += ccount / 8;

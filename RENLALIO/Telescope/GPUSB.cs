@@ -250,7 +250,7 @@ namespace RENLALIO.Telescope
             {
                 // Queued so the caller returns at once instead of blocking for the pulse
                 // durations.
-                ThreadPool.QueueUserWorkItem(new WaitCallback(PulseThread), (object)pulses);
+                ThreadPool.QueueUserWorkItem(new WaitCallback(PulseThread), pulses);
             }
         }
 
@@ -264,7 +264,7 @@ namespace RENLALIO.Telescope
             List<GuidePulse> pulses = new List<GuidePulse>();
             pulses.Add(new GuidePulse(direction, duration));
 
-            ThreadPool.QueueUserWorkItem(new WaitCallback(PulseThread), (object)pulses);
+            ThreadPool.QueueUserWorkItem(new WaitCallback(PulseThread), pulses);
         }
 
         public void ReleaseMove()

@@ -356,11 +356,11 @@ namespace RENLALIO.ValsaRio
                 // Sigma is gathered in blocks of scaleSigmaWidth samples, and only blocks with an
                 // odd index feed it. With width 9, num 9 to 17 is used, 18 to 26 skipped, 27 to 35
                 // used.
-                int MyWS = (int)(num / scaleSigmaWidth);
+                int MyWS = num / scaleSigmaWidth;
                 if (MyWS % 2 == 1)
                 {
 
-                    double ratioknumbWS = ((double)num / (double)scaleSigmaWidth);
+                    double ratioknumbWS = (num / (double)scaleSigmaWidth);
                     //Init the sigma term 
                     for (int r = 0; r < scale; r++)
                         for (int j = 0; j < series; j++) {
@@ -400,7 +400,7 @@ namespace RENLALIO.ValsaRio
                                 // inclusive. With 50 entries that is indices 10 to 40, 31 values;
                                 // with 1 to 4 entries, all of them.
                                 int qln = sLenght / 5;
-                                int qln4 = (int)(4.0 * ((double)sLenght / 5.0));
+                                int qln4 = (int)(4.0 * (sLenght / 5.0));
 
                                 dvalue = 0;
                                 for (int p = qln; p <= qln4; p++) {

@@ -595,7 +595,7 @@ namespace RENLALIO.ValsaRio
                     else
                     {
                         ry = baseline - ry * Yfactor;
-                        if (i0 > tp) g.DrawLine(pentline, (float)ptx, pry, (float)t, ry);
+                        if (i0 > tp) g.DrawLine(pentline, (float)ptx, pry, t, ry);
                         ptx = t;
                     }
                     pry = ry;

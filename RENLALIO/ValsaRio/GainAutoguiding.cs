@@ -136,7 +136,7 @@ namespace RENLALIO.ValsaRio
             this.ComputePulse(dT, GuideARAxis, deltaX, GuideDCAxis, deltaY, ref this.lastARPulse, ref this.lastDCPulse);
             // The record is signed, with West and South stored negative. dT is scaled by 60, as in
             // the debug text.
-            base.guidepulses.Add((double) ((this.lastARPulse.direction == ePulseDir.West) ? -this.lastARPulse.duration : this.lastARPulse.duration), (double) ((this.lastDCPulse.direction == ePulseDir.South) ? -this.lastDCPulse.duration : this.lastDCPulse.duration), dT * 60.0);
+            base.guidepulses.Add((this.lastARPulse.direction == ePulseDir.West) ? -this.lastARPulse.duration : this.lastARPulse.duration, (this.lastDCPulse.direction == ePulseDir.South) ? -this.lastDCPulse.duration : this.lastDCPulse.duration, dT * 60.0);
             if ((dir = this.lastARPulse.direction | this.lastDCPulse.direction) != ePulseDir.None)
             {
                 if (this.lastDCPulse.direction != ePulseDir.None)
@@ -280,7 +280,7 @@ namespace RENLALIO.ValsaRio
                 {
                     pulseRA.direction = (num > 0.0) ? ePulseDir.East : ePulseDir.West;
                     num = Math.Abs(num);
-                    pulseRA.duration = (int) Math.Round(Math.Min((double) base.options.GuideMaxPulseRA, num));
+                    pulseRA.duration = (int) Math.Round(Math.Min(base.options.GuideMaxPulseRA, num));
                     this.strDebug = this.strDebug + " : " + pulseRA.duration.ToString("F0") + ((pulseRA.direction == ePulseDir.East) ? "E" : "W");
                 }
             }
@@ -295,7 +295,7 @@ namespace RENLALIO.ValsaRio
             this.pls = new double[] { 100.0, 100.0 };
             this.pulseTAxis = new double[] { base.options.GuideCalibPulseRA, base.options.GuideCalibPulseDec };
             this.bk = base.options.GuideBacklashDCValue;
-            this.loopCount = new double[] { (double) base.options.GuideRACalibCicles, (double) base.options.GuideDecCalibCicles };
+            this.loopCount = new double[] { base.options.GuideRACalibCicles, base.options.GuideDecCalibCicles };
             this.currentLoop = new int[2];
             this.pulseAxisDir = new double[2][];
             // Direction codes per axis: for RA, 2 = East and 3 = West; for Dec, 0 = North and 1 =
@@ -751,7 +751,7 @@ namespace RENLALIO.ValsaRio
                     this.longTermRASamples++;
                     if (this.longTermRASamples > this.ltsamples)
                     {
-                        base.options.GuideARK = this.longTermAR / ((double) this.longTermRASamples);
+                        base.options.GuideARK = this.longTermAR / this.longTermRASamples;
                     }
                     if (this.allowUpdate)
                     {
@@ -783,7 +783,7 @@ namespace RENLALIO.ValsaRio
                     this.longTermDecSamples++;
                     if (this.longTermDecSamples > this.ltsamples)
                     {
-                        base.options.GuideDCK = this.longTermDec / ((double)this.longTermDecSamples);
+                        base.options.GuideDCK = this.longTermDec / this.longTermDecSamples;
                     }
                     if (this.allowUpdate)
                     {

@@ -197,8 +197,8 @@ namespace RENLALIO.ValsaRio
             // West and South are stored as negative durations, so UpdateStatistics gets the signed
             // pulse that caused the next measured shift. The time is scaled by 60, as in the debug
             // text.
-            guidepulses.Add((lastARPulse.direction == ePulseDir.West) ? -lastARPulse.duration : (double)lastARPulse.duration,
-                            (lastDCPulse.direction == ePulseDir.South) ? -lastDCPulse.duration : (double)lastDCPulse.duration,
+            guidepulses.Add((lastARPulse.direction == ePulseDir.West) ? -lastARPulse.duration : lastARPulse.duration,
+                            (lastDCPulse.direction == ePulseDir.South) ? -lastDCPulse.duration : lastDCPulse.duration,
                             dT * 60);
             dir = this.lastARPulse.direction | this.lastDCPulse.direction;
             if (dir != ePulseDir.None)
@@ -773,7 +773,7 @@ namespace RENLALIO.ValsaRio
                                         }
                                         if (d == AXIS_2 && !this.axisEnd[d])
                                         {
-                                            this.guider.PulseGuide(actdir, 0, (int)options.GuideBacklashDCValue + 1000);
+                                            this.guider.PulseGuide(actdir, 0, options.GuideBacklashDCValue + 1000);
                                         }
                                     }
                                 }

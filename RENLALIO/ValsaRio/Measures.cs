@@ -292,7 +292,7 @@ namespace RENLALIO.ValsaRio
         //
         public double GetLeastSquareLinearFitX(double t)
         {
-            double n = (double)dT.Count; 
+            double n = dT.Count; 
 
             // With no points, or with all T values equal, the denominator is zero. Then 0 is
             // returned and slopeX and interceptX keep their previous values.
@@ -314,7 +314,7 @@ namespace RENLALIO.ValsaRio
         //
         public double GetLeastSquareLinearFitY(double t)
         {
-            double n = (double)dT.Count;
+            double n = dT.Count;
 
             if (((n * SumTT) - (SumT * SumT)) == 0)
                 return 0;
@@ -571,7 +571,7 @@ namespace RENLALIO.ValsaRio
             // Calculates the width on lapse
             //
             if (!forcesize)
-            width = (int)((float)currenttime * Xfactor);
+            width = (int)(currenttime * Xfactor);
             //
             // No passes from 800 pixels
             //
@@ -605,7 +605,7 @@ namespace RENLALIO.ValsaRio
             }
             while(scale * Yfactor < 10);
             // paint a grid
-            for (int line = 0; ((float)line < (float)height / Yfactor); line += scale)
+            for (int line = 0; (line < height / Yfactor); line += scale)
             {
                 if (dash)
                 {
@@ -695,7 +695,7 @@ namespace RENLALIO.ValsaRio
             {
                 if (forcesize)
                 {
-                    int j = (int)currenttimeint - (int)((double)width / (double)Xfactor);
+                    int j = (int)currenttimeint - (int)(width / (double)Xfactor);
                     firstindex = 0;
                     while (firstindex < dT.Count && (int)Math.Round((double)T(firstindex)) < j ) firstindex++;
 
@@ -716,7 +716,7 @@ namespace RENLALIO.ValsaRio
                 }
                 i = firstValue;
                 int j = firstindex;
-                int k = (int)(time2scroll - time2scroll / 10 * 10);
+                int k = time2scroll - time2scroll / 10 * 10;
                 while (j < dX.Count)
                 {
                     int nn = (int)(Math.Round(T(j)) * Xfactor + firstValue - time2scroll);
@@ -735,7 +735,7 @@ namespace RENLALIO.ValsaRio
                             d += X(l);
                             m++;
                         }
-                        d /= (double)m;
+                        d /= m;
                         value = (float)d;
                     }
                     if (removextrend)
@@ -764,15 +764,15 @@ namespace RENLALIO.ValsaRio
                         }
                         else 
                         {
-                            value = (float)center - value * Yfactor;
-                            g.DrawLine(pen0, (float)prevtimex, prevValuex, (float)nn, value);
+                            value = center - value * Yfactor;
+                            g.DrawLine(pen0, (float)prevtimex, prevValuex, nn, value);
                             prevtimex = nn;
                         }
                     }
                     else
                     {
-                        value = (float)center - value * Yfactor;
-                        g.DrawLine(pen0, (float)prevtimex, prevValuex, (float)nn, value);
+                        value = center - value * Yfactor;
+                        g.DrawLine(pen0, (float)prevtimex, prevValuex, nn, value);
                         prevtimex = nn;
                     }
                     prevValuex = value;
@@ -791,7 +791,7 @@ namespace RENLALIO.ValsaRio
                             d += Y(l);
                             m++;
                         }
-                        d /= (double)m;
+                        d /= m;
                         value = (float)d;
                     }
                     if (removeytrend)
@@ -816,15 +816,15 @@ namespace RENLALIO.ValsaRio
                         }
                         else 
                         {
-                            value = (float)center - value * Yfactor;
-                            g.DrawLine(pen1, (float)prevtimey, prevValuey, (float)nn, value);
+                            value = center - value * Yfactor;
+                            g.DrawLine(pen1, (float)prevtimey, prevValuey, nn, value);
                             prevtimey = nn;
                         }
                     }
                     else 
                     {
-                        value = (float)center - value * Yfactor;
-                        g.DrawLine(pen1, (float)prevtimey, prevValuey, (float)nn, value);
+                        value = center - value * Yfactor;
+                        g.DrawLine(pen1, (float)prevtimey, prevValuey, nn, value);
                         prevtimey = nn;
                     }
                     prevValuey = value;
@@ -947,7 +947,7 @@ namespace RENLALIO.ValsaRio
             // after the Yfactor that DrawHist applies.
             float   ratio = height / (3 * maxvalue * Yfactor);
             // Samples per time unit. For example, 2 samples per second gives a freqperiod of 2.
-            float   freqperiod = (float)dT.Count / (float)T(dT.Count - 1);
+            float   freqperiod = dT.Count / (float)T(dT.Count - 1);
             if (maxfreq > 0)
             {
                 //
@@ -1156,7 +1156,7 @@ namespace RENLALIO.ValsaRio
                     value += X(l);
                     m++;
                 }
-                value /= (double)m;
+                value /= m;
                 dX[i] = value;
 
                 value = 0;
@@ -1168,7 +1168,7 @@ namespace RENLALIO.ValsaRio
                     value += Y(l);
                     m++;
                 }
-                value /= (double)m;
+                value /= m;
                 dY[i] = value;
             }
         }

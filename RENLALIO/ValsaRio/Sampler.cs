@@ -112,7 +112,7 @@ namespace RENLALIO.ValsaRio
 		/// <returns>Status of computation</returns>
 		private bool ComputeStatistics()
 		{
-			double n = (double)dT.Count;
+			double n = dT.Count;
 
 			// Make sure the model can be solved.
 			if ((n * SumTT) - (SumT * SumT) != 0)
@@ -294,8 +294,8 @@ namespace RENLALIO.ValsaRio
 		public double RSI()
 		{
 			// Averages
-			double avgP = (sumDPK == 0) ? 0 : (sumDP / (double)sumDPK);
-			double avgM = (sumDMK == 0) ? 0 : (sumDM / (double)sumDMK);
+			double avgP = (sumDPK == 0) ? 0 : (sumDP / sumDPK);
+			double avgM = (sumDMK == 0) ? 0 : (sumDM / sumDMK);
 			//  Relative strength
 			if (avgM == 0)
 			{

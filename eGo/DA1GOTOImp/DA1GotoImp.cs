@@ -869,7 +869,7 @@ namespace eGo.DA1GOTOImp
         public int getStatusMovement()
         {
             int microsTotal = this.microstepsAR + this.microstepsDEC;
-            int microsUsed = (int)Math.Abs(getSourceARMicrostep() - getActualARMicrostep()) + (int)Math.Abs(getSourceDECMicrostep() - getActualDECMicrostep());
+            int microsUsed = Math.Abs(getSourceARMicrostep() - getActualARMicrostep()) + Math.Abs(getSourceDECMicrostep() - getActualDECMicrostep());
 
             if (microsTotal == 0)
                 return 0;

@@ -54,7 +54,7 @@ namespace RENLALIO.Camera.Drivers
 
             // The constructor already talks to the driver, because DeviceList opens every attached
             // camera to read its name.
-            dsidrv = (AImager) new DSI();
+            dsidrv = new DSI();
             cameraList = DeviceList();
 
             strId = "DSI";
@@ -202,7 +202,7 @@ namespace RENLALIO.Camera.Drivers
         {
             get
             {
-                return (double)0;
+                return 0;
             }
         }
 
@@ -274,7 +274,7 @@ namespace RENLALIO.Camera.Drivers
         {
             get
             {
-                return (double)0;
+                return 0;
             }
         }
 
@@ -396,7 +396,7 @@ namespace RENLALIO.Camera.Drivers
         {
             get
             {
-                return (double)0;
+                return 0;
             }
 
             set

@@ -834,7 +834,7 @@ namespace RENLALIO.Camera.Drivers
                     ushort rawData = *imgptr2++;
                     float val = (float)Math.Max(0, Math.Min(1.0, rawData * scale));          // clip
                     img.Data[index] = val;
-                    sum[0] += (float)val;
+                    sum[0] += val;
                 }
             }
             img.Sum = sum;
@@ -913,7 +913,7 @@ namespace RENLALIO.Camera.Drivers
                         ushort rawData = *imgptr2++;
                         float val = (float)Math.Max(0, Math.Min(1.0, rawData * scale));          // clip
                         img.Data[index] = val;
-                        sum[0] += (float)val;
+                        sum[0] += val;
                     }
                 }
                 img.Sum = sum;

@@ -848,7 +848,7 @@ namespace RENLALIO.Camera.Drivers
                     img.Dispose();
                 }
 
-                img = new FloatImage(width, height, (int)1);
+                img = new FloatImage(width, height, 1);
             }
 
             float divisor = 1.0f / 65535.0f;
@@ -895,7 +895,7 @@ namespace RENLALIO.Camera.Drivers
                 {
                     img.Dispose();
                 }
-                img = new FloatImage(width, height, (int)1);
+                img = new FloatImage(width, height, 1);
             }
 
             float divisor = 1.0f / 255.0f;

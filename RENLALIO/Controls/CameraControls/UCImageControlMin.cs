@@ -533,7 +533,7 @@ namespace RENLALIO.Controls.CameraControls
 			{
 				// Track range 0..65535 maps to 0 up to just under 1. The setter expects 0..1;
 				// values outside make the TrackBar throw ArgumentOutOfRangeException.
-				return (float)this.trkHistMin.Value / 65536f;
+				return this.trkHistMin.Value / 65536f;
 			}
 			set
 			{
@@ -544,7 +544,7 @@ namespace RENLALIO.Controls.CameraControls
 		{
 			get
 			{
-				return (float)this.trkHistMax.Value / 65536f;
+				return this.trkHistMax.Value / 65536f;
 			}
 			set
 			{
@@ -556,7 +556,7 @@ namespace RENLALIO.Controls.CameraControls
 			get
 			{
 				// 1000 on the track is gamma 1.0; range 0..5.
-				return (float)this.trkGamma.Value / 1000f;
+				return this.trkGamma.Value / 1000f;
 			}
 		}
 		public float Contrast
@@ -564,7 +564,7 @@ namespace RENLALIO.Controls.CameraControls
 			get
 			{
 				// Track -1000..1000 maps to -100..100.
-				return (float)this.trkContrast.Value / 10f;
+				return this.trkContrast.Value / 10f;
 			}
 		}
 		public float Blur
@@ -572,7 +572,7 @@ namespace RENLALIO.Controls.CameraControls
 			get
 			{
 				// Track 0..500 maps to 0..5; the tooltip shows the raw track value.
-				return (float)this.trkBlur.Value / 100f;
+				return this.trkBlur.Value / 100f;
 			}
 		}
 		public eCameraStackMode StackMode
@@ -699,7 +699,7 @@ namespace RENLALIO.Controls.CameraControls
 		}
 		private void trkGamma_Scroll(object sender, EventArgs e)
 		{
-			this.toolTip1.SetToolTip(this.trkGamma, ((float)this.trkGamma.Value / 1000f).ToString());
+			this.toolTip1.SetToolTip(this.trkGamma, (this.trkGamma.Value / 1000f).ToString());
 		}
 		private void trkGamma_MouseUp(object sender, MouseEventArgs e)
 		{
@@ -717,7 +717,7 @@ namespace RENLALIO.Controls.CameraControls
 		}
 		private void trkContrast_Scroll(object sender, EventArgs e)
 		{
-			this.toolTip1.SetToolTip(this.trkContrast, ((float)this.trkContrast.Value / 10f).ToString());
+			this.toolTip1.SetToolTip(this.trkContrast, (this.trkContrast.Value / 10f).ToString());
 		}
 		private void trkContrast_MouseUp(object sender, MouseEventArgs e)
 		{

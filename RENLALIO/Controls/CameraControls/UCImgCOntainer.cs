@@ -376,12 +376,12 @@ namespace RENLALIO.Controls.CameraControls
                     g.Dispose();
                     // For example, a 1280-pixel-wide frame in a 640-pixel-wide box gives zoomFact
                     // 2, so one display pixel covers two image pixels.
-                    zoomFact = (double)image.Width / (double)PicImg.Width;
+                    zoomFact = image.Width / (double)PicImg.Width;
                     zoomIFact = 1 / zoomFact;
 
                     Bitmap img = DrawReticle(high);
 
-                    PicImg.Image = (Image)img;
+                    PicImg.Image = img;
                 }
                 else
                 {
@@ -409,7 +409,7 @@ namespace RENLALIO.Controls.CameraControls
                     g.Dispose();
                     img.Dispose();
 
-                    PicImg.Image = (Image)low;
+                    PicImg.Image = low;
 
                 }
             }
@@ -532,7 +532,7 @@ namespace RENLALIO.Controls.CameraControls
                             // what was drawn.
                             xoff = Math.Min((Math.Abs(width - PicImg.Width)), hScrollBar1.Value);
                             yoff = Math.Min((Math.Abs(height - PicImg.Height)), vScrollBar1.Value);
-                            UserPickStar(this, (int)(e.X + xoff), (int)(e.Y + yoff));
+                            UserPickStar(this, e.X + xoff, e.Y + yoff);
                         }
                     }
                     catch
@@ -700,13 +700,13 @@ namespace RENLALIO.Controls.CameraControls
 
                 if (showmode == ShowMode.AutoStretchMode)
                 {
-                    drawArea.X = (int)Math.Min(drawArea.X, width - drawStartPoint.X);
-                    drawArea.Y = (int)Math.Min(drawArea.Y, height - drawStartPoint.Y);
+                    drawArea.X = Math.Min(drawArea.X, width - drawStartPoint.X);
+                    drawArea.Y = Math.Min(drawArea.Y, height - drawStartPoint.Y);
                 }
                 else
                 {
-                    drawArea.X = (int)Math.Min(drawArea.X, image.Width - drawStartPoint.X);
-                    drawArea.Y = (int)Math.Min(drawArea.Y, image.Height - drawStartPoint.Y);
+                    drawArea.X = Math.Min(drawArea.X, image.Width - drawStartPoint.X);
+                    drawArea.Y = Math.Min(drawArea.Y, image.Height - drawStartPoint.Y);
                 }
                 subframeRegion = new Rectangle(drawStartPoint.X, drawStartPoint.Y, drawArea.X, drawArea.Y);
                 // Setting subframe makes DrawReticle outline the region on later paints.
@@ -737,7 +737,7 @@ namespace RENLALIO.Controls.CameraControls
         /// </summary>
         public void CalcPixelXYFactor()
         {
-            Calc.CalcPixelXYFactor((double)scopeFocalLenght, cameraPixelSizeX, cameraPixelSizeY, 
+            Calc.CalcPixelXYFactor(scopeFocalLenght, cameraPixelSizeX, cameraPixelSizeY, 
                                     ref PixelXPerArcMin, ref PixelYPerArcMin, 
                                     ref ArcSecPerPixelX, ref ArcSecPerPixelY);
 
@@ -769,8 +769,8 @@ namespace RENLALIO.Controls.CameraControls
 
             // Maps image-pixel positions (targets, correction points) onto the bitmap being drawn.
             // The ratio is 1 for a full-size bitmap and about 1/zoomFact for the fitted one.
-            float ratioX = (float)img.Width / (float)(width);
-            float ratioY = (float)img.Height / (float)(height);
+            float ratioX = img.Width / (float)(width);
+            float ratioY = img.Height / (float)(height);
             Bitmap ret = null;
             ret = (Bitmap)img.Clone();
 
@@ -781,7 +781,7 @@ namespace RENLALIO.Controls.CameraControls
 
             // The direction buttons sit on a circle of 40% of the smaller box side, rotated by the
             // camera angle around the box centre.
-            double circRad = Math.Min((double)PicImg.Width, (double)PicImg.Height) * 0.4;
+            double circRad = Math.Min(PicImg.Width, (double)PicImg.Height) * 0.4;
             prjCmd.CameraAngle = camAngle ;
             prjCmd.ScreenXMid = (double)PicImg.Width / 2;
             prjCmd.ScreenYMid = (double)PicImg.Height / 2;
@@ -975,8 +975,8 @@ namespace RENLALIO.Controls.CameraControls
                 g = Graphics.FromImage(zoomed);
                 Rectangle dst = new Rectangle(0, 0, PicImg.Width, PicImg.Height);
 
-                int w = (int)(((float)PicImg.Width / (float)zoom) * zoomFact);
-                int h = (int)(((float)PicImg.Height / (float)zoom) * zoomFact);
+                int w = (int)((PicImg.Width / (float)zoom) * zoomFact);
+                int h = (int)((PicImg.Height / (float)zoom) * zoomFact);
      
                 Rectangle src = new Rectangle(
                      (int)targets[0].Current.X - (w/2)

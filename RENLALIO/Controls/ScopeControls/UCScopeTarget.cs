@@ -158,7 +158,7 @@ namespace RENLALIO.Controls.ScopeControls
         private void DCm_KeyUp(object sender, KeyEventArgs e)
         {
             if (DCm.Text.Length == 2)
-                if (DCm.Value >= (decimal)0 && DCm.Value < (decimal)60)
+                if (DCm.Value >= 0 && DCm.Value < 60)
                     DCs.Focus();
                 else DCm.Focus();
             CalcDC();
@@ -209,7 +209,7 @@ namespace RENLALIO.Controls.ScopeControls
         private void ARh_KeyUp(object sender, KeyEventArgs e)
         {
             if (ARh.Text.Length == 2)
-                if (ARh.Value >= (decimal)0 && ARh.Value <= (decimal)23)
+                if (ARh.Value >= 0 && ARh.Value <= 23)
                     ARm.Focus();
                 else ARh.Focus();
             CalcAR();
@@ -218,7 +218,7 @@ namespace RENLALIO.Controls.ScopeControls
         private void ARm_KeyUp(object sender, KeyEventArgs e)
         {
             if (ARm.Text.Length == 2)
-                if (ARm.Value >= (decimal)0 && ARm.Value < (decimal)60)
+                if (ARm.Value >= 0 && ARm.Value < 60)
                     ARs.Focus();
                 else ARm.Focus();
             CalcAR();
@@ -229,7 +229,7 @@ namespace RENLALIO.Controls.ScopeControls
             // A complete seconds entry moves on to the declination degrees, so entry runs from
             // right ascension into declination.
             if (ARs.Text.Length == 2)
-                if (ARs.Value >= (decimal)0 && ARs.Value < (decimal)60)
+                if (ARs.Value >= 0 && ARs.Value < 60)
                     DCg.Focus();
                 else ARs.Focus();
             CalcAR();

@@ -423,13 +423,13 @@ namespace RENLALIO.Telescope.Drivers
 				{
 					case 2:
 					{
-						port.Write(new byte[] { (byte) 177, (byte) 142, (byte) 22, (byte) 21 },0,4);
+						port.Write(new byte[] { 177, 142, 22, 21 },0,4);
 						Console.WriteLine("2x");
 						break;
 					}
 					case 8:
 					{
-						port.Write(new byte[] { (byte) 177, (byte) 142, (byte) 82, (byte) 81 },0,4);						
+						port.Write(new byte[] { 177, 142, 82, 81 },0,4);						
 						Console.WriteLine("8x");
 						break;
 					}
@@ -437,13 +437,13 @@ namespace RENLALIO.Telescope.Drivers
 					{
 						// Each MAX byte is expected to be acknowledged with 19. A mismatch only
 						// shows a message, and the next byte is still sent.
-						port.Write(new byte[] {(byte) 111},0,1);
+						port.Write(new byte[] { 111 },0,1);
 						Thread.Sleep(25);
 						if (port.ReadByte() != 19)
 						{
 							MessageBox.Show("No se ha recibido confirmación de la comunicación", "MisaLix", MessageBoxButtons.OK, MessageBoxIcon.Error);
 						}
-						port.Write(new byte[] {(byte) 112},0,1);
+						port.Write(new byte[] { 112 },0,1);
 						Thread.Sleep(25);
 						if (port.ReadByte() != 19)
 						{

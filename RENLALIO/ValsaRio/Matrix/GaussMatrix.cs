@@ -234,7 +234,7 @@ namespace RENLALIO.ValsaRio.Matrix
 
                     // The sign of the cofactor is (-1)^(i+j). norm is a whole number exactly when
                     // i + j is even.
-                    double norm = ((double)j + 1 + (double)i + 1)/2;
+                    double norm = ((double)j + 1 + i + 1)/2;
                     if (norm == System.Math.Round(norm)) det_C = 1f;
                     else det_C = -1f;
                     result[i, j] = Determinant(C) * det_C / det;

@@ -114,7 +114,7 @@ namespace RENLALIO.ValsaRio.Astro.Astrometry
             }
             // Flood threshold is halfway between the darkest and brightest pixel in the window,
             // e.g. 20..220 gives 120.
-            int th = (int)(vMax-vMin)/2+vMin;
+            int th = (vMax-vMin)/2+vMin;
 
             bool[,] mat = new bool[img.Width,img.Height];
             // Bounds start inverted (UL at max, BR at min) so the first filled pixel sets both.
@@ -149,7 +149,7 @@ namespace RENLALIO.ValsaRio.Astro.Astrometry
                         foreach (DataRow dr in FoundStars.Rows)
                         {
                             if (Math.Sqrt((((double)dr["LocalX"] - (double)_x) * ((double)dr["LocalX"] - (double)_x)) +
-                                (((double)dr["LocalY"] - (double)_y) * ((double)dr["LocalY"] - (double)_y))) < (double)rad)
+                                (((double)dr["LocalY"] - (double)_y) * ((double)dr["LocalY"] - (double)_y))) < rad)
                             {
                                 exist = true;
                                 break;
@@ -338,7 +338,7 @@ namespace RENLALIO.ValsaRio.Astro.Astrometry
             float Sum = 0;
             float res = 0;
             int val;
-            float area = (float)((pBR.Y - pUL.Y + 1) * (pBR.X - pUL.X + 1));
+            float area = (pBR.Y - pUL.Y + 1) * (pBR.X - pUL.X + 1);
             try
             {
                 byte* ImgPtr = (byte*)imgPtr.Scan0.ToPointer();
