@@ -874,7 +874,7 @@ namespace MisaLix
             // The old dark is switched off and disposed before a new one is collected, so it is
             // not applied to the frames it replaces.
             guidercam.ApplyMasterDark = false;
-            nMasterDark = 9;
+            nMasterDark = MasterDarkFrames;
             if (IMDarkStack != null)
             {
                 IMDarkStack.Dispose();

@@ -58,7 +58,7 @@ namespace MisaLix
                         if (this.nMasterDark == 0)
                         {
                             bMasterDark = false;
-                            this.nMasterDark = 9;
+                            this.nMasterDark = MasterDarkFrames;
 
                             // The master Dark
                             this.IMDarkStack.Divide(this.nMasterDark);

@@ -757,13 +757,13 @@ namespace RENLALIO.ValsaRio
                     {
                         if (this.lastARPulse.regresionList == 5)
                         {
-                            if (((this.infoGuideARP.Count < 40) && (num3 > 0.0)) && ((Math.Abs(num2) < Math.Abs(this.infoGuideARP.dX.Max)) && (Math.Sign(num2) == Math.Sign(this.infoGuideARP.dX.Sum))))
+                            if (((this.infoGuideARP.Count < MAXREGUPDATE) && (num3 > 0.0)) && ((Math.Abs(num2) < Math.Abs(this.infoGuideARP.dX.Max)) && (Math.Sign(num2) == Math.Sign(this.infoGuideARP.dX.Sum))))
                             {
                                 this.infoGuideARP.Add(num2, num3);
                                 str = str + "\tUpdate ARP(pls=" + num3.ToString("F0") + ", diff=" + num2.ToString("F1") + ")\r\n";
                             }
                         }
-                        else if (((this.lastARPulse.regresionList == 6) && (this.infoGuideARM.Count < 40)) && (((num3 < 0.0) && (Math.Abs(num2) < Math.Abs(this.infoGuideARM.dX.Min))) && (Math.Sign(num2) == Math.Sign(this.infoGuideARM.dX.Sum))))
+                        else if (((this.lastARPulse.regresionList == 6) && (this.infoGuideARM.Count < MAXREGUPDATE)) && (((num3 < 0.0) && (Math.Abs(num2) < Math.Abs(this.infoGuideARM.dX.Min))) && (Math.Sign(num2) == Math.Sign(this.infoGuideARM.dX.Sum))))
                         {
                             this.infoGuideARM.Add(num2, num3);
                             str = str + "\tUpdate ARM(pls=" + num3.ToString("F0") + ", diff=" + num2.ToString("F1") + ")\r\n";
@@ -789,7 +789,7 @@ namespace RENLALIO.ValsaRio
                     {
                         if (this.lastDCPulse.regresionList == 1)
                         {
-                            if (((this.infoGuideDecP.Count < 40) && (num6 > 0.0)) && ((Math.Abs(num5) < Math.Abs(this.infoGuideDecP.dX.Max)) && (Math.Sign(num5) == Math.Sign(this.infoGuideDecP.dX.Sum))))
+                            if (((this.infoGuideDecP.Count < MAXREGUPDATE) && (num6 > 0.0)) && ((Math.Abs(num5) < Math.Abs(this.infoGuideDecP.dX.Max)) && (Math.Sign(num5) == Math.Sign(this.infoGuideDecP.dX.Sum))))
                             {
                                 this.infoGuideDecP.Add(num5, num6);
                                 str = str + "\tUpdate DecP(pls=" + num6.ToString("F0") + ", diff=" + num5.ToString("F1") + ")\r\n";
@@ -799,7 +799,7 @@ namespace RENLALIO.ValsaRio
                         {
                             if (this.lastDCPulse.regresionList == 3)
                             {
-                                if (((this.infoGuideDecM.Count < 40) && (num6 < 0.0)) && ((Math.Abs(num5) < Math.Abs(this.infoGuideDecM.dX.Min)) && (Math.Sign(num5) == Math.Sign(this.infoGuideDecM.dX.Sum))))
+                                if (((this.infoGuideDecM.Count < MAXREGUPDATE) && (num6 < 0.0)) && ((Math.Abs(num5) < Math.Abs(this.infoGuideDecM.dX.Min)) && (Math.Sign(num5) == Math.Sign(this.infoGuideDecM.dX.Sum))))
                                 {
                                     this.infoGuideDecM.Add(num5, num6);
                                     str = str + "\tUpdate DecM(pls=" + num6.ToString("F0") + ", diff=" + num5.ToString("F1") + ")\r\n";
