@@ -70,8 +70,8 @@ namespace RENLALIO.ValsaRio
 
         public override ePulseDir Autoguide(double dT, bool GuideARAxis, double deltaX, bool GuideDCAxis, double deltaY)
         {
-            int index;
-            int num4;
+            int sideSum;
+            int i;
             ePulseDir dir = ePulseDir.None;
             this.strDebug = "Guide: dT: " + (dT * 60.0).ToString("F1") + " dX: " + deltaX.ToString("F1") + " dY: " + deltaY.ToString("F1");
             // Requires at least two measurements. Math.Sign gives 0 for an exact zero, so a zero
@@ -95,15 +95,15 @@ namespace RENLALIO.ValsaRio
             // The sign count covers nine samples, Count-10 to Count-2, leaving out the newest.
             if (((base.mediciones.Count - 10) > 0) && GuideDCAxis)
             {
-                index = 0;
-                num4 = base.mediciones.Count - 10;
-                while (num4 < (base.mediciones.Count - 1))
+                sideSum = 0;
+                i = base.mediciones.Count - 10;
+                while (i < (base.mediciones.Count - 1))
                 {
-                    if ((base.mediciones.dY[num4] > base.options.GuideDCLPlus) || (base.mediciones.dY[num4] < -base.options.GuideDCLMinus))
+                    if ((base.mediciones.dY[i] > base.options.GuideDCLPlus) || (base.mediciones.dY[i] < -base.options.GuideDCLMinus))
                     {
-                        index += Math.Sign(base.mediciones.dY[num4]);
+                        sideSum += Math.Sign(base.mediciones.dY[i]);
                     }
-                    num4++;
+                    i++;
                 }
                 // decSide is the side of the last Dec correction, 0 before any or after
                 // ResetGuiding. Staying on that side always guides; a change of side must pass the
@@ -114,8 +114,8 @@ namespace RENLALIO.ValsaRio
                     // samples in the window lean one way, the newest three (Count-3 to Count-1)
                     // sum larger in size than the oldest three (Count-10 to Count-8), and the
                     // same-side run exceeds GuideDecResist. E.g. out-of-band signs +,+,+,-,+,+
-                    // give index 4.
-                    if (((Math.Abs(index) > 2) && (Math.Abs((double) (base.mediciones.dY[(base.mediciones.Count - 10) + 7] + base.mediciones.dY[((base.mediciones.Count - 10) + 8)] + base.mediciones.dY[((base.mediciones.Count - 10) + 9)])) > Math.Abs((double) (base.mediciones.dY[base.mediciones.Count - 10] + base.mediciones.dY[(base.mediciones.Count - 10) + 1] + base.mediciones.dY[(base.mediciones.Count - 10) + 2])))) && (this.DecSideAcum > base.options.GuideDecResist))
+                    // give sideSum 4.
+                    if (((Math.Abs(sideSum) > 2) && (Math.Abs((double) (base.mediciones.dY[(base.mediciones.Count - 10) + 7] + base.mediciones.dY[((base.mediciones.Count - 10) + 8)] + base.mediciones.dY[((base.mediciones.Count - 10) + 9)])) > Math.Abs((double) (base.mediciones.dY[base.mediciones.Count - 10] + base.mediciones.dY[(base.mediciones.Count - 10) + 1] + base.mediciones.dY[(base.mediciones.Count - 10) + 2])))) && (this.DecSideAcum > base.options.GuideDecResist))
                     {
                         GuideDCAxis = true;
                     }
@@ -161,8 +161,8 @@ namespace RENLALIO.ValsaRio
 
         protected override void ComputePulse(double dT, bool GuideARAxis, double deltaX, bool GuideDCAxis, double deltaY, ref pulseInfo pulseRA, ref pulseInfo pulseDec)
         {
-            double num = 0.0;
-            double num2 = 1.0;
+            double pulse = 0.0;
+            double sign = 1.0;
             double guideDCLMinus = base.options.GuideDCLMinus;
             double guideDCLPlus = base.options.GuideDCLPlus;
             double guideARL = base.options.GuideARL;
@@ -174,11 +174,11 @@ namespace RENLALIO.ValsaRio
             {
                 // A Dec list is chosen by matching deltaY's sign to the sign of that list's summed
                 // displacement. Gain = summed pulse / summed displacement; e.g. 3000 / 15 = 200,
-                // so deltaY 2 gives 400 before aggressivity. num2 takes the sign of the list's
+                // so deltaY 2 gives 400 before aggressivity. sign takes the sign of the list's
                 // summed pulse.
                 if (Math.Sign(deltaY) == Math.Sign(this.infoGuideDecP.dX.Sum))
                 {
-                    num2 = Math.Sign((double) ((deltaY * this.infoGuideDecP.dT.Sum) / this.infoGuideDecP.dX.Sum));
+                    sign = Math.Sign((double) ((deltaY * this.infoGuideDecP.dT.Sum) / this.infoGuideDecP.dX.Sum));
                     // After a pulse the other way (south for DecP, north for DecM), a fixed
                     // backlash-length pulse replaces the fitted one, provided it exceeds
                     // GuideMinPulseDec. Aggressivity still scales it.
@@ -201,7 +201,7 @@ namespace RENLALIO.ValsaRio
                 }
                 else if (Math.Sign(deltaY) == Math.Sign(this.infoGuideDecM.dX.Sum))
                 {
-                    num2 = Math.Sign((double) ((deltaY * this.infoGuideDecM.dT.Sum) / this.infoGuideDecM.dX.Sum));
+                    sign = Math.Sign((double) ((deltaY * this.infoGuideDecM.dT.Sum) / this.infoGuideDecM.dX.Sum));
                     if ((this.lastDCPulseDir == ePulseDir.North) && (base.options.GuideBacklashDCValue > base.options.GuideMinPulseDec))
                     {
                         pulseDec.Gain = 0.0;
@@ -218,23 +218,22 @@ namespace RENLALIO.ValsaRio
                     }
                 }
 
-                num = num2 * Math.Abs((double) (((deltaY * pulseDec.Gain) + pulseDec.Offset) * base.options.GuideDCAggressivity));
+                pulse = sign * Math.Abs((double) (((deltaY * pulseDec.Gain) + pulseDec.Offset) * base.options.GuideDCAggressivity));
                 if (base.options.GuideInvertDCAxis)
                 {
-                    num *= -1.0;
+                    pulse *= -1.0;
                 }
                 // Pulses below the minimum are dropped; the rest are capped at the maximum and
                 // rounded to whole units.
-                if (Math.Abs(num) < base.options.GuideMinPulseDec)
+                if (Math.Abs(pulse) < base.options.GuideMinPulseDec)
                 {
-                    num = 0.0;
+                    pulse = 0.0;
                 }
-                if (num != 0.0)
+                if (pulse != 0.0)
                 {
-                    pulseDec.direction = (num > 0.0) ? ePulseDir.North : ePulseDir.South;
-                    num = Math.Abs(num);
-                    double num3 = base.options.GuideMaxPulseDec;
-                    pulseDec.duration = (int) Math.Round(Math.Min((double) num3, Math.Abs(num)));
+                    pulseDec.direction = (pulse > 0.0) ? ePulseDir.North : ePulseDir.South;
+                    pulse = Math.Abs(pulse);
+                    pulseDec.duration = (int) Math.Round(Math.Min(base.options.GuideMaxPulseDec, Math.Abs(pulse)));
                     this.strDebug = this.strDebug + " : " + pulseDec.duration.ToString("F0") + ((pulseDec.direction == ePulseDir.North) ? "N" : "S");
                 }
             }
@@ -245,7 +244,7 @@ namespace RENLALIO.ValsaRio
                     // The RA gain is inverted relative to Dec: summed displacement / summed pulse,
                     // so the pulse is deltaX / Gain. Any deltaX not matching ARP's sign uses ARM.
                     pulseRA.Gain = this.infoGuideARP.dX.Sum / this.infoGuideARP.dT.Sum;
-                    num2 = Math.Sign(pulseRA.Gain);
+                    sign = Math.Sign(pulseRA.Gain);
                     pulseRA.Offset = 0.0;
                     pulseRA.regresionList = 5;
                     this.strDebug = this.strDebug + "\r\npulse ARP: deltaX * " + (1.0 / pulseRA.Gain).ToString("F2");
@@ -253,7 +252,7 @@ namespace RENLALIO.ValsaRio
                 else
                 {
                     pulseRA.Gain = this.infoGuideARM.dX.Sum / this.infoGuideARM.dT.Sum;
-                    num2 = Math.Sign(pulseRA.Gain);
+                    sign = Math.Sign(pulseRA.Gain);
                     pulseRA.Offset = 0.0;
                     pulseRA.regresionList = 6;
                     this.strDebug = this.strDebug + "\r\npulse ARM: deltaX * " + (1.0 / pulseRA.Gain).ToString("F2");
@@ -263,24 +262,24 @@ namespace RENLALIO.ValsaRio
                 // (mean 25, reciprocal 0.04), gives 0.9×0.05 + 0.1×0.04 = 0.049.
                 if (this.longTermRASamples > this.ltsamples)
                 {
-                    pulseRA.Gain = ((1.0 - this.ltHystieresis) * pulseRA.Gain) + (((this.ltHystieresis * num2) * this.longTermRASamples) / this.longTermAR);
+                    pulseRA.Gain = ((1.0 - this.ltHystieresis) * pulseRA.Gain) + (((this.ltHystieresis * sign) * this.longTermRASamples) / this.longTermAR);
                 }
-                // A positive num means East; GuideInvertARAxis flips it.
-                num = (num2 * Math.Sign(deltaX)) * Math.Abs((deltaX / pulseRA.Gain) * base.options.GuideARAggressivity);
+                // A positive pulse means East; GuideInvertARAxis flips it.
+                pulse = (sign * Math.Sign(deltaX)) * Math.Abs((deltaX / pulseRA.Gain) * base.options.GuideARAggressivity);
                 if (base.options.GuideInvertARAxis)
                 {
-                    num *= -1.0;
+                    pulse *= -1.0;
                 }
-                if (Math.Abs(num) < base.options.GuideMinPulseRA)
+                if (Math.Abs(pulse) < base.options.GuideMinPulseRA)
                 {
-                    num = 0.0;
+                    pulse = 0.0;
                 }
 
-                if (num != 0.0)
+                if (pulse != 0.0)
                 {
-                    pulseRA.direction = (num > 0.0) ? ePulseDir.East : ePulseDir.West;
-                    num = Math.Abs(num);
-                    pulseRA.duration = (int) Math.Round(Math.Min(base.options.GuideMaxPulseRA, num));
+                    pulseRA.direction = (pulse > 0.0) ? ePulseDir.East : ePulseDir.West;
+                    pulse = Math.Abs(pulse);
+                    pulseRA.duration = (int) Math.Round(Math.Min(base.options.GuideMaxPulseRA, pulse));
                     this.strDebug = this.strDebug + " : " + pulseRA.duration.ToString("F0") + ((pulseRA.direction == ePulseDir.East) ? "E" : "W");
                 }
             }
@@ -716,12 +715,12 @@ namespace RENLALIO.ValsaRio
             // Removes samples whose displacement sign differs from the sign of the list's total.
             // Walking backward keeps RemoveAt from shifting unvisited entries. A zero total
             // removes every nonzero sample.
-            int num = Math.Sign(list.dX.Sum);
+            int side = Math.Sign(list.dX.Sum);
             checked
             {
                 for (int i = list.Count - 1; i >= 0; i--)
                 {
-                    if (Math.Sign(list.dX[i]) != num)
+                    if (Math.Sign(list.dX[i]) != side)
                     {
                         list.dX.RemoveAt(i);
                         list.dT.RemoveAt(i);
@@ -735,19 +734,19 @@ namespace RENLALIO.ValsaRio
         public override void UpdateStatistics()
         {
             string str = "";
-            int index = base.mediciones.Count - 1;
+            int newest = base.mediciones.Count - 1;
             if (this.lastARPulse.direction != ePulseDir.None)
             {
                 // This is the displacement from the measurement at pulse time to the newest one.
                 // Moves within GuideARL are not counted.
-                double num2 = base.mediciones.dX[this.lastGuideT] - base.mediciones.dX[index];
-                double num3 = base.guidepulses.dX[this.lastGuideT];
-                if ((num3 != 0.0) && (Math.Abs(num2) > base.options.GuideARL))
+                double diffX = base.mediciones.dX[this.lastGuideT] - base.mediciones.dX[newest];
+                double pulseX = base.guidepulses.dX[this.lastGuideT];
+                if ((pulseX != 0.0) && (Math.Abs(diffX) > base.options.GuideARL))
                 {
-                    double num4 = Math.Abs((double) (num3 / num2));
+                    double ratioX = Math.Abs((double) (pulseX / diffX));
                     // longTermAR sums |pulse / displacement|. Once more than 20 samples are in,
                     // GuideARK becomes their mean; e.g. 25 samples summing 625 give 25.
-                    this.longTermAR += num4;
+                    this.longTermAR += ratioX;
                     this.longTermRASamples++;
                     if (this.longTermRASamples > this.ltsamples)
                     {
@@ -757,29 +756,29 @@ namespace RENLALIO.ValsaRio
                     {
                         if (this.lastARPulse.regresionList == 5)
                         {
-                            if (((this.infoGuideARP.Count < MAXREGUPDATE) && (num3 > 0.0)) && ((Math.Abs(num2) < Math.Abs(this.infoGuideARP.dX.Max)) && (Math.Sign(num2) == Math.Sign(this.infoGuideARP.dX.Sum))))
+                            if (((this.infoGuideARP.Count < MAXREGUPDATE) && (pulseX > 0.0)) && ((Math.Abs(diffX) < Math.Abs(this.infoGuideARP.dX.Max)) && (Math.Sign(diffX) == Math.Sign(this.infoGuideARP.dX.Sum))))
                             {
-                                this.infoGuideARP.Add(num2, num3);
-                                str = str + "\tUpdate ARP(pls=" + num3.ToString("F0") + ", diff=" + num2.ToString("F1") + ")\r\n";
+                                this.infoGuideARP.Add(diffX, pulseX);
+                                str = str + "\tUpdate ARP(pls=" + pulseX.ToString("F0") + ", diff=" + diffX.ToString("F1") + ")\r\n";
                             }
                         }
-                        else if (((this.lastARPulse.regresionList == 6) && (this.infoGuideARM.Count < MAXREGUPDATE)) && (((num3 < 0.0) && (Math.Abs(num2) < Math.Abs(this.infoGuideARM.dX.Min))) && (Math.Sign(num2) == Math.Sign(this.infoGuideARM.dX.Sum))))
+                        else if (((this.lastARPulse.regresionList == 6) && (this.infoGuideARM.Count < MAXREGUPDATE)) && (((pulseX < 0.0) && (Math.Abs(diffX) < Math.Abs(this.infoGuideARM.dX.Min))) && (Math.Sign(diffX) == Math.Sign(this.infoGuideARM.dX.Sum))))
                         {
-                            this.infoGuideARM.Add(num2, num3);
-                            str = str + "\tUpdate ARM(pls=" + num3.ToString("F0") + ", diff=" + num2.ToString("F1") + ")\r\n";
+                            this.infoGuideARM.Add(diffX, pulseX);
+                            str = str + "\tUpdate ARM(pls=" + pulseX.ToString("F0") + ", diff=" + diffX.ToString("F1") + ")\r\n";
                         }
                     }
                 }
             }
             if (this.lastDCPulse.direction != ePulseDir.None)
             {
-                double num5 = base.mediciones.dY[this.lastGuideT] - base.mediciones.dY[index];
-                double num6 = base.guidepulses.dY[this.lastGuideT];
+                double diffY = base.mediciones.dY[this.lastGuideT] - base.mediciones.dY[newest];
+                double pulseY = base.guidepulses.dY[this.lastGuideT];
                 // Dec uses the smaller of its two limits as the threshold.
-                if ((num6 != 0.0) && (Math.Abs(num5) > Math.Min(base.options.GuideDCLMinus, base.options.GuideDCLPlus)))
+                if ((pulseY != 0.0) && (Math.Abs(diffY) > Math.Min(base.options.GuideDCLMinus, base.options.GuideDCLPlus)))
                 {
-                    double num7 = Math.Abs((double) (num6 / num5));
-                    this.longTermDec += num7;
+                    double ratioY = Math.Abs((double) (pulseY / diffY));
+                    this.longTermDec += ratioY;
                     this.longTermDecSamples++;
                     if (this.longTermDecSamples > this.ltsamples)
                     {
@@ -789,20 +788,20 @@ namespace RENLALIO.ValsaRio
                     {
                         if (this.lastDCPulse.regresionList == 1)
                         {
-                            if (((this.infoGuideDecP.Count < MAXREGUPDATE) && (num6 > 0.0)) && ((Math.Abs(num5) < Math.Abs(this.infoGuideDecP.dX.Max)) && (Math.Sign(num5) == Math.Sign(this.infoGuideDecP.dX.Sum))))
+                            if (((this.infoGuideDecP.Count < MAXREGUPDATE) && (pulseY > 0.0)) && ((Math.Abs(diffY) < Math.Abs(this.infoGuideDecP.dX.Max)) && (Math.Sign(diffY) == Math.Sign(this.infoGuideDecP.dX.Sum))))
                             {
-                                this.infoGuideDecP.Add(num5, num6);
-                                str = str + "\tUpdate DecP(pls=" + num6.ToString("F0") + ", diff=" + num5.ToString("F1") + ")\r\n";
+                                this.infoGuideDecP.Add(diffY, pulseY);
+                                str = str + "\tUpdate DecP(pls=" + pulseY.ToString("F0") + ", diff=" + diffY.ToString("F1") + ")\r\n";
                             }
                         }
                         else if (this.lastDCPulse.regresionList != 2)
                         {
                             if (this.lastDCPulse.regresionList == 3)
                             {
-                                if (((this.infoGuideDecM.Count < MAXREGUPDATE) && (num6 < 0.0)) && ((Math.Abs(num5) < Math.Abs(this.infoGuideDecM.dX.Min)) && (Math.Sign(num5) == Math.Sign(this.infoGuideDecM.dX.Sum))))
+                                if (((this.infoGuideDecM.Count < MAXREGUPDATE) && (pulseY < 0.0)) && ((Math.Abs(diffY) < Math.Abs(this.infoGuideDecM.dX.Min)) && (Math.Sign(diffY) == Math.Sign(this.infoGuideDecM.dX.Sum))))
                                 {
-                                    this.infoGuideDecM.Add(num5, num6);
-                                    str = str + "\tUpdate DecM(pls=" + num6.ToString("F0") + ", diff=" + num5.ToString("F1") + ")\r\n";
+                                    this.infoGuideDecM.Add(diffY, pulseY);
+                                    str = str + "\tUpdate DecM(pls=" + pulseY.ToString("F0") + ", diff=" + diffY.ToString("F1") + ")\r\n";
                                 }
                             }
                         }
@@ -829,16 +828,16 @@ namespace RENLALIO.ValsaRio
         /// </summary>
         private void NormalizeDecList()
         {
-            double num = (this.infoGuideDecP.Gain + this.infoGuideDecM.Gain) / 2.0;
-            double num2 = (this.infoGuideDecP.Offset + this.infoGuideDecM.Offset) / 2.0;
+            double gain = (this.infoGuideDecP.Gain + this.infoGuideDecM.Gain) / 2.0;
+            double offset = (this.infoGuideDecP.Offset + this.infoGuideDecM.Offset) / 2.0;
             for (int i = 0; i < this.infoGuideDecP.Count; i++)
             {
-                this.infoGuideDecP.dX[i] = (num * this.infoGuideDecP.dT[i]) + num2;
+                this.infoGuideDecP.dX[i] = (gain * this.infoGuideDecP.dT[i]) + offset;
             }
             this.infoGuideDecP.ResetStatistics();
             for (int j = 0; j < this.infoGuideDecM.Count; j++)
             {
-                this.infoGuideDecM.dX[j] = (num * this.infoGuideDecM.dT[j]) + num2;
+                this.infoGuideDecM.dX[j] = (gain * this.infoGuideDecM.dT[j]) + offset;
             }
             this.infoGuideDecM.ResetStatistics();
         }
