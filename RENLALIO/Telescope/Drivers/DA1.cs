@@ -877,22 +877,20 @@ namespace RENLALIO.Telescope.Drivers
 					// then.
 					isSync = true;
 
-					string str = null, str2=null;
-					double DC2 = DC;
+					string raText = null, decText=null;
 					// Builds degree-minute-second and hour-minute-second text by truncation: DC
 					// -12.5 gives "-12º 30' 0''", and AR 5.75 gives "5h 45m 0s".
-					str2 = ((int)	DC2).ToString() + "º ";
-					double num1 = (Math.Abs((DC2 - (int) DC2) * 60));
-					str2 = str2 + ((int) num1).ToString() + "' ";
-					int num2 = ((int) ((num1 - (int) num1) * 60));
-					str2 = str2 + num2.ToString() + "''" ; 
+					decText = ((int)	DC).ToString() + "º ";
+					double minutes = (Math.Abs((DC - (int) DC) * 60));
+					decText = decText + ((int) minutes).ToString() + "' ";
+					int seconds = ((int) ((minutes - (int) minutes) * 60));
+					decText = decText + seconds.ToString() + "''" ; 
 						
-					double AR2 = AR;
-					str = ((int)AR2).ToString() + "h ";
-					num1 = (Math.Abs((AR2 - (int)AR2) * 60));
-					str = str + ((int) num1).ToString() + "m ";
-					num2 = ((int) ((num1 - (int) num1) * 60));
-					str = str + num2.ToString() + "s";
+					raText = ((int)AR).ToString() + "h ";
+					minutes = (Math.Abs((AR - (int)AR) * 60));
+					raText = raText + ((int) minutes).ToString() + "m ";
+					seconds = ((int) ((minutes - (int) minutes) * 60));
+					raText = raText + seconds.ToString() + "s";
 
 					currentCoords.RightAscension = AR;
 					currentCoords.Declination = DC;         
