@@ -526,15 +526,7 @@ namespace RENLALIO.Controls.dialogs
 					}
 				}
 			}
-			catch(XmlException)
-			{
-				MessageBox.Show("No ha sido posible leer el fichero","MisaLix",MessageBoxButtons.OK,MessageBoxIcon.Error);
-			}
-			catch(IOException)
-			{
-				MessageBox.Show("No ha sido posible leer el fichero","MisaLix",MessageBoxButtons.OK,MessageBoxIcon.Error);
-			}
-			catch(UnauthorizedAccessException)
+			catch(Exception ex) when (ex is XmlException || ex is IOException || ex is UnauthorizedAccessException)
 			{
 				MessageBox.Show("No ha sido posible leer el fichero","MisaLix",MessageBoxButtons.OK,MessageBoxIcon.Error);
 			}
