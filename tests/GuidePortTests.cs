@@ -20,9 +20,10 @@ namespace MisaLix.Tests
         [OneTimeSetUp]
         public void Log() { Environment.SetEnvironmentVariable("MISALIX_STUB_LOG", log); }
 
-        // Sends a 300 ms North pulse through the guider named by id and gives back the time in ms
-        // from the stand-in's line that starts it to the next line, which ends it.
-        static long NorthPulse(string id, string start)
+        // Sends a 300 ms North pulse through the guider named by id, then at once a 100 ms pulse
+        // to next if one is named, and gives back the time in ms from the stand-in's line that
+        // starts the North pulse to the next line, which ends it.
+        static long NorthPulse(string id, string start, ePulseDir next = ePulseDir.None)
         {
             var devices = new Devices();
             try
@@ -32,6 +33,7 @@ namespace MisaLix.Tests
                 Assert.AreEqual(DevStatus.Ok, devices.GetGuider(ref id, ref port, ref guider));
                 File.Delete(log);
                 guider.PulseGuide(ePulseDir.North, 300);
+                if (next != ePulseDir.None) guider.PulseGuide(next, 100);
                 Thread.Sleep(600);
                 Assert.IsFalse(guider.IsGuiding);
             }
@@ -58,22 +60,7 @@ namespace MisaLix.Tests
         [Test]
         public void GPUSBSecondPulseWaitsForTheFirst()
         {
-            var devices = new Devices();
-            string id = "GPUSB", port = "";
-            GuiderInterface guider = null;
-            try
-            {
-                Assert.AreEqual(DevStatus.Ok, devices.GetGuider(ref id, ref port, ref guider));
-                File.Delete(log);
-                guider.PulseGuide(ePulseDir.North, 300);
-                guider.PulseGuide(ePulseDir.East, 100);
-                Thread.Sleep(800);
-                Assert.IsFalse(guider.IsGuiding);
-            }
-            finally { devices.Dispose(); }
-            string[] lines = File.ReadAllLines(log);
-            int i = Array.FindIndex(lines, l => l.EndsWith("GPUSB DecPAssert"));
-            Assert.AreEqual(300, long.Parse(lines[i + 1].Split(' ')[0]) - long.Parse(lines[i].Split(' ')[0]), 30);
+            Assert.AreEqual(300, NorthPulse("GPUSB", "GPUSB DecPAssert", ePulseDir.East), 30);
         }
     }
 }

@@ -155,9 +155,16 @@ namespace MisaLix.Tests
         {
             GuiderInterface g = Lx200();
             g.PulseGuide(ePulseDir.West, 300);
+            AssertPulseLogged(" lx200 W ");
+        }
+
+        // Waits up to 3 s for the stand-in's log line of a pulse, e.g. " lx200 W ", and checks
+        // that it lasted the 300 ms sent.
+        void AssertPulseLogged(string pulse)
+        {
             string line = null;
             for (int n = 0; n < 30 && line == null; n++, Thread.Sleep(100))
-                line = File.ReadAllLines(log).FirstOrDefault(l => l.Contains(" lx200 W "));
+                line = File.ReadAllLines(log).FirstOrDefault(l => l.Contains(pulse));
             Assert.IsNotNull(line, "no pulse logged");
             Assert.That(int.Parse(line.Split(' ')[3]), Is.InRange(280, 450));
         }
@@ -244,17 +251,16 @@ namespace MisaLix.Tests
             }
         }
 
-        [Test]
-        public void GeminiGoToOverHttpSlewsTheMount()
+        // Connects the Gemini driver to the stand-in over HTTP, through a Gemini.cfg that is
+        // removed again afterwards.
+        void WithGeminiOverHttp(Action<Scope> use)
         {
             string cfg = ExeDir + "\\Gemini.cfg";
             File.WriteAllText(cfg, "[Settings]\nPort=ethernet\nIP=127.0.0.1:" + geminiPort + "\nSetSiteOnStartUp=False\nSetTimeOnStartUp=False\n");
             try
             {
                 Scope s = Connect(eDriverType.Gemini, "ethernet");
-                double ra = (Lst() - 0.4 + 24) % 24, dec = 25;
-                Assert.IsTrue(s.GoTo(ra, dec));
-                AssertStandInReaches(ra, dec, 0.002, 0.02, 5);
+                use(s);
                 s.Disconnect();
             }
             finally
@@ -264,25 +270,24 @@ namespace MisaLix.Tests
         }
 
         [Test]
+        public void GeminiGoToOverHttpSlewsTheMount()
+        {
+            WithGeminiOverHttp(s =>
+            {
+                double ra = (Lst() - 0.4 + 24) % 24, dec = 25;
+                Assert.IsTrue(s.GoTo(ra, dec));
+                AssertStandInReaches(ra, dec, 0.002, 0.02, 5);
+            });
+        }
+
+        [Test]
         public void GeminiGuidePulseOverHttpReachesTheMount()
         {
-            string cfg = ExeDir + "\\Gemini.cfg";
-            File.WriteAllText(cfg, "[Settings]\nPort=ethernet\nIP=127.0.0.1:" + geminiPort + "\nSetSiteOnStartUp=False\nSetTimeOnStartUp=False\n");
-            try
+            WithGeminiOverHttp(s =>
             {
-                Scope s = Connect(eDriverType.Gemini, "ethernet");
                 s.PulseGuide(ePulseDir.North, 300);
-                string line = null;
-                for (int n = 0; n < 30 && line == null; n++, Thread.Sleep(100))
-                    line = File.ReadAllLines(log).FirstOrDefault(l => l.Contains(" gemini-http N "));
-                s.Disconnect();
-                Assert.IsNotNull(line, "no pulse logged");
-                Assert.That(int.Parse(line.Split(' ')[3]), Is.InRange(280, 450));
-            }
-            finally
-            {
-                File.Delete(cfg);
-            }
+                AssertPulseLogged(" gemini-http N ");
+            });
         }
 
         [Test]
