@@ -140,6 +140,16 @@ namespace MisaLix.Tests
         }
 
         [Test]
+        public void UserObjectRefusedWhileItsCatalogIsDeletedCanBeAddedOnceTheCatalogIsBack()
+        {
+            Assert.AreEqual(eStatusDB.Success, db.deleteUserCatalog("User Catalog"));
+            Assert.AreEqual(eStatusDB.QueryError, db.setUserObjectInfo("Test2", "Probe", 1.5, 20.0, 2000, 1, 1, 10.0, "", 6.5, "Estrella", "Taurus"));
+            db.addUserCatalog("User Catalog");
+            Assert.AreEqual(eStatusDB.Success, db.setUserObjectInfo("Test2", "Probe", 1.5, 20.0, 2000, 1, 1, 10.0, "", 6.5, "Estrella", "Taurus"));
+            db.deleteUserObject("Test2");
+        }
+
+        [Test]
         public void FirstStartWritesOptionsThatTheNextStartReads()
         {
             Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Path.Combine(dir, "registry"));

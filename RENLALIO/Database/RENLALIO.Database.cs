@@ -1986,6 +1986,7 @@ namespace RENLALIO.Database
 			try
 			{
 				IDbCommand cio = fc.CreateCommand();
+				cio.Transaction = fc.BeginTransaction();
 				cio.CommandText = "INSERT INTO Objetos (nombreObjeto, nombreComunObjeto, AR, DC, Epoca, tamanoAparenteX, tamanoAparenteY, distanciaTierra, nombreConstelacion, informacionAdicional) "
 					+" VALUES ('" + escape(objectName) +"','"
 					+escape(commonName) + "','"
@@ -2015,19 +2016,22 @@ namespace RENLALIO.Database
 				foreach (double magnitude in magnitudeMin == magnitudeMax ? new[] { magnitudeMin } : new[] { magnitudeMin, magnitudeMax })
 				{
 					FbCommand cim = fc.CreateCommand();
+					cim.Transaction = (FbTransaction)cio.Transaction;
 					cim.CommandText = "INSERT INTO Magnitudes (nombreObjeto, Magnitud) VALUES (@name, @magnitude)";
 					cim.Parameters.AddWithValue("@name", objectName);
 					cim.Parameters.AddWithValue("@magnitude", magnitude);
 					cim.ExecuteNonQuery();
 					cim.Dispose();
 				}
-				cio.Dispose();
-				DBClose();
 				if(result==0)
 				{
 					cio.Transaction.Rollback();
+					DBClose();
 					return eStatusDB.QueryError;
 				}
+				cio.Transaction.Commit();
+				cio.Dispose();
+				DBClose();
 				return eStatusDB.Success;
 			}
 			catch(Exception e)
