@@ -1200,14 +1200,26 @@ namespace RENLALIO.ValsaRio
                 cos_x = Math.Cos(trendangle);             // Coseno y seno del  angulo
                 sin_x = Math.Sin(trendangle);
             }
+
+            // As in NormalizeY, the X sums and bounds are rebuilt from the new values.
+            SumX = 0;
+            SumXX = 0;
+            SumTX = 0;
+            maxX = -1000;
+            minX = 1000;
+
             for (i = 0; i < dX.Count; i++)
             {
                 double     ttmp = T(i) + crosspoint;       // T más la nueva contaminación t = t + b/SIN (RAD (a)) * COS (ARCO (a))
                 double     deletedvalue = X(i);            // En X solo hay contaminación horizontal. 
                 // This keeps the rotated value component, so the fitted trend is taken out of X.
-                // The running sums are not updated here.
                 double     newXvalue = ttmp*sin_x+deletedvalue*cos_x;   //Ecuacion de la recta transformada
                 dX[i] = newXvalue;                          // Resultado
+                SumX += newXvalue;
+                SumXX += newXvalue * newXvalue;
+                SumTX += newXvalue * T(i);
+                maxX = Math.Max(maxX, newXvalue);
+                minX = Math.Min(minX, newXvalue);
             }
         }
         //
