@@ -84,13 +84,13 @@ namespace MisaLix.Tests
             Assert.DoesNotThrow(() => m.DrawPE(100, ref h, 1));
         }
 
-        [Test]
-        public void NormalizedXHasItsOwnRmsAndMaximum()
+        [TestCase(true), TestCase(false)]
+        public void NormalizedOrSmoothedXHasItsOwnRmsAndMaximum(bool normalize)
         {
-            // 60 R.A. measures on a rising trend; once it is taken out, RMS and maximum follow the new values.
+            // 60 R.A. measures on a rising trend; once it is taken out or smoothed, RMS and maximum follow the new values.
             Measures m = new Measures();
             for (int i = 0; i < 60; i++) m.Add(0.1 * i + i % 2, 0, i);
-            m.NormalizeX();
+            if (normalize) m.NormalizeX(); else m.SmoothCurves();
             double sumXX = 0, max = -1000;
             for (int i = 0; i < 60; i++) { sumXX += m.X(i) * m.X(i); max = Math.Max(max, m.X(i)); }
             Assert.AreEqual(Math.Sqrt(sumXX / 60), m.RMSX(), 1e-9);

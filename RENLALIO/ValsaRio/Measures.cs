@@ -1140,6 +1140,17 @@ namespace RENLALIO.ValsaRio
         public void SmoothCurves()
         {
             int     n = this.Count;
+            // As in NormalizeY, the sums and bounds are rebuilt from the smoothed values.
+            SumX = 0;
+            SumXX = 0;
+            SumTX = 0;
+            SumY = 0;
+            SumYY = 0;
+            SumTY = 0;
+            maxX = -1000;
+            minX = 1000;
+            maxY = -1000;
+            minY = 1000;
             //
             // Smoothing raw data
             //
@@ -1158,6 +1169,11 @@ namespace RENLALIO.ValsaRio
                 }
                 value /= m;
                 dX[i] = value;
+                SumX += value;
+                SumXX += value * value;
+                SumTX += value * T(i);
+                maxX = Math.Max(maxX, value);
+                minX = Math.Min(minX, value);
 
                 value = 0;
                 m = 0;
@@ -1170,6 +1186,11 @@ namespace RENLALIO.ValsaRio
                 }
                 value /= m;
                 dY[i] = value;
+                SumY += value;
+                SumYY += value * value;
+                SumTY += value * T(i);
+                maxY = Math.Max(maxY, value);
+                minY = Math.Min(minY, value);
             }
         }
         //
