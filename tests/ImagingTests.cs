@@ -97,6 +97,18 @@ namespace MisaLix.Tests
             Assert.AreEqual(max, m.Max()[0], 1e-9);
         }
 
+        [Test]
+        public void ExponentialFitRebuiltAfterANewSampleCountsEachSampleOnce()
+        {
+            // log V = 0, 0, 3 at T = 0, 1, 2 fits log V = 1.5 T - 0.5.
+            Sampler s = new Sampler();
+            s.Add(0, 1); s.Add(1, 1);
+            var fit = new RENLALIO.ValsaRio.Fitting.LeastSquaresExponential(s);
+            Assert.AreEqual(1, fit.Fit(0), 1e-9);
+            s.Add(2, Math.Exp(3));
+            Assert.AreEqual(Math.Exp(-0.5), fit.Fit(0), 1e-9);
+        }
+
         [TestCase(true), TestCase(false)]
         public void BayerToRGBStartsAtRowOne(bool withOffsets)
         {
