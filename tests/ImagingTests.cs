@@ -60,6 +60,16 @@ namespace MisaLix.Tests
         }
 
         [Test]
+        public void LongHeaderValueAndCommentStayInTheCard()
+        {
+            // A comment to the card's end, a string filling the card, a string past column 31 with a comment.
+            Assert.AreEqual(80, new FITheaderItem("OBSERVER", typeof(string), "Ann", new string('c', 60)).GetHeader().Length);
+            Assert.AreEqual(80, new FITheaderItem("OBJECT", typeof(string), new string('o', 69), "").GetHeader().Length);
+            string text = Encoding.ASCII.GetString(new FITheaderItem("TELESCOP", typeof(string), "Celestron C8 with reducer f/6.3", "Guide scope").GetHeader());
+            StringAssert.StartsWith("TELESCOP= 'Celestron C8 with reducer f/6.3' / Guide scope ", text);
+        }
+
+        [Test]
         public void FftFindsPeriodOfPeriodicError()
         {
             // 1024 s of guiding error sampled each second, a 256 s worm period.

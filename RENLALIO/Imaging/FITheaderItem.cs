@@ -66,7 +66,7 @@ namespace RENLALIO.Imaging
 				{
 					indPos = 10 + 20 + 3 - 20 + s.Length;
 				}
-				for (int c = 0; c < 71 && c < s.Length; c++)
+				for (int c = 0; c < 70 && c < s.Length; c++)
 				{
 					h[10 + c] = (byte)s[c];
 				}
@@ -97,10 +97,12 @@ namespace RENLALIO.Imaging
 					h[k] = (byte)s[j];
 				}
 			}
-			if (comment != null && comment != "")
+			// The "/" goes two columns before the comment, after a long string too; a string that
+			// leaves no room in the card gets no comment.
+			if (comment != null && comment != "" && indPos < 80)
 			{
-				h[31] = 47;
-				for (int c = 0; c < 81 - indPos && c < comment.Length; c++)
+				h[indPos - 2] = 47;
+				for (int c = 0; c < 80 - indPos && c < comment.Length; c++)
 				{
 					h[indPos + c] = (byte)comment[c];
 				}
