@@ -43,6 +43,35 @@ namespace MisaLix.Tests
             AssertSame(img, ImageIO.Open(path), 1f / 65535);
         }
 
+        // A one-row FITS file of the given BITPIX, as other programs write it.
+        static string RawFit(int bitpix, params double[] values)
+        {
+            string path = Path.Combine(Path.GetTempPath(), "misalix_raw" + bitpix + ".fit");
+            using (BinaryWriter w = new BinaryWriter(File.Create(path)))
+            {
+                foreach (FITheaderItem card in new[] { new FITheaderItem("SIMPLE", typeof(bool), true, ""), new FITheaderItem("BITPIX", typeof(short), bitpix, ""),
+                    new FITheaderItem("NAXIS", typeof(short), 2, ""), new FITheaderItem("NAXIS1", typeof(short), values.Length, ""), new FITheaderItem("NAXIS2", typeof(short), 1, ""), new FITheaderItem("END") })
+                    w.Write(card.GetHeader());
+                w.Write(new byte[2880 - 6 * 80]);
+                foreach (double v in values)
+                {
+                    byte[] b = bitpix == 8 ? new[] { (byte)v } : bitpix == -32 ? BitConverter.GetBytes((float)v) : BitConverter.GetBytes(v);
+                    Array.Reverse(b);
+                    w.Write(b);
+                }
+                w.Write(new byte[2880 - values.Length * Math.Abs(bitpix) / 8]);
+            }
+            return path;
+        }
+
+        [TestCase(-32), TestCase(-64)]
+        public void FitFloatPixelsOpenInThe16BitScale(int bitpix)
+        {
+            FloatImage img = ImageIO.Open(RawFit(bitpix, 1000, 32768));
+            Assert.AreEqual(1000 / 65536f, img.Data[0], 1e-7);
+            Assert.AreEqual(0.5f, img.Data[1], 1e-7);
+        }
+
         [Test]
         public void Tiff16RoundTrip()
         {

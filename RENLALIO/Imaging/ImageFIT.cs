@@ -387,9 +387,10 @@ namespace RENLALIO.Imaging
 					{
 						int width = (int)(double)header[IndexOfHeader("NAXIS1")].value;
 						int height = (int)(double)header[IndexOfHeader("NAXIS2")].value;
-						// The sign of BITPIX is dropped, so -32 floats are read as 4-byte
-						// integers.
-						int bitPerPixel = (int)Math.Abs((double)header[IndexOfHeader("BITPIX")].value);
+						// A negative BITPIX (-32, -64) marks IEEE floats, taken in the 16-bit scale of
+						// the camera frames.
+						int bitpix = (int)(double)header[IndexOfHeader("BITPIX")].value;
+						int bitPerPixel = Math.Abs(bitpix);
 						int byteXpixels = bitPerPixel / 8;
 						float bscale;
 						try
@@ -421,7 +422,7 @@ namespace RENLALIO.Imaging
 						}
 						// Normalises to about 0..1. For example, 16-bit 65535 times 2^-16 ≈
 						// 0.99998.
-						float bFactor = (float)(1.0 / Math.Pow(2.0, bitPerPixel));
+						float bFactor = (float)(1.0 / Math.Pow(2.0, bitpix < 0 ? 16 : bitPerPixel));
 						// Data starts at the next 2880-byte block. A header of 40 cards (3200
 						// bytes) moves the data start to 5760.
 						int remainPosi = posi % 2880;
@@ -467,7 +468,13 @@ namespace RENLALIO.Imaging
 									// Big-endian too, so the bytes are reversed as in the 16-bit path.
 									b2 = br.ReadBytes(byteXpixels);
 									Array.Reverse(b2);
-									aux = BitConverter.ToInt32(b2, 0);
+									aux = bitpix < 0 ? BitConverter.ToSingle(b2, 0) : BitConverter.ToInt32(b2, 0);
+								}
+								else if (byteXpixels == 8)
+								{
+									b2 = br.ReadBytes(byteXpixels);
+									Array.Reverse(b2);
+									aux = bitpix < 0 ? (float)BitConverter.ToDouble(b2, 0) : BitConverter.ToInt64(b2, 0);
 								}
 								image.Data[c2++] = (bzero + aux * bscale) * bFactor;
 							}
