@@ -73,6 +73,16 @@ namespace MisaLix.Tests
         }
 
         [Test]
+        public void Fit8BitSavedAgainReadsTheSame()
+        {
+            ImageFIT fit = new ImageFIT();
+            Assert.IsTrue(fit.Open(RawFit(8, 64, 200)));
+            string path = Path.Combine(Path.GetTempPath(), "misalix_resaved.fit");
+            Assert.IsTrue(fit.Save(path));
+            AssertSame(fit.image, ImageIO.Open(path), 1f / 65535);
+        }
+
+        [Test]
         public void Tiff16RoundTrip()
         {
             string path = Path.Combine(Path.GetTempPath(), "MDark.TIF");

@@ -507,11 +507,20 @@ namespace RENLALIO.Imaging
 			{
 				image.ToGray(Channel.red);
 			}
-			// A header loaded by Open is written back unchanged, including its BITPIX and NAXIS,
-			// even though the data is always written as 16-bit.
+			// A header loaded by Open keeps its other cards, but the ones that describe the data
+			// are set to the 16-bit layout written below.
 			if (header == null)
 			{
 				InitHeader();
+			}
+			else
+			{
+				AddItem(new FITheaderItem("BITPIX", System.Type.GetType("System.Int16"), 16, ""));
+				AddItem(new FITheaderItem("NAXIS", System.Type.GetType("System.Int16"), 2, ""));
+				AddItem(new FITheaderItem("NAXIS1", System.Type.GetType("System.Int16"), image.Width, ""));
+				AddItem(new FITheaderItem("NAXIS2", System.Type.GetType("System.Int16"), image.Height, ""));
+				AddItem(new FITheaderItem("BZERO", System.Type.GetType("System.Double"), 32768.0, ""));
+				AddItem(new FITheaderItem("BSCALE", System.Type.GetType("System.Double"), 1.0, ""));
 			}
 			bool ok = true;
 			FileStream fs = File.Open(path, FileMode.Create, FileAccess.Write, FileShare.ReadWrite);
