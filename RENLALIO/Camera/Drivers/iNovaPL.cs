@@ -450,6 +450,8 @@ namespace RENLALIO.Camera.Drivers
             if (!isConnected)
                 return false;
 
+            // Set first, so Camera_NewFrame drops a frame of the running video from here on.
+            lastStartTime = DateTime.Now;
             this.imageReady = false;
             this.camState = eCameraStatus.CameraWaiting;
 
@@ -469,7 +471,6 @@ namespace RENLALIO.Camera.Drivers
             camera.UpdateExpTime();
 
             this.camState = eCameraStatus.CameraExposing;
-            lastStartTime = DateTime.Now;
             DateTime start = DateTime.Now;
             
             // Blocks the caller until Camera_NewFrame sets imageReady or reports an error; there
@@ -679,6 +680,11 @@ namespace RENLALIO.Camera.Drivers
         private void Camera_NewFrame(object sender, NewFrameEventArgs e)
         {
             Bitmap b = null;
+
+            // A frame that arrives sooner than one exposure time after StartExposure began was
+            // started before it, with the old settings, so it is not taken as the new exposure.
+            if (DateTime.Now < lastStartTime.AddMilliseconds(lastExposureDuration))
+                return;
 
             // Takes the bitmap that matches the readout mode; if that one is null the frame counts
             // as an error.
