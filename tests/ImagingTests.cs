@@ -43,6 +43,45 @@ namespace MisaLix.Tests
             AssertSame(img, ImageIO.Open(path), 1f / 65535);
         }
 
+        // A one-row FITS file of the given BITPIX, as other programs write it.
+        static string RawFit(int bitpix, params double[] values)
+        {
+            string path = Path.Combine(Path.GetTempPath(), "misalix_raw" + bitpix + ".fit");
+            using (BinaryWriter w = new BinaryWriter(File.Create(path)))
+            {
+                foreach (FITheaderItem card in new[] { new FITheaderItem("SIMPLE", typeof(bool), true, ""), new FITheaderItem("BITPIX", typeof(short), bitpix, ""),
+                    new FITheaderItem("NAXIS", typeof(short), 2, ""), new FITheaderItem("NAXIS1", typeof(short), values.Length, ""), new FITheaderItem("NAXIS2", typeof(short), 1, ""), new FITheaderItem("END") })
+                    w.Write(card.GetHeader());
+                w.Write(new byte[2880 - 6 * 80]);
+                foreach (double v in values)
+                {
+                    byte[] b = bitpix == 8 ? new[] { (byte)v } : bitpix == -32 ? BitConverter.GetBytes((float)v) : BitConverter.GetBytes(v);
+                    Array.Reverse(b);
+                    w.Write(b);
+                }
+                w.Write(new byte[2880 - values.Length * Math.Abs(bitpix) / 8]);
+            }
+            return path;
+        }
+
+        [TestCase(-32), TestCase(-64)]
+        public void FitFloatPixelsOpenInThe16BitScale(int bitpix)
+        {
+            FloatImage img = ImageIO.Open(RawFit(bitpix, 1000, 32768));
+            Assert.AreEqual(1000 / 65536f, img.Data[0], 1e-7);
+            Assert.AreEqual(0.5f, img.Data[1], 1e-7);
+        }
+
+        [Test]
+        public void Fit8BitSavedAgainReadsTheSame()
+        {
+            ImageFIT fit = new ImageFIT();
+            Assert.IsTrue(fit.Open(RawFit(8, 64, 200)));
+            string path = Path.Combine(Path.GetTempPath(), "misalix_resaved.fit");
+            Assert.IsTrue(fit.Save(path));
+            AssertSame(fit.image, ImageIO.Open(path), 1f / 65535);
+        }
+
         [Test]
         public void Tiff16RoundTrip()
         {
@@ -57,6 +96,16 @@ namespace MisaLix.Tests
         {
             byte[] card = Encoding.ASCII.GetBytes("TELESCOP= 'C8 f/10'           / Guide scope".PadRight(81));
             Assert.AreEqual("C8 f/10", new FITheaderItem(card).value);
+        }
+
+        [Test]
+        public void LongHeaderValueAndCommentStayInTheCard()
+        {
+            // A comment to the card's end, a string filling the card, a string past column 31 with a comment.
+            Assert.AreEqual(80, new FITheaderItem("OBSERVER", typeof(string), "Ann", new string('c', 60)).GetHeader().Length);
+            Assert.AreEqual(80, new FITheaderItem("OBJECT", typeof(string), new string('o', 69), "").GetHeader().Length);
+            string text = Encoding.ASCII.GetString(new FITheaderItem("TELESCOP", typeof(string), "Celestron C8 with reducer f/6.3", "Guide scope").GetHeader());
+            StringAssert.StartsWith("TELESCOP= 'Celestron C8 with reducer f/6.3' / Guide scope ", text);
         }
 
         [Test]
