@@ -68,6 +68,22 @@ namespace MisaLix.Tests
         }
 
         [Test]
+        public void AscomCamDisconnectDuringDiagonalPulseEndsTheGuiding()
+        {
+            var cam = new ASCOMCam { Description = "" };
+            cam.Connect();
+            Assert.IsTrue(cam.IsConnected, cam.LastError);
+            // NorthEast 200 ms, then East 400 ms, which the closed driver refuses.
+            cam.PulseGuide(ePulseDir.NorthEast, 600, 200);
+            Thread.Sleep(100);
+            cam.Disconnect();
+            Thread.Sleep(500);
+            cam.Connect();
+            Assert.IsFalse(cam.IsGuiding);
+            cam.Disconnect();
+        }
+
+        [Test]
         public void DsiExposesAndReconnects()
         {
             var cam = new DSICam();

@@ -871,11 +871,12 @@ namespace RENLALIO.Camera.Drivers
             foreach (GuidePulse op in ops)
             {
                 currentPulse = op.direction;
-                Move(op.direction, op.duration);
                 try
                 {
+                    Move(op.direction, op.duration);
                     // Waits until the camera reports the pulse finished, so each pulse starts
-                    // after the previous one. A driver error while polling ends the wait early.
+                    // after the previous one. A driver error while sending or polling ends the
+                    // wait early.
                     while (cam.IsPulseGuiding)
                     {
                         Thread.Sleep(50);
