@@ -209,16 +209,23 @@ namespace MisaLix.Tests
                 Assert.IsTrue(s.GoTo(ra, dec));
                 AssertStandInReaches(ra, dec, 0.01, 0.05, 60);
                 // The R.A. post-correction follows the slew after a pause of about a second: wait
-                // until the mount has stood still for 3 s.
-                double[] last;
-                int n = 0;
-                do
+                // until the mount has stood still for 3 s. The engine reports a slew (and so takes
+                // no other GoTo) for as long as the mount moves.
+                var engine = DataDialogsTests.Field<eGo.DA1GOTOImp.DA1GotoImp>(DataDialogsTests.Field<object>(s, "scope"), "eGo");
+                bool slewing = true, wasSlewing;
+                DateTime still = DateTime.Now, end = still.AddSeconds(60);
+                while (DateTime.Now - still < TimeSpan.FromSeconds(3) && DateTime.Now < end)
                 {
-                    last = p;
-                    Thread.Sleep(3000);
+                    double[] last = p;
+                    wasSlewing = slewing;
+                    Thread.Sleep(300);
+                    slewing = engine.isSlewing;
                     p = StandIn();
-                } while ((last[0] != p[0] || last[1] != p[1]) && ++n < 20);
-                Assert.Less(n, 20, "the mount keeps moving");
+                    if (last[0] == p[0] && last[1] == p[1]) continue;
+                    still = DateTime.Now;
+                    Assert.IsTrue(wasSlewing || slewing, "the mount moves while no slew is reported");
+                }
+                Assert.Less(DateTime.Now, end, "the mount keeps moving");
             }
             finally
             {

@@ -737,7 +737,12 @@ namespace eGo.DA1GOTOImp
                             System.Console.Write("Postcorregir... " + desplazamientoAR(slewTime) + " pasos");  
                         #endif
 
-                        this.moveNMicrostep(directionAR, 0, desplazamientoAR(slewTime), 0);
+                        // The correction runs in this thread, so the port has one writer and
+                        // isSlewing stays set while it moves.
+                        microstepsAR = desplazamientoAR(slewTime);
+                        microstepsDEC = 0;
+                        directionDEC = 0;
+                        moveNMicrostep_Thread();
                     }
 
                 statusSlewing = false;
