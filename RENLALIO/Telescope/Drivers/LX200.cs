@@ -721,8 +721,8 @@ namespace RENLALIO.Telescope.Drivers
             LX200Command("Q");
         }
         /// <summary>
-        /// The output buffer is discarded before writing, so a command still waiting to go out is
-        /// dropped. A null or closed port ends in a message box, and nothing is sent.
+        /// A command still waiting to go out is sent before this one. A null or closed port ends
+        /// in a message box, and nothing is sent.
         /// </summary>
         private void LX200Command(String cmd)
         {
@@ -730,7 +730,6 @@ namespace RENLALIO.Telescope.Drivers
             {
                 String cmdStr = "#:" + cmd + "#";
 
-                port.DiscardOutBuffer();
                 port.Write(cmdStr.ToCharArray(), 0, cmdStr.Length);
             }
             catch (Exception e)
