@@ -52,6 +52,24 @@ namespace MisaLix.Tests
         }
 
         [Test]
+        public void ParallelPortSendsNoPulseForDirectionNone()
+        {
+            // As calibration sends once both axes are done: no direction, the last two lengths.
+            var devices = new Devices();
+            try
+            {
+                string id = "GPINT-PT", port = "";
+                GuiderInterface guider = null;
+                Assert.AreEqual(DevStatus.Ok, devices.GetGuider(ref id, ref port, ref guider));
+                File.Delete(log);
+                guider.PulseGuide(ePulseDir.None, 300, 100);
+                Thread.Sleep(400);
+            }
+            finally { devices.Dispose(); }
+            Assert.IsFalse(File.Exists(log) && File.ReadAllText(log).Contains("value=0x20"), "West pulse sent");
+        }
+
+        [Test]
         public void GPUSBNorthAssertsDecPlusForThePulseLength()
         {
             Assert.AreEqual(300, NorthPulse("GPUSB", "GPUSB DecPAssert"), 30);

@@ -102,11 +102,12 @@ namespace RENLALIO.Telescope
 		/// <summary>
 		/// Each axis runs for its own duration. North and South take the declination time, East and
 		/// West take the right-ascension time. A zero or negative duration on an axis adds no pulse
-		/// for it.
+		/// for it. Direction None sends nothing.
 		/// </summary>
 		public void PulseGuide(ePulseDir direction, int durationAR, int durationDC)
 		{
 			if (!isConnected) return;  
+			if (direction == ePulseDir.None) return;
 
 			List<GuidePulse> pulses = new List<GuidePulse>();
 			switch (direction)

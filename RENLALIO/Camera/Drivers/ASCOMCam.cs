@@ -785,11 +785,11 @@ namespace RENLALIO.Camera.Drivers
 
         /// <summary>
         /// Splits a correction into pulses that run one after another on a thread-pool thread. The
-        /// call returns at once.
+        /// call returns at once. Direction None sends nothing.
         /// </summary>
         public void PulseGuide(RENLALIO.Telescope.Interfaces.ePulseDir direction, int durationAR, int durationDC)
         {
-            if (!isConnected) return;
+            if (!isConnected || direction == ePulseDir.None) return;
             List<GuidePulse> operations = new List<GuidePulse>();
             switch (direction)
             {

@@ -647,11 +647,11 @@ namespace RENLALIO.Camera.Drivers
         /// Single-axis directions use only the duration that belongs to them. Diagonals run both
         /// axes together for the shorter time, then the longer axis alone for the rest. For
         /// example, NorthEast with AR 300 and DC 100 gives NorthEast for 100 ms, then East for 200
-        /// ms. Zero or negative durations send nothing.
+        /// ms. Zero or negative durations, or direction None, send nothing.
         /// </summary>
         public void PulseGuide(RENLALIO.Telescope.Interfaces.ePulseDir direction, int durationAR, int durationDC)
         {
-            if (!isConnected)
+            if (!isConnected || direction == RENLALIO.Telescope.Interfaces.ePulseDir.None)
             {
                 return;
             }

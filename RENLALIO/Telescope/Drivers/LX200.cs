@@ -369,11 +369,12 @@ namespace RENLALIO.Telescope.Drivers
 
         /// <summary>
         /// Durations are in milliseconds. A pure east/west pulse uses only durationAR, and a pure
-        /// north/south pulse uses only durationDC. Zero or negative durations send nothing.
+        /// north/south pulse uses only durationDC. Zero or negative durations, or direction None,
+        /// send nothing.
         /// </summary>
         public void PulseGuide(ePulseDir direction, int durationAR, int durationDC)
         {
-            if (!isConnected) return;
+            if (!isConnected || direction == ePulseDir.None) return;
 
             List<GuidePulse> pulses = new List<GuidePulse>();
 
