@@ -51,22 +51,22 @@ namespace MisaLix.Tests
             Assert.AreEqual(300, NorthPulse("GPINT-PT", "inpout32 Out32 port=0x378 value=0x80"), 30);
         }
 
-        [Test]
-        public void ParallelPortSendsNoPulseForDirectionNone()
+        [TestCase("GPINT-PT", "value=0x20"), TestCase("GPUSB", "RAMAssert")]
+        public void GuidePortSendsNoPulseForDirectionNone(string guiderId, string westPulse)
         {
             // As calibration sends once both axes are done: no direction, the last two lengths.
             var devices = new Devices();
             try
             {
-                string id = "GPINT-PT", port = "";
+                string port = "";
                 GuiderInterface guider = null;
-                Assert.AreEqual(DevStatus.Ok, devices.GetGuider(ref id, ref port, ref guider));
+                Assert.AreEqual(DevStatus.Ok, devices.GetGuider(ref guiderId, ref port, ref guider));
                 File.Delete(log);
                 guider.PulseGuide(ePulseDir.None, 300, 100);
                 Thread.Sleep(400);
             }
             finally { devices.Dispose(); }
-            Assert.IsFalse(File.Exists(log) && File.ReadAllText(log).Contains("value=0x20"), "West pulse sent");
+            Assert.IsFalse(File.Exists(log) && File.ReadAllText(log).Contains(westPulse), "West pulse sent");
         }
 
         [Test]

@@ -193,7 +193,7 @@ namespace RENLALIO.Telescope
 
         public void PulseGuide(ePulseDir direction, int durationAR, int durationDC)
         {
-            if (!isConnected) return;
+            if (!isConnected || direction == ePulseDir.None) return;
 
             List<GuidePulse> pulses = new List<GuidePulse>();
 

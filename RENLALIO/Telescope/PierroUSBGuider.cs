@@ -188,7 +188,7 @@ namespace RENLALIO.Telescope
         /// <param name="durationDC"></param>
         public void PulseGuide(ePulseDir direction, int durationAR, int durationDC)
         {
-            if (!isConnected)
+            if (!isConnected || direction == ePulseDir.None)
                 return;
 
             List<GuidePulse> pulses = new List<GuidePulse>();

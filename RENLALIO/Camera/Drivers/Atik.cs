@@ -682,7 +682,7 @@ namespace RENLALIO.Camera.Drivers {
         }
 
         public void PulseGuide(ePulseDir direction, int durationAR, int durationDC) {
-            if (!isConnected) {
+            if (!isConnected || direction == ePulseDir.None) {
                 return;
             }
             List<GuidePulse> pulses = new List<GuidePulse>();

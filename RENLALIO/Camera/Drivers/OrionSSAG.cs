@@ -820,7 +820,7 @@ namespace RENLALIO.Camera.Drivers
 
         public void PulseGuide(ePulseDir direction, int durationAR, int durationDC)
         {
-            if (!isConnected)
+            if (!isConnected || direction == ePulseDir.None)
             {
                 return;
             }

@@ -755,7 +755,7 @@ namespace RENLALIO.Camera.Drivers
         /// <param name="durationDC"></param>
         public void PulseGuide(ePulseDir direction, int durationAR, int durationDC)
         {
-            if(!isConnected)
+            if(!isConnected || direction == ePulseDir.None)
                 return;
 
             List<GuidePulse> pulses = new List<GuidePulse>();

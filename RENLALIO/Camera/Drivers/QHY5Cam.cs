@@ -599,7 +599,7 @@ namespace RENLALIO.Camera.Drivers
         //  Pulse guiding in a direction for a certain duration
         public void PulseGuide(ePulseDir direction, int durationAR, int durationDC)
         {
-            if (!isConnected) return;
+            if (!isConnected || direction == ePulseDir.None) return;
 
             List<GuidePulse> pulses = new List<GuidePulse>();
 
@@ -615,8 +615,7 @@ namespace RENLALIO.Camera.Drivers
                     if (durationDC > 0)
                         pulses.Add(new GuidePulse(direction, durationDC));
                     break;
-                // The default branch also receives None and Stop. In that case secDirection stays
-                // None, and Move ignores None.
+                // The default branch also receives Stop.
                 default:
                     ePulseDir secDirection = ePulseDir.None;
                     // For a diagonal, both axes move together for the shorter duration, then the

@@ -1001,7 +1001,7 @@ namespace RENLALIO.Camera.Drivers
         /// <param name="durationDC"></param>
         public void PulseGuide(ePulseDir direction, int durationAR, int durationDC)
         {
-            if (isConnected == false) { return; }
+            if (isConnected == false || direction == ePulseDir.None) { return; }
             List<GuidePulse> lstPulses = new List<GuidePulse>();
             // A diagonal request is split into two pulses. The diagonal pulse lasts as long as the
             // shorter axis, then a single-axis pulse covers the rest on the longer axis. Example:

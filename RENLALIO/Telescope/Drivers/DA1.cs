@@ -606,7 +606,7 @@ namespace RENLALIO.Telescope.Drivers
             // single-axis pulse for the rest. Example: NorthEast with durationAR 300 and
             // durationDC 100 queues NorthEast for 100 ms, then East for 200 ms. The queue runs on
             // a pool thread, so the caller does not wait.
-            if (!isConnected)
+            if (!isConnected || direction == ePulseDir.None)
                 return;
 
             List<GuidePulse> queue = new List<GuidePulse>();

@@ -310,7 +310,7 @@ namespace RENLALIO.Telescope.Drivers
         /// <param name="durationDC">duration in Dec.</param>
         public void PulseGuide(ePulseDir direction, int durationAR, int durationDC)
         {
-            if (!IsConnected)
+            if (!IsConnected || direction == ePulseDir.None)
                 return;
             
             List<GuidePulse> moves = new List<GuidePulse>();
