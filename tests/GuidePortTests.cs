@@ -51,6 +51,24 @@ namespace MisaLix.Tests
             Assert.AreEqual(300, NorthPulse("GPINT-PT", "inpout32 Out32 port=0x378 value=0x80"), 30);
         }
 
+        [TestCase("GPINT-PT", "value=0x20"), TestCase("GPUSB", "RAMAssert")]
+        public void GuidePortSendsNoPulseForDirectionNone(string guiderId, string westPulse)
+        {
+            // As calibration sends once both axes are done: no direction, the last two lengths.
+            var devices = new Devices();
+            try
+            {
+                string port = "";
+                GuiderInterface guider = null;
+                Assert.AreEqual(DevStatus.Ok, devices.GetGuider(ref guiderId, ref port, ref guider));
+                File.Delete(log);
+                guider.PulseGuide(ePulseDir.None, 300, 100);
+                Thread.Sleep(400);
+            }
+            finally { devices.Dispose(); }
+            Assert.IsFalse(File.Exists(log) && File.ReadAllText(log).Contains(westPulse), "West pulse sent");
+        }
+
         [Test]
         public void GPUSBNorthAssertsDecPlusForThePulseLength()
         {

@@ -785,11 +785,11 @@ namespace RENLALIO.Camera.Drivers
 
         /// <summary>
         /// Splits a correction into pulses that run one after another on a thread-pool thread. The
-        /// call returns at once.
+        /// call returns at once. Direction None sends nothing.
         /// </summary>
         public void PulseGuide(RENLALIO.Telescope.Interfaces.ePulseDir direction, int durationAR, int durationDC)
         {
-            if (!isConnected) return;
+            if (!isConnected || direction == ePulseDir.None) return;
             List<GuidePulse> operations = new List<GuidePulse>();
             switch (direction)
             {
@@ -871,11 +871,12 @@ namespace RENLALIO.Camera.Drivers
             foreach (GuidePulse op in ops)
             {
                 currentPulse = op.direction;
-                Move(op.direction, op.duration);
                 try
                 {
+                    Move(op.direction, op.duration);
                     // Waits until the camera reports the pulse finished, so each pulse starts
-                    // after the previous one. A driver error while polling ends the wait early.
+                    // after the previous one. A driver error while sending or polling ends the
+                    // wait early.
                     while (cam.IsPulseGuiding)
                     {
                         Thread.Sleep(50);

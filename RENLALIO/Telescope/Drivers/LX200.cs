@@ -369,11 +369,12 @@ namespace RENLALIO.Telescope.Drivers
 
         /// <summary>
         /// Durations are in milliseconds. A pure east/west pulse uses only durationAR, and a pure
-        /// north/south pulse uses only durationDC. Zero or negative durations send nothing.
+        /// north/south pulse uses only durationDC. Zero or negative durations, or direction None,
+        /// send nothing.
         /// </summary>
         public void PulseGuide(ePulseDir direction, int durationAR, int durationDC)
         {
-            if (!isConnected) return;
+            if (!isConnected || direction == ePulseDir.None) return;
 
             List<GuidePulse> pulses = new List<GuidePulse>();
 
@@ -721,8 +722,8 @@ namespace RENLALIO.Telescope.Drivers
             LX200Command("Q");
         }
         /// <summary>
-        /// The output buffer is discarded before writing, so a command still waiting to go out is
-        /// dropped. A null or closed port ends in a message box, and nothing is sent.
+        /// A command still waiting to go out is sent before this one. A null or closed port ends
+        /// in a message box, and nothing is sent.
         /// </summary>
         private void LX200Command(String cmd)
         {
@@ -730,7 +731,6 @@ namespace RENLALIO.Telescope.Drivers
             {
                 String cmdStr = "#:" + cmd + "#";
 
-                port.DiscardOutBuffer();
                 port.Write(cmdStr.ToCharArray(), 0, cmdStr.Length);
             }
             catch (Exception e)
