@@ -347,6 +347,11 @@ namespace MisaLix
                 }
 
                 proccess = InitGuide();
+                if (!proccess)
+                {
+                    cmdAction.Enabled = true;
+                    return;
+                }
                 // Save actual guiding parameters for speed
                 gmaxpDec = options.GuideMaxPulseDec;
                 gmaxpRA = options.GuideMaxPulseRA;

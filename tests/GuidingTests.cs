@@ -136,7 +136,8 @@ namespace MisaLix.Tests
         class PulseLog : GuiderInterface
         {
             public readonly List<(ePulseDir dir, int ra, int dc)> Pulses = new List<(ePulseDir, int, int)>();
-            public bool IsConnected => true;
+            public bool Connected = true;
+            public bool IsConnected => Connected;
             public bool IsGuiding => false;
             public ePulseDir CurrentPulse => ePulseDir.None;
             public string Description => "log";
@@ -149,6 +150,20 @@ namespace MisaLix.Tests
             public void Move(ePulseDir direction) { }
             public void ReleaseMove() { }
             public void SetGuideRates(eMoveRate rate) { }
+        }
+
+        [Test]
+        public void CentreWithAGuidePortThatWillNotConnectLeavesGuidingAsItWas()
+        {
+            var cmp = new ImgComparer();
+            cmp.InitTarget(10, 10);
+            var o = (ProgramOptions)this["options"];
+            o.GuideMaxPulseDec = 500;
+            this["imgcomparer"] = cmp; this["guider"] = new PulseLog { Connected = false };
+            typeof(MainWindow).GetMethod("cmdCenter_Click", Own).Invoke(w, new object[] { null, EventArgs.Empty });
+            this["guider"] = null;
+            Assert.AreEqual(500, o.GuideMaxPulseDec, "the centring limits are not set");
+            Assert.IsTrue(((System.Windows.Forms.Button)this["cmdAction"]).Enabled, "Action can be pressed again");
         }
 
         [Test]
