@@ -46,6 +46,18 @@ namespace MisaLix.Tests
             }
         }
 
+        // The telescope panel's target fields give back the declination they are set to (to the second).
+        [Test]
+        public void ScopeTargetKeepsTheDeclinationItIsGiven()
+        {
+            var panel = new RENLALIO.Controls.ScopeControls.UCScopeTarget();
+            foreach (double dc in new[] { -0.5, -0.005, -10.99999, 90 })
+            {
+                panel.Target = new RENLALIO.ValsaRio.Astro.EquatorialCoords(5, dc);
+                Assert.AreEqual(Math.Round(dc * 3600), panel.Target.Declination * 3600, 1e-6, "set to " + dc);
+            }
+        }
+
         // The window after its Load, on the database beside the executable; boxes opening meanwhile are closed.
         static MainWindow Loaded()
         {

@@ -127,6 +127,7 @@ namespace RENLALIO.Controls.ScopeControls
             this.DCs.ForeColor = System.Drawing.SystemColors.WindowText;
             this.DCs.Location = new System.Drawing.Point(134, 20);
             this.DCs.Maximum = new decimal(new int[] { 59, 0, 0, 0 });
+            this.DCs.Minimum = new decimal(new int[] { 59, 0, 0, -2147483648 });
             this.DCs.Name = "DCs";
             this.DCs.Size = new System.Drawing.Size(36, 20);
             this.DCs.TabIndex = 68;
@@ -140,6 +141,7 @@ namespace RENLALIO.Controls.ScopeControls
             this.DCm.ForeColor = System.Drawing.SystemColors.WindowText;
             this.DCm.Location = new System.Drawing.Point(86, 20);
             this.DCm.Maximum = new decimal(new int[] { 59, 0, 0, 0 });
+            this.DCm.Minimum = new decimal(new int[] { 59, 0, 0, -2147483648 });
             this.DCm.Name = "DCm";
             this.DCm.Size = new System.Drawing.Size(36, 20);
             this.DCm.TabIndex = 67;
@@ -162,8 +164,8 @@ namespace RENLALIO.Controls.ScopeControls
             this.DCg.BackColor = System.Drawing.SystemColors.Window;
             this.DCg.ForeColor = System.Drawing.SystemColors.WindowText;
             this.DCg.Location = new System.Drawing.Point(34, 20);
-            this.DCg.Maximum = new decimal(new int[] { 89, 0, 0, 0 });
-            this.DCg.Minimum = new decimal(new int[] { 89, 0, 0, -2147483648 });
+            this.DCg.Maximum = new decimal(new int[] { 90, 0, 0, 0 });
+            this.DCg.Minimum = new decimal(new int[] { 90, 0, 0, -2147483648 });
             this.DCg.Name = "DCg";
             this.DCg.Size = new System.Drawing.Size(40, 20);
             this.DCg.TabIndex = 66;

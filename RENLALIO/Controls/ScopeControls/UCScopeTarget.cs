@@ -42,8 +42,9 @@ namespace RENLALIO.Controls.ScopeControls
         }
         /// <summary>
         /// Converts decimal hours or degrees to whole units, minutes and rounded seconds. The
-        /// integer part keeps the sign and minutes and seconds are always positive, so -12.5 gives
-        /// h=-12, m=30, s=0.
+        /// integer part keeps the sign and minutes and seconds are positive, so -12.5 gives
+        /// h=-12, m=30, s=0. When the units are 0 the first nonzero of minutes and seconds takes
+        /// the sign, so -0.5 gives h=0, m=-30, s=0.
         /// </summary>
         private void Dec2Sexa(double dec, ref int h, ref int m, ref int s, int max)
         {
@@ -52,17 +53,21 @@ namespace RENLALIO.Controls.ScopeControls
             m = (int)frac;
             s = (int)Math.Round((frac - m) * 60, 0);
             // Rounding can give 60 seconds, e.g. 10.99999 gives s=60. That carries into the
-            // minutes, and 60 minutes then carry into the units.
+            // minutes, and 60 minutes then carry into the units, away from zero.
             if (s == 60)
             {
                 s = 0; m += 1;
             }
             if (m == 60)
             {
-                m = 0; h += 1;
+                m = 0; h += Math.Sign(dec);
             }
             // For right ascension, 23h59m59.9s rounds up to 24 and wraps to 0h0m0s.
             if (h == max) h = 0;
+            if (h == 0 && dec < 0)
+            {
+                if (m != 0) m = -m; else s = -s;
+            }
         }
 		/// <summary>
 		/// Gets or sets the target's coordinates
@@ -74,8 +79,8 @@ namespace RENLALIO.Controls.ScopeControls
                 // Rebuilds the shared target instance from the fields on every read and returns
                 // that same instance: 5h30m36s gives 5.51.
                 target.RightAscension = (double)ARh.Value + (double)ARm.Value / 60.0 + (double)ARs.Value / 3600.0;
-                double dec = Math.Abs((double)DCg.Value) + (double)DCm.Value / 60.0 + (double)DCs.Value / 3600.0;
-                if (DCg.Value < 0) dec = -dec;
+                double dec = Math.Abs((double)DCg.Value) + Math.Abs((double)DCm.Value) / 60.0 + Math.Abs((double)DCs.Value) / 3600.0;
+                if (DCg.Value < 0 || DCm.Value < 0 || DCs.Value < 0) dec = -dec;
                 target.Declination = dec;
                 return target;
             }
@@ -90,7 +95,8 @@ namespace RENLALIO.Controls.ScopeControls
                 int m = 0;
                 int s = 0;
                 // h, m and s are reused for right ascension because Dec2Sexa overwrites all three.
-                Dec2Sexa(target.Declination, ref h, ref m, ref s, 90);
+                // Declination never reaches 360, so it does not wrap and 90 stays 90.
+                Dec2Sexa(target.Declination, ref h, ref m, ref s, 360);
                 DCg.Value = h;
                 DCm.Value = m;
                 DCs.Value = s;
@@ -121,15 +127,15 @@ namespace RENLALIO.Controls.ScopeControls
         }
 
         /// <summary>
-        /// Applies the sign of the degrees field to the whole magnitude, so -12°30' gives -12.5
-        /// and 0°30' gives 0.5.
+        /// Applies a minus on any of the three fields to the whole magnitude, so -12°30' gives
+        /// -12.5, 0°-30' gives -0.5 and 0°30' gives 0.5.
         /// </summary>
         private void CalcDC()
         {
             if (!StarCoordChanging)
             {
-                double dec = Math.Abs((double)DCg.Value) + (double)DCm.Value / 60.0 + (double)DCs.Value / 3600.0;
-                if (DCg.Value < 0) dec = -dec;
+                double dec = Math.Abs((double)DCg.Value) + Math.Abs((double)DCm.Value) / 60.0 + Math.Abs((double)DCs.Value) / 3600.0;
+                if (DCg.Value < 0 || DCm.Value < 0 || DCs.Value < 0) dec = -dec;
                 target.Declination = dec;
                 // The delegate is null when nothing subscribes. The empty catch absorbs that and
                 // any exception a handler throws, so an edit never fails here.
