@@ -516,6 +516,11 @@ namespace MisaLix
 			0,
 			0,
 			0});
+			this.DCs.Minimum = new decimal(new int[] {
+			59,
+			0,
+			0,
+			-2147483648});
 			this.DCs.Name = "DCs";
 			this.DCs.Size = new System.Drawing.Size(36, 20);
 			this.DCs.TabIndex = 82;
@@ -531,6 +536,11 @@ namespace MisaLix
 			0,
 			0,
 			0});
+			this.DCm.Minimum = new decimal(new int[] {
+			59,
+			0,
+			0,
+			-2147483648});
 			this.DCm.Name = "DCm";
 			this.DCm.Size = new System.Drawing.Size(36, 20);
 			this.DCm.TabIndex = 81;
@@ -980,11 +990,16 @@ namespace MisaLix
 		{
 			// This is the inverse of setCoord. The whole part is truncated toward zero and keeps
 			// its sign, while minutes and seconds are taken as absolute values. For example,
-			// -12.25 gives -12, 15, 0, and 12.25 gives 12, 15, 0.
+			// -12.25 gives -12, 15, 0, and 12.25 gives 12, 15, 0. A whole part of 0 cannot hold the
+			// sign, so the first nonzero of minutes and seconds takes it: -0.25 gives 0, -15, 0.
 			hours = (int)coord;
 			min = (int)System.Math.Abs((coord - (int)coord) * 60);
 			// Seconds are truncated, not rounded, so any fractional second is dropped.
 			sec = (int)((System.Math.Abs((coord - (int)coord) * 60) - (int)min) * 60);
+			if(hours == 0 && coord < 0)
+			{
+				if(min != 0) min = -min; else sec = -sec;
+			}
 
 		}
 
@@ -997,12 +1012,12 @@ namespace MisaLix
 		/// <returns>Coordenate.</returns>
 		private double setCoord(double hours, double min, double sec)
 		{
-			// The sign comes only from the hours/degrees field. For a negative value the minutes
-			// and seconds are subtracted, so -12° 30' 0" gives -12.5 and 12h 30m 36s gives 12.51.
+			// A minus on any of the three fields makes the whole value negative, so -12° 30' 0"
+			// and 0° -30' 0" give -12.5 and -0.5, and 12h 30m 36s gives 12.51.
 			double coord = 0;
-			if(hours < 0)
+			if(hours < 0 || min < 0 || sec < 0)
 			{
-				coord = hours - (min / 60) - (sec / 3600);
+				coord = -System.Math.Abs(hours) - (System.Math.Abs(min) / 60) - (System.Math.Abs(sec) / 3600);
 			}
 			else
 			{

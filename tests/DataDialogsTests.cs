@@ -84,6 +84,34 @@ namespace MisaLix.Tests
         }
 
         [Test]
+        public void UserObjectJustSouthOfTheEquatorKeepsItsSign()
+        {
+            Assert.AreEqual(eStatusDB.Success, db.setUserObjectInfo("Sur", "", 5.5, -0.5, 2000, 3, 2, 120.5, "", 6.1, 6.1, "Estrella doble", "Ori"));
+            var timer = new Timer { Interval = 200 };
+            timer.Tick += (s, e) => { foreach (Form f in Application.OpenForms) if (f.Modal) { f.Close(); break; } };
+            timer.Start();
+            var form = new userObjects(ref db);
+            form.Show();
+            // Picked, it shows 0° and some minutes south (precessed to date); set to 0° -30' 30" and
+            // inserted under a new name, it is stored as -0.5083.
+            Field<ComboBox>(form, "comboBoxObjectList").Text = "Sur";
+            Call(form, "comboBoxObjectList_SelectedValueChanged", null, EventArgs.Empty);
+            Assert.AreEqual(0m, Field<NumericUpDown>(form, "DCg").Value);
+            Assert.Less(Field<NumericUpDown>(form, "DCm").Value, -25m);
+            Field<NumericUpDown>(form, "DCm").Value = -30;
+            Field<NumericUpDown>(form, "DCs").Value = 30;
+            Field<ComboBox>(form, "comboBoxObjectList").Text = "Sur 2";
+            Call(form, "buttonInsertObject_Click", null, EventArgs.Empty);
+            timer.Stop();
+            form.Dispose();
+            using (var c = new FbConnection("ServerType=1;User=SYSDBA;Password=masterkey;Charset=NONE;Pooling=false;Database=" + Path.Combine(dir, "misalix.db")))
+            {
+                c.Open();
+                Assert.That(Convert.ToDouble(new FbCommand("SELECT DC FROM Objetos WHERE nombreObjeto = 'Sur 2'", c).ExecuteScalar()), Is.EqualTo(-0.5 - 30 / 3600.0).Within(1e-5));
+            }
+        }
+
+        [Test]
         public void OrbitalElementsImportedComputedAndSentAsTarget()
         {
             var options = new ProgramOptions(ref db);
