@@ -801,7 +801,7 @@ namespace RENLALIO.Controls.CameraControls
             if (subframe)
             {
                 Rectangle area = new Rectangle((int)(subframeRegion.X * zoomIFact), (int)(subframeRegion.Y * zoomIFact), (int)(subframeRegion.Width * zoomIFact), (int)(subframeRegion.Height * zoomIFact));
-                g.DrawRectangle(new Pen(Color.White), area);
+                g.DrawRectangle(whitePen, area);
             }
 
             Font fnt = new Font(new FontFamily("Arial"), 10, FontStyle.Regular, GraphicsUnit.Pixel);
@@ -946,23 +946,32 @@ namespace RENLALIO.Controls.CameraControls
 
             if (showCorrection)
             {
-                g.DrawEllipse(new Pen(Color.Maroon, 2)
+                using (Pen pen = new Pen(Color.Maroon, 2)) g.DrawEllipse(pen
                                 , this.FindCircleRect(fromPoint.X * ratioX, fromPoint.Y * ratioY, (10 * (float)zoomIFact)));
-                g.DrawEllipse(new Pen(Color.LimeGreen, 2)
+                using (Pen pen = new Pen(Color.LimeGreen, 2)) g.DrawEllipse(pen
                                 , this.FindCircleRect(toPoint.X * ratioX, toPoint.Y * ratioY, (10 * (float)zoomIFact)));
 
-                g.DrawLine(new Pen(Color.Yellow)
+                g.DrawLine(yellowPen
                                 , fromPoint.X * ratioX, fromPoint.Y * ratioY, toPoint.X * (float)zoomIFact, toPoint.Y * (float)zoomIFact);
 
-                g.DrawEllipse(new Pen(Color.White, 1)
+                g.DrawEllipse(whitePen
                                 , this.FindCircleRect(fromPoint.X * ratioX, fromPoint.Y * ratioY, (correction * (float)zoomIFact)));
                 // The inner correction circle is drawn only for a positive radius.
                 if (minorCorrection > 0)
                 {
-                    g.DrawEllipse(new Pen(Color.White, 1)
+                    g.DrawEllipse(whitePen
                                     , this.FindCircleRect(fromPoint.X * ratioX, fromPoint.Y * ratioY, (minorCorrection * (float)zoomIFact)));
                 }
             }
+            g.Dispose();
+            redPen.Dispose();
+            yellowPen.Dispose();
+            maroonPen.Dispose();
+            yellowgreenPen.Dispose();
+            whitePen.Dispose();
+            greenPen.Dispose();
+            fnt.Dispose();
+            brush.Dispose();
 
             // Zoom crops a window of box size / zoom around the first target's current position
             // and stretches it to the box. Example: a 629x469 box at zoom 2 copies 314x234 image
