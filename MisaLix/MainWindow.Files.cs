@@ -122,7 +122,7 @@ namespace MisaLix
                         if (str.IndexOf("Telescope;") >= 0)
                         {
                             string[] scope = str.Split(';');
-                            // #Telescope;F2500;D250;
+                            // Telescope;<name>;F2500;D250, as the save writes it
                             options.ScopeFocalLenght = int.Parse(scope[2].Substring(1), USnumprovider);
                             options.ScopeDiameter = int.Parse(scope[3].Substring(1), USnumprovider);
                         }
