@@ -20,10 +20,9 @@ namespace MisaLix.Tests
         [OneTimeSetUp]
         public void Log() { Environment.SetEnvironmentVariable("MISALIX_STUB_LOG", log); }
 
-        // Sends a 300 ms North pulse through the guider named by id, then at once a 100 ms pulse
-        // to next if one is named, and gives back the time in ms from the stand-in's line that
-        // starts the North pulse to the next line, which ends it.
-        static long NorthPulse(string id, string start, ePulseDir next = ePulseDir.None)
+        // Connects the guider named by id, empties the stand-in's log, runs send on it and
+        // disconnects; gives back the log's lines (none if nothing was written).
+        static string[] Logged(string id, Action<GuiderInterface> send)
         {
             var devices = new Devices();
             try
@@ -32,13 +31,24 @@ namespace MisaLix.Tests
                 GuiderInterface guider = null;
                 Assert.AreEqual(DevStatus.Ok, devices.GetGuider(ref id, ref port, ref guider));
                 File.Delete(log);
+                send(guider);
+            }
+            finally { devices.Dispose(); }
+            return File.Exists(log) ? File.ReadAllLines(log) : new string[0];
+        }
+
+        // Sends a 300 ms North pulse through the guider named by id, then at once a 100 ms pulse
+        // to next if one is named, and gives back the time in ms from the stand-in's line that
+        // starts the North pulse to the next line, which ends it.
+        static long NorthPulse(string id, string start, ePulseDir next = ePulseDir.None)
+        {
+            string[] lines = Logged(id, guider =>
+            {
                 guider.PulseGuide(ePulseDir.North, 300);
                 if (next != ePulseDir.None) guider.PulseGuide(next, 100);
                 Thread.Sleep(600);
                 Assert.IsFalse(guider.IsGuiding);
-            }
-            finally { devices.Dispose(); }
-            string[] lines = File.ReadAllLines(log);
+            });
             int i = Array.FindIndex(lines, l => l.EndsWith(start));
             Assert.GreaterOrEqual(i, 0, string.Join("\n", lines));
             return long.Parse(lines[i + 1].Split(' ')[0]) - long.Parse(lines[i].Split(' ')[0]);
@@ -55,18 +65,12 @@ namespace MisaLix.Tests
         public void GuidePortSendsNoPulseForDirectionNone(string guiderId, string westPulse)
         {
             // As calibration sends once both axes are done: no direction, the last two lengths.
-            var devices = new Devices();
-            try
+            string[] lines = Logged(guiderId, guider =>
             {
-                string port = "";
-                GuiderInterface guider = null;
-                Assert.AreEqual(DevStatus.Ok, devices.GetGuider(ref guiderId, ref port, ref guider));
-                File.Delete(log);
                 guider.PulseGuide(ePulseDir.None, 300, 100);
                 Thread.Sleep(400);
-            }
-            finally { devices.Dispose(); }
-            Assert.IsFalse(File.Exists(log) && File.ReadAllText(log).Contains(westPulse), "West pulse sent");
+            });
+            Assert.IsFalse(string.Join("\n", lines).Contains(westPulse), "West pulse sent");
         }
 
         [Test]
