@@ -3,7 +3,6 @@
 #include "stubsky.h"
 #include <stdint.h>
 #include <stdlib.h>
-#include <string.h>
 #define L "QHY6DLL"
 
 static uint16_t buf[752 * 572];
@@ -12,9 +11,9 @@ static sky_cam cam = { 752, 572, 0, 0, 752, 572, 2, buf };
 int checkdevice(int i) { return i == 0; }
 unsigned OpenCamera(int i) { return i != 0; } /* 0 means opened */
 void CloseCamera(int id) { sky_stop(); }
-/* Returned strings are freed by the caller's marshaller, so they are heap copies. */
-char *Copyright(void) { return strdup("QHY6DLL stand-in"); }
-char *GetName(void) { return strdup("QHY6"); }
+/* Returned strings belong to the library; the caller must not free them. */
+const char *Copyright(void) { return "QHY6DLL stand-in"; }
+const char *GetName(void) { return "QHY6"; }
 void CancelExposure(void) {}
 void setoffset(int offset) {}
 void setgain(int gain) {}

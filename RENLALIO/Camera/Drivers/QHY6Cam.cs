@@ -46,7 +46,7 @@ namespace RENLALIO.Camera.Drivers
         private static extern void CloseCamera(Int32 id);
 
         [DllImport(dllName, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
-        private static extern String Copyright();
+        private static extern IntPtr Copyright();
 
         /// <summary>
         /// Takes the exposure time in whole milliseconds and returns once the frame is in the
@@ -59,7 +59,7 @@ namespace RENLALIO.Camera.Drivers
         private static extern void GetBuffer(IntPtr x, UInt32 s);
 
         [DllImport(dllName, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
-        private static extern String GetName();
+        private static extern IntPtr GetName();
 
         /// <summary>
         /// Signed durations choose the direction: negative RA is East and positive is West,
@@ -494,7 +494,7 @@ namespace RENLALIO.Camera.Drivers
                 {
                     Copyright();
                     idDevice = camid;
-                    strId = GetName();
+                    strId = Marshal.PtrToStringAnsi(GetName());
                     isConnected = true;
 
                     camState = RENLALIO.Camera.Interfaces.eCameraStatus.CameraIdle;
@@ -534,7 +534,7 @@ namespace RENLALIO.Camera.Drivers
                 Connect(0);
                 if (isConnected)
                 {
-                    name = GetName();
+                    name = Marshal.PtrToStringAnsi(GetName());
 
                     // Each entry is { type, name, device index, available }.
                     responses.Add(new Object[] { "QHY6", name, 0, true });
