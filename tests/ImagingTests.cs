@@ -83,6 +83,22 @@ namespace MisaLix.Tests
         }
 
         [Test]
+        public void DateObsWithFractionalSecondsKeepsItsTime()
+        {
+            // DATE-OBS with fractional seconds and no TIME-OBS card, in place of RawFit's END card.
+            string path = RawFit(8, 1);
+            using (FileStream f = File.OpenWrite(path))
+            {
+                f.Position = 5 * 80;
+                f.Write(new FITheaderItem("DATE-OBS", typeof(string), "2026-12-17T20:04:16.250", "").GetHeader(), 0, 80);
+                f.Write(new FITheaderItem("END").GetHeader(), 0, 80);
+            }
+            ImageFIT fit = new ImageFIT();
+            Assert.IsTrue(fit.Open(path));
+            Assert.AreEqual(new DateTime(2026, 12, 17, 20, 4, 16), fit.DateObs);
+        }
+
+        [Test]
         public void Tiff16RoundTrip()
         {
             string path = Path.Combine(Path.GetTempPath(), "MDark.TIF");

@@ -301,9 +301,9 @@ namespace RENLALIO.Imaging
                             h = 0;
                             m = 0;
                             s = 0;
-                            // A 19-character value is a full "yyyy-MM-ddTHH:mm:ss". Otherwise the
-                            // time comes from TIME-OBS as "HH:MM:SS".
-                            if (valueStr.Length == 19)
+                            // A value of 19 characters or more is a full "yyyy-MM-ddTHH:mm:ss", maybe
+                            // with fractional seconds. Otherwise the time comes from TIME-OBS as "HH:MM:SS".
+                            if (valueStr.Length >= 19)
                             {
                                 h = int.Parse(valueStr.Substring(11, 2));
                                 m = int.Parse(valueStr.Substring(14, 2));
