@@ -358,7 +358,7 @@ namespace MisaLix
                 gRLapse = options.GuideReadLapse;
 
                 // Centering uses larger pulses and faster reads; the saved values are put back
-                // when the star arrives in MainProccess.
+                // when the star arrives in MainProccess, or when centering is stopped below.
                 options.GuideMaxPulseDec = 4000;
                 options.GuideMaxPulseRA = 4000;
                 options.GuideReadLapse = 200;
@@ -396,12 +396,22 @@ namespace MisaLix
                 cmdAction.Enabled = true;
                 ucData.ResetPulses();
                 EndGuide();
-                // Stopping returns a go-to-start state to its measured state so the correction can
-                // be shown again. Any other state falls back to None.
+                // Stopping before the star arrives puts back the guide limits saved above, and
+                // returns a go-to-start state to its measured state so the correction can be shown
+                // again. Any other state falls back to None.
+                if (status == StatusEnum.AltGuiding2StartPoint || status == StatusEnum.AzmtGuiding2StartPoint ||
+                    status == StatusEnum.KingGuiding2StartPoint || status == StatusEnum.Guide2Center)
+                {
+                    options.GuideMaxPulseDec = gmaxpDec;
+                    options.GuideMaxPulseRA = gmaxpRA;
+                    options.GuideReadLapse = gRLapse;
+                }
                 if (status == StatusEnum.AltGuiding2StartPoint)
                     status = StatusEnum.AltMissAlignMeasured;
                 else if (status == StatusEnum.AzmtGuiding2StartPoint)
                     status = StatusEnum.AzmtMissAlignMeasured;
+                else if (status == StatusEnum.KingGuiding2StartPoint)
+                    status = StatusEnum.KingMeasured;
                 else
                     status = StatusEnum.None;
             }
@@ -856,8 +866,8 @@ namespace MisaLix
                         status == StatusEnum.Guide2Center)
                     {
                         // Within 4 px on both axes counts as arrived. The guide limits saved in
-                        // cmdCenter_Click are restored only here, and the break skips the
-                        // Autoguide call for this frame.
+                        // cmdCenter_Click are restored here (or when it is stopped by hand), and
+                        // the break skips the Autoguide call for this frame.
                         if (Math.Abs(dX) < 4 && Math.Abs(dY) < 4)
                         {
                             if (status == StatusEnum.AltGuiding2StartPoint)

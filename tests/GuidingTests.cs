@@ -48,9 +48,10 @@ namespace MisaLix.Tests
             devices = new Devices();
             Assert.AreEqual(DevStatus.Ok, devices.GetCamera("SimCam", ref cam));
             this["options"] = o; this["autoguiding"] = pid; this["guiderCntrl"] = pid; this["guidercam"] = cam;
-            this["mediciones"] = new Measures(); this["guidepulses"] = new Measures();
+            this["mediciones"] = new Measures(); this["guidepulses"] = new Measures(); this["pixdrift"] = new Measures();
             this["scope"] = new Scope(); this["prj"] = new RCST(); this["ArcSecPerPixelX"] = 1.5;
             this["decimalSep"] = NumberFormatInfo.CurrentInfo.CurrencyDecimalSeparator;
+            this["Messages"] = new RENLALIO.i18n.MessageServer();
         }
 
         [OneTimeTearDown]
@@ -164,6 +165,26 @@ namespace MisaLix.Tests
             this["guider"] = null;
             Assert.AreEqual(500, o.GuideMaxPulseDec, "the centring limits are not set");
             Assert.IsTrue(((System.Windows.Forms.Button)this["cmdAction"]).Enabled, "Action can be pressed again");
+        }
+
+        [Test]
+        public void CentreStoppedBeforeTheStarArrivesPutsBackTheGuideLimits()
+        {
+            var cmp = new ImgComparer();
+            cmp.InitTarget(10, 10);
+            var o = (ProgramOptions)this["options"];
+            o.GuideMaxPulseDec = 500; o.GuideMaxPulseRA = 600; o.GuideReadLapse = 1000;
+            this["imgcomparer"] = cmp; this["guider"] = new PulseLog();
+            var center = typeof(MainWindow).GetMethod("cmdCenter_Click", Own);
+            center.Invoke(w, new object[] { null, EventArgs.Empty });
+            Assert.AreEqual(4000, o.GuideMaxPulseDec, "centring runs with its own limits");
+            center.Invoke(w, new object[] { null, EventArgs.Empty });
+            Assert.AreEqual(new[] { 500, 600, 1000.0 }, new[] { o.GuideMaxPulseDec, o.GuideMaxPulseRA, o.GuideReadLapse });
+            // A King go-to-start stopped by hand is measured again.
+            this["status"] = StatusEnum.KingGuiding2StartPoint; this["proccess"] = true;
+            center.Invoke(w, new object[] { null, EventArgs.Empty });
+            this["guider"] = null;
+            Assert.AreEqual(StatusEnum.KingMeasured, this["status"]);
         }
 
         [Test]
